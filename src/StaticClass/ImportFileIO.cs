@@ -1,0 +1,795 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+
+namespace JALRALOR.StaticClass
+{
+  /// <summary>
+  /// 配置ファイル編集クラス
+  /// </summary>
+  public static class ImportFileIO
+  {
+    /// <summary>
+    /// Everything saved to or loaded from one import file: the sheet settings, the per-frame row
+    /// counts, the plot list rows, the drawing title and the drawing date.
+    /// </summary>
+    public struct stImportInfo
+    {
+      public SettingsFileIO.stSettingsInfo stSettingsData;              // 設定情報
+      public List<stPlotListFrameRowInfo> iclRowCountInFrame;           // フレーム枠の行数
+      public List<stPlotListDataInfo> iclPlotListData;                  // プロットリスト情報
+      public string strTitle;                                           // 図面タイトル
+      public string strDate;                                            // 作図日
+    }
+
+    /// <summary>
+    /// One plot list row. In the file it is a single line of 24 quoted, comma-separated fields, in
+    /// the order written by Export.
+    /// </summary>
+    public struct stPlotListDataInfo
+    {
+      public string strPosition;                                        // 位置
+      public string strRowName;                                         // 行名称
+      public string srtSymbol;                                          // 記号
+      public string strUnitName;                                        // 単位名称
+      public string strProductName;                                     // 品番
+      public string strDXFFile;                                         // DXFファイル
+      public string strBrightScope;                                     // 規格
+      public bool bIsBrightScopeDisplay;                                // 機種規格図
+      public bool bIsDisplayEquivalent;                                 // 換算図
+      public bool bIsDisplayPlot;                                       // プロット図
+      public double dblScale;                                           // スケール
+      public string[] strSpec;                                          // 仕様値（10個）
+      public double dbPlotX;                                            // Xオフセット
+      public double dbPlotY;                                            // Yオフセット
+      public double dbSpecX;                                            // X仕様値
+      public double dbSpecY;                                            // Y仕様値
+    }
+
+    /// <summary>
+    /// Row counts for one frame. Import reads exactly iUpperRowCount + iLowerRowCount plot list
+    /// lines for each frame, so these counts must match the plot list lines that follow.
+    /// </summary>
+    public struct stPlotListFrameRowInfo
+    {
+      public int iUpperRowCount;
+      public int iLowerRowCount;
+    }
+
+    /// <summary>
+    /// Exportファイル書込みメソッド
+    /// </summary>
+    /// <param name="strPath">保存ファイルパス</param>
+    /// <param name="stData">設定情報</param>
+    /// <returns>true:成功 false:失敗</returns>
+    public static bool Export(string strPath, stImportInfo stData)
+    {
+      // The file is written in this order: 51 fixed setting lines, then the frame row-count
+      // section, then the plot list section, then the title and date. Import reads the first 51
+      // lines by position and finds the later sections by their header lines.
+      int ii;
+
+      // Lines 0 to 50 always follow a "header line, then value lines" pattern. Import checks each
+      // header at the same index before it parses the values below it.
+      string[] strTitle = new string[51];
+      for (ii = 0; ii < strTitle.Length; ii++)
+      {
+        strTitle[ii] = "";
+      }
+
+      // ZMWバージョン
+      strTitle[0] = Properties.Resources.STR_IMP_ZMW_VERSION;
+
+      // 図面サイズ
+      strTitle[1] = Properties.Resources.STR_ZMW_DRAW_SIZE;
+      // The drawing size is written quoted. Import strips the quotes before converting the text
+      // back to an int.
+      strTitle[2] = "\"" + Utility.ConvDrawingSize(stData.stSettingsData.iDrawingSize) + "\"";
+
+      // 図面サイズ詳細
+      strTitle[3] = Properties.Resources.STR_ZMW_DRAW_SIZE_DETAIL;
+      // Numbers are padded with one space on each side and written with the current culture's
+      // ToString. Import trims them and parses them with the current culture, so a file only reads
+      // back correctly under a matching number format.
+      strTitle[4] = " " + stData.stSettingsData.iDrawingAreaX + " ";
+      strTitle[5] = " " + stData.stSettingsData.iDrawingAreaY + " ";
+
+      // フレーム横表示回数
+      strTitle[6] = Properties.Resources.STR_ZMW_FRAME_COUNT;
+      strTitle[7] = " " + stData.stSettingsData.iFrameCountX + " ";
+      strTitle[8] = " " + stData.stSettingsData.iFrameCountY + " ";
+
+      // 作図開始位置
+      strTitle[9] = Properties.Resources.STR_ZMW_DRAW_START_POSITION;
+      strTitle[10] = " " + stData.stSettingsData.dbStartPosX + " ";
+      strTitle[11] = " " + stData.stSettingsData.dbStartPosY + " ";
+
+      // フレーム枠の表示
+      strTitle[12] = Properties.Resources.STR_ZMW_FRAME_DISPLAY;
+      strTitle[13] = Utility.ConvBooleanToYesNo(stData.stSettingsData.blsFrameDisplay);
+
+      // フレームサイズ
+      strTitle[14] = Properties.Resources.STR_ZMW_FRAME_SIZE;
+      strTitle[15] = " " + stData.stSettingsData.dbFrameSizeX + " ";
+      strTitle[16] = " " + stData.stSettingsData.dbFrameSizeY + " ";
+
+      // 上行デフォルト値
+      strTitle[17] = Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_COL_WIDTH;
+      strTitle[18] = " " + stData.stSettingsData.dbULargeSymbolColWidth + " ";
+      strTitle[19] = Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_SIZE;
+      strTitle[20] = " " + stData.stSettingsData.dbULargeSymbolSize + " ";
+      strTitle[21] = Properties.Resources.STR_ZMW_UL_ROW_COUNT;
+      strTitle[22] = " " + stData.stSettingsData.iURowCount + " ";
+      strTitle[23] = Properties.Resources.STR_ZMW_UL_ROW_HEIGHT;
+      strTitle[24] = " " + stData.stSettingsData.dbURowHeight + " ";
+      strTitle[25] = Properties.Resources.STR_ZMW_UL_SYMBOL_COL_WIDTH;
+      strTitle[26] = " " + stData.stSettingsData.dbUSymbolColWidth + " ";
+      strTitle[27] = Properties.Resources.STR_ZMW_UL_PRODUCTNAME_COL_WIDTH;
+      strTitle[28] = " " + stData.stSettingsData.dbUProductNameColWidth + " ";
+      strTitle[29] = Properties.Resources.STR_ZMW_UL_SYMBOL_SIZE;
+      strTitle[30] = " " + stData.stSettingsData.dbUSymbolSize + " ";
+      strTitle[31] = Properties.Resources.STR_ZMW_UL_PRODUCTNAME_SIZE;
+      strTitle[32] = " " + stData.stSettingsData.dbUProductNameSize + " ";
+
+      // 下行デフォルト値
+      strTitle[33] = Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_COL_WIDTH;
+      strTitle[34] = " " + stData.stSettingsData.dbLLargeSymbolColWidth + " ";
+      strTitle[35] = Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_SIZE;
+      strTitle[36] = " " + stData.stSettingsData.dbLLargeSymbolSize + " ";
+      strTitle[37] = Properties.Resources.STR_ZMW_UL_ROW_COUNT;
+      strTitle[38] = " " + stData.stSettingsData.iLRowCount + " ";
+      strTitle[39] = Properties.Resources.STR_ZMW_UL_ROW_HEIGHT;
+      strTitle[40] = " " + stData.stSettingsData.dbLRowHeight + " ";
+      strTitle[41] = Properties.Resources.STR_ZMW_UL_SYMBOL_COL_WIDTH;
+      strTitle[42] = " " + stData.stSettingsData.dbLSymbolColWidth + " ";
+      strTitle[43] = Properties.Resources.STR_ZMW_UL_PRODUCTNAME_COL_WIDTH;
+      strTitle[44] = " " + stData.stSettingsData.dbLProductNameColWidth + " ";
+      strTitle[45] = Properties.Resources.STR_ZMW_UL_SYMBOL_SIZE;
+      strTitle[46] = " " + stData.stSettingsData.dbLSymbolSize + " ";
+      strTitle[47] = Properties.Resources.STR_ZMW_UL_PRODUCTNAME_SIZE;
+      strTitle[48] = " " + stData.stSettingsData.dbLProductNameSize + " ";
+
+      // 単位名称
+      strTitle[49] = Properties.Resources.STR_ZMW_UNITNAME_SIZE;
+      strTitle[50] = " " + stData.stSettingsData.dbUnitNameSize + " ";
+
+      // 枠の行
+      int iFrameCount = stData.iclRowCountInFrame.Count;
+      // One header line plus two lines per frame. For example, 3 frames give 7 lines: the header,
+      // then upper and lower for frame 0, then frame 1, then frame 2.
+      string[] strRowCountInFrame = new string[(iFrameCount * 2) + 1];
+      for (ii = 0; ii < strRowCountInFrame.Length; ii++)
+      {
+        strRowCountInFrame[ii] = "";
+      }
+
+      // Index 0 holds the section header, so the frame values start at 1 and advance by 2 for each
+      // frame.
+      int iRowIdx = 1;
+      strRowCountInFrame[0] = Properties.Resources.STR_IMP_ROW_COUNT_IN_FRAME;
+      for (int jj = 0; jj < iFrameCount; jj++)
+      {
+        strRowCountInFrame[iRowIdx] = " " + stData.iclRowCountInFrame[jj].iUpperRowCount + " ";
+        strRowCountInFrame[iRowIdx + 1] = " " + stData.iclRowCountInFrame[jj].iLowerRowCount + " ";
+        iRowIdx = iRowIdx + 2;
+      }
+
+      // プロットリスト
+      string[] strPlotList = new string[stData.iclPlotListData.Count + 1];
+      for (ii = 0; ii < strPlotList.Length; ii++)
+      {
+        strPlotList[ii] = "";
+      }
+
+      string strSp = ",";
+      string strBool;
+
+      strPlotList[0] = Properties.Resources.STR_IMP_PLOTLIST_DATALIST;
+
+      for (int jj = 1; jj < stData.iclPlotListData.Count + 1; jj++)
+      {
+        // Field 0 joins position and row name with "-". Import splits it at the last "-" and keeps
+        // exactly two characters after it as the row name.
+        strPlotList[jj] = "\"" + stData.iclPlotListData[jj - 1].strPosition + "-" + stData.iclPlotListData[jj - 1].strRowName + "\"" + strSp;
+        strPlotList[jj] = strPlotList[jj] + "\"" + stData.iclPlotListData[jj - 1].srtSymbol + "\"" + strSp;
+        strPlotList[jj] = strPlotList[jj] + "\"" + stData.iclPlotListData[jj - 1].strUnitName + "\"" + strSp;
+        strPlotList[jj] = strPlotList[jj] + "\"" + stData.iclPlotListData[jj - 1].strProductName + "\"" + strSp;
+        strPlotList[jj] = strPlotList[jj] + "\"" + stData.iclPlotListData[jj - 1].strDXFFile + "\"" + strSp;
+        strPlotList[jj] = strPlotList[jj] + "\"" + stData.iclPlotListData[jj - 1].strBrightScope + "\"" + strSp;
+        // Flags are written as "1" or "0". Import treats only "1" as true.
+        if (stData.iclPlotListData[jj - 1].bIsBrightScopeDisplay == true)
+        {
+          strBool = "1";
+        }
+        else
+        {
+          strBool = "0";
+        }
+        strPlotList[jj] = strPlotList[jj] + "\"" + strBool + "\"" + strSp;
+
+        if (stData.iclPlotListData[jj - 1].bIsDisplayEquivalent == true)
+        {
+          strBool = "1";
+        }
+        else
+        {
+          strBool = "0";
+        }
+        strPlotList[jj] = strPlotList[jj] + "\"" + strBool + "\"" + strSp;
+
+        if (stData.iclPlotListData[jj - 1].bIsDisplayPlot == true)
+        {
+          strBool = "1";
+        }
+        else
+        {
+          strBool = "0";
+        }
+        strPlotList[jj] = strPlotList[jj] + "\"" + strBool + "\"" + strSp;
+
+        strPlotList[jj] = strPlotList[jj] + "\"" + stData.iclPlotListData[jj - 1].dblScale + "\"" + strSp;
+        // strSpec must hold at least 10 entries. Fewer makes the indexer throw, and Export then
+        // logs the error and returns false.
+        for (int kk = 0; kk < 10; kk++)
+        {
+          strPlotList[jj] = strPlotList[jj] + "\"" + stData.iclPlotListData[jj - 1].strSpec[kk] + "\"" + strSp;
+        }
+
+        strPlotList[jj] = strPlotList[jj] + "\"" + stData.iclPlotListData[jj - 1].dbPlotX + "\"" + strSp;
+        strPlotList[jj] = strPlotList[jj] + "\"" + stData.iclPlotListData[jj - 1].dbPlotY + "\"" + strSp;
+        strPlotList[jj] = strPlotList[jj] + "\"" + stData.iclPlotListData[jj - 1].dbSpecX + "\"" + strSp;
+        // The last field has no trailing comma, which gives 24 fields in total: 1 position, 5
+        // strings, 3 flags, 1 scale, 10 specs and 4 offsets.
+        strPlotList[jj] = strPlotList[jj] + "\"" + stData.iclPlotListData[jj - 1].dbSpecY + "\"";
+      }
+
+      // 図面タイトル
+      string[] strTitleTitle = new string[4]
+                                {
+                                    "",
+                                    "",
+                                    "",
+                                    ""
+                                };
+      strTitleTitle[0] = Properties.Resources.STR_IMP_TITLE;
+      strTitleTitle[1] = stData.strTitle;
+
+      strTitleTitle[2] = Properties.Resources.STR_IMP_TITLE_DATE;
+      strTitleTitle[3] = stData.strDate;
+
+      try
+      {
+        // The false argument overwrites any existing file rather than appending to it.
+        StreamWriter sw = new StreamWriter(strPath, false, Encoding.GetEncoding("shift_jis"));
+        for (int ii1 = 0; ii1 < strTitle.Length; ii1++)
+        {
+          sw.WriteLine(strTitle[ii1]);
+        }
+
+        for (int ii2 = 0; ii2 < strRowCountInFrame.Length; ii2++)
+        {
+          sw.WriteLine(strRowCountInFrame[ii2]);
+        }
+
+        for (int ii3 = 0; ii3 < strPlotList.Length; ii3++)
+        {
+          sw.WriteLine(strPlotList[ii3]);
+        }
+
+        for (int ii4 = 0; ii4 < strTitleTitle.Length; ii4++)
+        {
+          sw.WriteLine(strTitleTitle[ii4]);
+        }
+        sw.Close();
+
+        return (true);
+      }
+      catch (Exception error)
+      {
+        Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, error.Source, error.Message);
+
+        return (false);
+      }
+    }
+
+    /// <summary>
+    /// Importファイル読込みメソッド
+    /// </summary>
+    /// <param name="strPath">設定ファイルパス</param>
+    /// <param name="bResult">true:成功 false:失敗</param>
+    /// <returns>設定情報</returns>
+    public static stImportInfo Import(string strPath, out bool bResult)
+    {
+      stImportInfo stData = new stImportInfo();
+      stData.iclPlotListData = new System.Collections.Generic.List<stPlotListDataInfo>();
+      stData.iclRowCountInFrame = new System.Collections.Generic.List<stPlotListFrameRowInfo>();
+
+      try
+      {
+        // The whole file is buffered first, because later sections are located by searching for
+        // their header lines.
+        StreamReader sr = new StreamReader(strPath, Encoding.GetEncoding("shift_jis"));
+        List<string> strBuf = new List<string>();
+
+        while (sr.EndOfStream == false)
+        {
+          strBuf.Add(sr.ReadLine());
+        }
+        sr.Close();
+
+        // ZMWバージョン
+        if (strBuf[0] == Properties.Resources.STR_IMP_ZMW_VERSION)
+        {
+          string strVersion = strBuf[0].Replace("\"", "");
+          stData.stSettingsData.strVersion = strVersion;
+        }
+
+        // 図面サイズ
+        if (strBuf[1] == Properties.Resources.STR_ZMW_DRAW_SIZE)
+        {
+          string strDrawingSize = strBuf[2].Replace("\"", "");
+          stData.stSettingsData.iDrawingSize = Utility.ConvDrawingSizeToInt(strDrawingSize);
+        }
+
+        // 図面サイズ詳細
+        if (strBuf[3] == Properties.Resources.STR_ZMW_DRAW_SIZE_DETAIL)
+        {
+          strBuf[4] = strBuf[4].Trim();
+          stData.stSettingsData.iDrawingAreaX = int.Parse(strBuf[4]);
+          strBuf[5] = strBuf[5].Trim();
+          stData.stSettingsData.iDrawingAreaY = int.Parse(strBuf[5]);
+        }
+
+        // フレーム横表示回数
+        if (strBuf[6] == Properties.Resources.STR_ZMW_FRAME_COUNT)
+        {
+          strBuf[7] = strBuf[7].Trim();
+          stData.stSettingsData.iFrameCountX = int.Parse(strBuf[7]);
+          strBuf[8] = strBuf[8].Trim();
+          stData.stSettingsData.iFrameCountY = int.Parse(strBuf[8]);
+        }
+
+        // 作図開始位置
+        if (strBuf[9] == Properties.Resources.STR_ZMW_DRAW_START_POSITION)
+        {
+          strBuf[10] = strBuf[10].Trim();
+          stData.stSettingsData.dbStartPosX = double.Parse(strBuf[10]);
+          strBuf[11] = strBuf[11].Trim();
+          stData.stSettingsData.dbStartPosY = double.Parse(strBuf[11]);
+        }
+
+        // フレーム枠の表示
+        if (strBuf[12] == Properties.Resources.STR_ZMW_FRAME_DISPLAY)
+        {
+          bool blsFrameDisplay;
+          // Only an exact "yes" gives true. Any other text, including different casing or padding,
+          // gives false.
+          if (strBuf[13] == "yes")
+          {
+            blsFrameDisplay = true;
+          }
+          else
+          {
+            blsFrameDisplay = false;
+          }
+
+          stData.stSettingsData.blsFrameDisplay = blsFrameDisplay;
+        }
+
+        // フレームサイズ
+        if (strBuf[14] == Properties.Resources.STR_ZMW_FRAME_SIZE)
+        {
+          strBuf[15] = strBuf[15].Trim();
+          stData.stSettingsData.dbFrameSizeX = double.Parse(strBuf[15]);
+          strBuf[16] = strBuf[16].Trim();
+          stData.stSettingsData.dbFrameSizeY = double.Parse(strBuf[16]);
+        }
+
+        // 上行横寸法（記号の列）
+        if (strBuf[17] == Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_COL_WIDTH)
+        {
+          strBuf[18] = strBuf[18].Trim();
+          stData.stSettingsData.dbULargeSymbolColWidth = double.Parse(strBuf[18]);
+        }
+
+        // 上行記号の大きさ
+        if (strBuf[19] == Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_SIZE)
+        {
+          strBuf[20] = strBuf[20].Trim();
+          stData.stSettingsData.dbULargeSymbolSize = double.Parse(strBuf[20]);
+        }
+
+        // 上行行数
+        if (strBuf[21] == Properties.Resources.STR_ZMW_UL_ROW_COUNT)
+        {
+          strBuf[22] = strBuf[22].Trim();
+          stData.stSettingsData.iURowCount = int.Parse(strBuf[22]);
+        }
+
+        // 上行1行の高さ
+        if (strBuf[23] == Properties.Resources.STR_ZMW_UL_ROW_HEIGHT)
+        {
+          strBuf[24] = strBuf[24].Trim();
+          stData.stSettingsData.dbURowHeight = double.Parse(strBuf[24]);
+        }
+
+        // 上行横寸度（品番名称の列）
+        if (strBuf[25] == Properties.Resources.STR_ZMW_UL_SYMBOL_COL_WIDTH)
+        {
+          strBuf[26] = strBuf[26].Trim();
+          stData.stSettingsData.dbUSymbolColWidth = double.Parse(strBuf[26]);
+        }
+
+        // 上行品番名称の大きさ
+        if (strBuf[27] == Properties.Resources.STR_ZMW_UL_PRODUCTNAME_COL_WIDTH)
+        {
+          strBuf[28] = strBuf[28].Trim();
+          stData.stSettingsData.dbUProductNameColWidth = double.Parse(strBuf[28]);
+        }
+
+        // 上行データ部記号の大きさ
+        if (strBuf[29] == Properties.Resources.STR_ZMW_UL_SYMBOL_SIZE)
+        {
+          strBuf[30] = strBuf[30].Trim();
+          stData.stSettingsData.dbUSymbolSize = double.Parse(strBuf[30]);
+        }
+
+        // 上行データ部品番名称の大きさ
+        if (strBuf[31] == Properties.Resources.STR_ZMW_UL_PRODUCTNAME_SIZE)
+        {
+          strBuf[32] = strBuf[32].Trim();
+          stData.stSettingsData.dbUProductNameSize = double.Parse(strBuf[32]);
+        }
+
+        // 下行横寸法（記号の列）
+        if (strBuf[33] == Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_COL_WIDTH)
+        {
+          strBuf[34] = strBuf[34].Trim();
+          stData.stSettingsData.dbLLargeSymbolColWidth = double.Parse(strBuf[34]);
+        }
+
+        // 下行記号の大きさ
+        if (strBuf[35] == Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_SIZE)
+        {
+          strBuf[36] = strBuf[36].Trim();
+          stData.stSettingsData.dbLLargeSymbolSize = double.Parse(strBuf[36]);
+        }
+
+        // 下行行数
+        if (strBuf[37] == Properties.Resources.STR_ZMW_UL_ROW_COUNT)
+        {
+          strBuf[38] = strBuf[38].Trim();
+          stData.stSettingsData.iLRowCount = int.Parse(strBuf[38]);
+        }
+
+        // 下行1行の高さ
+        if (strBuf[39] == Properties.Resources.STR_ZMW_UL_ROW_HEIGHT)
+        {
+          strBuf[40] = strBuf[40].Trim();
+          stData.stSettingsData.dbLRowHeight = double.Parse(strBuf[40]);
+        }
+
+        // 下行横寸度（品番名称の列）
+        if (strBuf[41] == Properties.Resources.STR_ZMW_UL_SYMBOL_COL_WIDTH)
+        {
+          strBuf[42] = strBuf[42].Trim();
+          stData.stSettingsData.dbLSymbolColWidth = double.Parse(strBuf[42]);
+        }
+
+        // 下行品番名称の大きさ
+        if (strBuf[43] == Properties.Resources.STR_ZMW_UL_PRODUCTNAME_COL_WIDTH)
+        {
+          strBuf[44] = strBuf[44].Trim();
+          stData.stSettingsData.dbLProductNameColWidth = double.Parse(strBuf[44]);
+        }
+
+        // 下行データ部記号の大きさ
+        if (strBuf[45] == Properties.Resources.STR_ZMW_UL_SYMBOL_SIZE)
+        {
+          strBuf[46] = strBuf[46].Trim();
+          stData.stSettingsData.dbLSymbolSize = double.Parse(strBuf[46]);
+        }
+
+        // 下行データ部品番名称の大きさ
+        if (strBuf[47] == Properties.Resources.STR_ZMW_UL_PRODUCTNAME_SIZE)
+        {
+          strBuf[48] = strBuf[48].Trim();
+          stData.stSettingsData.dbLProductNameSize = double.Parse(strBuf[48]);
+        }
+
+        // 単位名称
+        if (strBuf[49] == Properties.Resources.STR_ZMW_UNITNAME_SIZE)
+        {
+          strBuf[50] = strBuf[50].Trim();
+          stData.stSettingsData.dbUnitNameSize = double.Parse(strBuf[50]);
+        }
+
+        // 枠の行数
+        int intStartIndex = strBuf.FindIndex(x => x == Properties.Resources.STR_IMP_ROW_COUNT_IN_FRAME) + 1;
+        int intEndIndex = strBuf.FindIndex(x => x == Properties.Resources.STR_IMP_PLOTLIST_DATALIST);
+        int iRowCount = 0;
+        for (int ii = intStartIndex; ii < intEndIndex; ii = ii + 2)
+        {
+          strBuf[ii] = strBuf[ii].Trim();
+          strBuf[ii + 1] = strBuf[ii + 1].Trim();
+          stPlotListFrameRowInfo stFrame;
+          stFrame.iUpperRowCount = int.Parse(strBuf[ii]);
+          iRowCount = iRowCount + stFrame.iUpperRowCount;
+          stFrame.iLowerRowCount = int.Parse(strBuf[ii + 1]);
+          iRowCount = iRowCount + stFrame.iLowerRowCount;
+          stData.iclRowCountInFrame.Add(stFrame);
+        }
+
+        // プロットリストデータ
+        int intStartIndex2 = strBuf.FindIndex(x => x == Properties.Resources.STR_IMP_PLOTLIST_DATALIST) + 1;
+        // Plot lines are consumed frame by frame. Each frame takes upper + lower lines, and
+        // intStartIndex2 moves forward by that amount. If the file has fewer plot lines than the
+        // counts sum to, indexing throws and bResult becomes false.
+        for (int ii = 0; ii < stData.iclRowCountInFrame.Count; ii++)
+        {
+          int iRows = stData.iclRowCountInFrame[ii].iUpperRowCount + stData.iclRowCountInFrame[ii].iLowerRowCount;
+          List<string> strTitleTitle = new List<string>();
+          for (int jj = intStartIndex2; jj < intStartIndex2 + iRows; jj++)
+          {
+            strTitleTitle.Add(strBuf[jj]);
+          }
+
+          for (int kk = 0; kk < iRows; kk++)
+          {
+            stPlotListDataInfo stPlotListDataInfo = new stPlotListDataInfo();
+            // A line with more than 24 fields overflows this array. The resulting exception ends
+            // the whole import with bResult = false.
+            string[] strPlotData = new string[24]
+                                        {
+                                            "",
+                                            "",
+                                            "",
+                                            "",
+                                            "",
+                                            "",
+                                            "",
+                                            "",
+                                            "",
+                                            "",
+                                            "",
+                                            "",
+                                            "",
+                                            "",
+                                            "",
+                                            "",
+                                            "",
+                                            "",
+                                            "",
+                                            "",
+                                            "",
+                                            "",
+                                            "",
+                                            ""
+                                        };
+            StringBuilder strAllBuf = new StringBuilder();
+
+            // A small quoted-field scanner. blCheck is true while inside quotes, so a comma inside
+            // quotes stays part of the field. A field is stored, quotes included, when its closing
+            // quote is reached.
+            bool blCheck = false;
+            int iCommaCount = 0;
+            for (int mm = 0; mm < strTitleTitle[kk].Length; mm++)
+            {
+              Char c1 = strTitleTitle[kk][mm];
+              if (c1 == '"')
+              {
+                strAllBuf.Append(c1);
+                if (blCheck == false)
+                {
+                  blCheck = true;
+                }
+                else
+                {
+                  blCheck = false;
+                  strPlotData[iCommaCount] = strAllBuf.ToString();
+                  strAllBuf.Clear();
+                  iCommaCount++;
+                }
+              }
+              else if (c1 == ',')
+              {
+                // A comma outside quotes that is not followed by a quote marks an empty unquoted
+                // field, and that slot is left as "". A comma followed by a quote is only a
+                // separator.
+                if (blCheck == true)
+                {
+                  strAllBuf.Append(c1);
+                }
+                else
+                {
+                  // A trailing comma at the end of the line counts as one more empty field.
+                  if (mm == strTitleTitle[kk].Length - 1)
+                  {
+                    if (c1 == '"')
+                    {
+                      strAllBuf.Append(c1);
+                      strPlotData[iCommaCount] = strAllBuf.ToString();
+                      strAllBuf.Clear();
+                      iCommaCount++;
+                    }
+                    else
+                    {
+                      strPlotData[iCommaCount] = "";
+                      strAllBuf.Clear();
+                      iCommaCount++;
+                    }
+                  }
+                  else
+                  {
+                    if (strTitleTitle[kk][mm + 1] != '"')
+                    {
+                      strPlotData[iCommaCount] = "";
+                      strAllBuf.Clear();
+                      iCommaCount++;
+                    }
+                  }
+                }
+              }
+              else
+              {
+                if (blCheck == true)
+                {
+                  strAllBuf.Append(c1);
+                  if (c1 == '"')
+                  {
+                    strPlotData[iCommaCount] = strAllBuf.ToString();
+                    strAllBuf.Clear();
+                    blCheck = false;
+                    iCommaCount++;
+                  }
+                }
+              }
+            }
+
+            // Quotes are removed only after splitting. This is why the scanner keeps them while it
+            // collects a field.
+            for (int nn = 0; nn < strPlotData.Length; nn++)
+            {
+              strPlotData[nn] = strPlotData[nn].Replace("\"", "");
+            }
+
+            // 位置
+            int ii1 = 0;
+            // LastIndexOf is used so that a position containing "-" still splits correctly. For
+            // example, "A-1-UP" gives the position "A-1" and the row name "UP".
+            ii1 = strPlotData[0].LastIndexOf('-');
+            if (ii1 != -1)
+            {
+              stPlotListDataInfo.strPosition = strPlotData[0].Substring(0, ii1);
+            }
+            else
+            {
+              stPlotListDataInfo.strPosition = "";
+              ii1 = 0;
+            }
+
+            // 行名称
+            if (ii1 > 0)
+            {
+              stPlotListDataInfo.strRowName = strPlotData[0].Substring(ii1 + 1, 2);
+            }
+            else
+            {
+              stPlotListDataInfo.strRowName = "";
+            }
+            stPlotListDataInfo.srtSymbol = strPlotData[1];
+            stPlotListDataInfo.strUnitName = strPlotData[2];
+            stPlotListDataInfo.strProductName = strPlotData[3];
+            stPlotListDataInfo.strDXFFile = strPlotData[4];
+            stPlotListDataInfo.strBrightScope = strPlotData[5];
+
+            // 機種規格図
+            if (strPlotData[6] == "1")
+            {
+              stPlotListDataInfo.bIsBrightScopeDisplay = true;
+            }
+            else
+            {
+              stPlotListDataInfo.bIsBrightScopeDisplay = false;
+            }
+
+            // 換算図
+            if (strPlotData[7] == "1")
+            {
+              stPlotListDataInfo.bIsDisplayEquivalent = true;
+            }
+            else
+            {
+              stPlotListDataInfo.bIsDisplayEquivalent = false;
+            }
+
+            // プロット図
+            if (strPlotData[8] == "1")
+            {
+              stPlotListDataInfo.bIsDisplayPlot = true;
+            }
+            else
+            {
+              stPlotListDataInfo.bIsDisplayPlot = false;
+            }
+
+            // スケール
+            stPlotListDataInfo.dblScale = double.Parse(strPlotData[9]);
+
+
+            // 仕様値
+            stPlotListDataInfo.strSpec = new string[10] { "", "", "", "", "", "", "", "", "", "" };
+            // Fields 10 to 19 hold the 10 spec values, and fields 20 to 23 hold the offsets that
+            // follow.
+            int iStart = 10;
+            for (int ii2 = 0; ii2 < 10; ii2++)
+            {
+              stPlotListDataInfo.strSpec[ii2] = strPlotData[iStart];
+              iStart++;
+            }
+
+            // Xオフセット
+            stPlotListDataInfo.dbPlotX = double.Parse(strPlotData[20]);
+
+            // Yオフセット
+            stPlotListDataInfo.dbPlotY = double.Parse(strPlotData[21]);
+
+            // X仕様値
+            stPlotListDataInfo.dbSpecX = double.Parse(strPlotData[22]);
+
+            // Y仕様値
+            stPlotListDataInfo.dbSpecY = double.Parse(strPlotData[23]);
+
+            stData.iclPlotListData.Add(stPlotListDataInfo);
+          }
+          intStartIndex2 = intStartIndex2 + iRows;
+        }
+
+        // 図面タイトル
+        intStartIndex = strBuf.FindIndex(x => x == Properties.Resources.STR_IMP_TITLE) + 1;
+        // The title and the date are each the line right after their header line.
+        stData.strTitle = strBuf[intStartIndex];
+
+        // 作図日
+        intStartIndex = strBuf.FindIndex(x => x == Properties.Resources.STR_IMP_TITLE_DATE) + 1;
+        stData.strDate = strBuf[intStartIndex];
+
+        bResult = true;
+        return (stData);
+      }
+      catch (Exception error)
+      {
+        // On any failure, the partly filled data is still returned, with both lists non-null.
+        // Callers must check bResult before using it.
+        Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, error.Source, error.Message);
+
+        bResult = false;
+        return (stData);
+      }
+    }
+
+    /// <summary>
+    /// 設定ファイル読込み可能判定メソッド
+    /// </summary>
+    /// <param name="strFilePath">設定ファイルパス</param>
+    /// <returns>true:成功 false:失敗</returns>
+    public static bool ImportFileExist(string strFilePath)
+    {
+      // A null path is handled here so that only a real path reaches File.Exists.
+      if (strFilePath == null)
+      {
+        return (false);
+      }
+      else
+      {
+        if (File.Exists(strFilePath) == false)
+        {
+          return (false);
+        }
+      }
+      return (true);
+    }
+  }
+}
