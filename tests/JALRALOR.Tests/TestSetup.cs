@@ -1,0 +1,31 @@
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Text;
+
+namespace JALRALOR.Tests
+{
+    // テスト共通の準備と補助
+    internal static class TestSetup
+    {
+        // プログラム本体は .NET Framework 上で Shift-JIS を使う。net10.0 ではコードページを登録する。
+        [ModuleInitializer]
+        internal static void Init()
+        {
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+        }
+
+        // 作業用フォルダを作る
+        internal static string NewDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "jalralor-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        // 本体のコードは "\\" でパスをつなぐ。Linux ではその名前のファイルを作る。
+        internal static string WinPath(string dir, string name)
+        {
+            return dir + "\\" + name;
+        }
+    }
+}
