@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Text;
@@ -12,6 +13,8 @@ namespace JALRALOR.Tests
         internal static void Init()
         {
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+            // Utility.ErrorLogger の書き出し先（LocalApplicationData）をホームの外へ向ける
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", NewDir());
         }
 
         // 作業用フォルダを作る
@@ -26,6 +29,12 @@ namespace JALRALOR.Tests
         internal static string WinPath(string dir, string name)
         {
             return dir + "\\" + name;
+        }
+
+        // 本体と同じ Shift-JIS で行を書く
+        internal static void WriteSjis(string path, params string[] lines)
+        {
+            File.WriteAllLines(path, lines, Encoding.GetEncoding("shift_jis"));
         }
     }
 }
