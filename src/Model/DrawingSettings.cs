@@ -11,25 +11,12 @@ namespace JALRALOR.Model
         /// This is a public mutable struct field. Editing it directly bypasses the properties, and
         /// copying it gives an independent copy.
         /// </summary>
-        public stDrawSettingsData stDrawingSetting;
-
-        public struct stDrawSettingsData
-        {
-            public int iDrawingSize;                    //作図サイズ
-            public int iFrameCountX;                    //割付表数（横）
-            public int iFrameCountY;                    //割付表数（縦）
-            public double dbStartPosX;                  //開始位置（横）
-            public double dbStartPosY;                  //開始位置（縦）
-            public bool bIsDispalyFrame;                //枠表示有無
-            public double dbFrameSizeX;                 //枠横座標
-            public double dbFrameSizeY;                 //枠縦座標
-            public bool bAuto;                          //自動設定フラグ
-        }
+        public SettingsManager.stDrawingSettings stDrawingSetting;
 
         public DrawingSettings()
         {
             // All fields start at their defaults: zero counts, zero sizes, false flags.
-            stDrawingSetting = new stDrawSettingsData();
+            stDrawingSetting = new SettingsManager.stDrawingSettings();
         }
 
         /// <summary>

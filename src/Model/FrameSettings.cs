@@ -10,48 +10,12 @@ namespace JALRALOR.Model
         /// This is a public struct field. Callers can change members in place, which skips the
         /// property setters.
         /// </summary>
-        public stFrameSettingsData stFrameSettings;
-
-        public struct stFrameSettingsData
-        {
-            public bool bIsAvailableUpperLargeSymbolColumn;                         //上段大枠記号列の有無
-            /// <summary>
-            /// The field comments call these values enlargement ratios, not absolute widths.
-            /// </summary>
-            public double dblUpperLargeSymbolColWidth;                              //上段大枠記号列の横肥大率
-            public double dblUpperLargeSymbolStringHeight;                          //上段大枠記号文字サイズ
-
-            /// <summary>
-            /// No lower bound is checked, so zero or negative row counts are stored as they are.
-            /// </summary>
-            public int iUpperRowCount;                                              //上段行数
-            public double dblUpperRowHeight;                                        //上段行高さ
-            public double dblUpperRowSymbolColWidth;                                //上段行の記号列横拡大率
-            public double dblUpperRowProductColWidth;                               //上段行の機器列横拡大率
-            public double dblUpperRowSymbolStringHeight;                            //上段行記号部文字サイズ
-            public double dblUpperRowProductStringHeight;                           //上段行機器部文字サイズ
-
-            public bool bIsAvailableLowerLargeSymbolColumn;                         //下段大枠記号列の有無
-            public double dblLowerLargeSymbolColWidth;                              //下段大枠記号列の横肥大率
-            public double dblLowerLargeSymbolStringHeight;                          //下段大枠記号文字サイズ
-
-            public int iLowerRowCount;                                              //下段行数
-            public double dblLowerRowHeight;                                        //下段行高さ
-            public double dblLowerRowSymbolColWidth;                                //下段行の記号列横拡大率
-            public double dblLowerRowProductColWidth;                               //下段行の機器列横拡大率
-            public double dblLowerRowSymbolStringHeight;                            //下段行記号部文字サイズ
-            public double dblLowerRowProductStringHeight;                           //下段行機器部文字サイズ
-
-            /// <summary>
-            /// A single text height is shared by the upper and lower blocks.
-            /// </summary>
-            public double dblUnitStringHight;                                       //機器名文字サイズ
-        }
+        public SettingsManager.stFrameSettings stFrameSettings;
 
         public FrameSettings()
         {
             // All fields start at their defaults: no large symbol columns, zero rows, zero sizes.
-            stFrameSettings = new stFrameSettingsData();
+            stFrameSettings = new SettingsManager.stFrameSettings();
         }
 
         public bool DispUpperLargSymbol
@@ -300,7 +264,7 @@ namespace JALRALOR.Model
         /// <summary>
         /// This has an empty body, so calling it changes no settings whatever the arguments are.
         /// </summary>
-        public void SetRowSettings(int iRow, stFrameSettingsData stSettings)
+        public void SetRowSettings(int iRow, SettingsManager.stFrameSettings stSettings)
         {
 
         }

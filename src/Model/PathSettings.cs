@@ -5,16 +5,10 @@ namespace JALRALOR.Model
     /// </summary>
     class PathSettings
     {
-        public struct stPathSettings
-        {
-            public string str1stPath;                     //第一プロット 
-            public string str2ndPath;                     //第二プロット 
-        };
-
         public PathSettings()
         {
             // This creates the struct with both paths null.
-            stPathData = new stPathSettings();
+            stPathData = new SettingsManager.stPathSettings();
         }
         public string FirstPath
         {
@@ -42,7 +36,7 @@ namespace JALRALOR.Model
             }
         }
 
-        private stPathSettings stPathData;
+        internal SettingsManager.stPathSettings stPathData;
     }
 
 }
