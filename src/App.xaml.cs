@@ -130,9 +130,13 @@ namespace JALRALOR
             // Model作成 
             MdlTitleMgr = TitleManager.Instance;
             MdlSettingsMgr = SettingsManager.Instance;
+            SetUserConfig();                    // ユーザーコンフィグ情報を反映（他の Model 作成前）
             MdlPlotListMgr = PlotListManager.Instance;
             MdlSearchingMgr = SearchingManager.Instance;
             MdlAllPreviewMgr = AllPreviewManager.Instance;
+            MdlAllPreviewMgr.ImportFilePath = this.wUserConig.mUserImportFilePath;
+            MdlAllPreviewMgr.SettingsFilePath = this.wUserConig.mUserSettingsFilePath;
+            MdlAllPreviewMgr.DXFFilePath = this.wUserConig.mUserDxfFileExportPath;
 
             // ViewModel作成処理
             VMTitleEdit = new TitleEditViewModel();
@@ -140,6 +144,53 @@ namespace JALRALOR
             VMPlotList = new PlotListViewModel();
             VMSearch = new SearchingViewModel();
             VMMainWindow = new MainWindowViewModel();
+        }
+
+        /// <summary>
+        /// ユーザーコンフィグ情報を設定管理クラスへ反映（SaveUserConfig の逆）
+        /// </summary>
+        private void SetUserConfig()
+        {
+            // 描画設定画面
+            SettingsManager.stDrawingSettings drawingSettingsData = MdlSettingsMgr.GetDrawSettingsData();
+            drawingSettingsData.iDrawingSize = this.wUserConig.mUserDrawingSize;
+            drawingSettingsData.iFrameCountX = this.wUserConig.mUserFrameCountX;
+            drawingSettingsData.iFrameCountY = this.wUserConig.mUserFrameCountY;
+            drawingSettingsData.bIsDispalyFrame = this.wUserConig.mUserFrameDisplay;
+            drawingSettingsData.dbFrameSizeX = this.wUserConig.mUserFrameSizeX;
+            drawingSettingsData.dbFrameSizeY = this.wUserConig.mUserFrameSizeY;
+            drawingSettingsData.dbStartPosX = this.wUserConig.mUserFrameStartX;
+            drawingSettingsData.dbStartPosY = this.wUserConig.mUserFrameStartY;
+            MdlSettingsMgr.SetDrawSettingsData(drawingSettingsData);
+
+            // 枠設定画面
+            SettingsManager.stFrameSettings frameSettingsData = MdlSettingsMgr.GetFrameSettingsData();
+            frameSettingsData.bIsAvailableUpperLargeSymbolColumn = this.wUserConig.mUserUpperLargeSymbol;
+            frameSettingsData.dblUpperLargeSymbolColWidth = this.wUserConig.mUserUpperLargeSymbolColumnWidth;
+            frameSettingsData.dblUpperLargeSymbolStringHeight = this.wUserConig.mUserUpperLargeSymbolStringHeight;
+            frameSettingsData.iUpperRowCount = this.wUserConig.mUserUpperRowCount;
+            frameSettingsData.dblUpperRowHeight = this.wUserConig.mUserUpperRowHeight;
+            frameSettingsData.dblUpperRowProductColWidth = this.wUserConig.mUserUpperRowProductColmunWidth;
+            frameSettingsData.dblUpperRowProductStringHeight = this.wUserConig.mUserUpperRowProductStringHeight;
+            frameSettingsData.dblUpperRowSymbolColWidth = this.wUserConig.mUserUpperRowSymbolColumnWidth;
+            frameSettingsData.dblUpperRowSymbolStringHeight = this.wUserConig.mUserUpperRowSymbolStringHeight;
+            frameSettingsData.bIsAvailableLowerLargeSymbolColumn = this.wUserConig.mUserLOWERLARGESymbol;
+            frameSettingsData.dblLowerLargeSymbolColWidth = this.wUserConig.mUserLOWERLARGESymbolColmunWidth;
+            frameSettingsData.dblLowerLargeSymbolStringHeight = this.wUserConig.mUserLOWERLARGESymbolStringHeight;
+            frameSettingsData.iLowerRowCount = this.wUserConig.mUserLOWERRowCount;
+            frameSettingsData.dblLowerRowHeight = this.wUserConig.mUserLOWERRowHeight;
+            frameSettingsData.dblLowerRowProductColWidth = this.wUserConig.mUserLOWERRowProductColmunWidth;
+            frameSettingsData.dblLowerRowProductStringHeight = this.wUserConig.mUserLOWERRowProductStringHeight;
+            frameSettingsData.dblLowerRowSymbolColWidth = this.wUserConig.mUserLOWERRowSymbolColmunWidth;
+            frameSettingsData.dblLowerRowSymbolStringHeight = this.wUserConig.mUserLOWERRowSymbolStringHeight;
+            frameSettingsData.dblUnitStringHight = this.wUserConig.mUserUnitNameStringHeight;
+            MdlSettingsMgr.SetFrameSettingsData(frameSettingsData);
+
+            // パス設定
+            SettingsManager.stPathSettings pathSettingsData = MdlSettingsMgr.GetPathSettingsData();
+            pathSettingsData.str1stPath = this.wUserConig.mUserDxfData1stPath;
+            pathSettingsData.str2ndPath = this.wUserConig.mUserDxfData2ndPath;
+            MdlSettingsMgr.SetPathSettingsData(pathSettingsData);
         }
 
         /// <summary>
