@@ -6,7 +6,6 @@ using WW.Cad.IO;
 using WW.Cad.Drawing.GDI;
 using JALRALOR.StaticClass;
 using C1.WPF.C1Report;
-using PageOrientationEnum = C1.WPF.C1Report.PageOrientationEnum;
 using JALRALOR.View;
 using System.Windows.Controls;
 using System.Windows.Media;
