@@ -5,11 +5,8 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Documents;
 using System.Windows.Media;
+using System.Windows.Interactivity;
 
-using WW.Cad.IO;
-using WW.Cad.Model;
-using WW.Cad.Model.Tables;
-using WW.Drawing;
 using WW.Math;
 
 using JALRALOR.StaticClass;
@@ -139,9 +136,9 @@ namespace JALRALOR.Model
                             int iKeta = 0;
                             iKeta = iFrameNo - (iFrameNo - 1);
 
-                            // iKeta is always 1, so iWhere is i * iFrameX + iFrameNo + j - 1, and
-                            // the child index used is iWhere - 1.
-                            int iWhere = i * iFrameX + iFrameNo - iKeta + j;
+                            // iKeta is always 1, so iWhere is i * iFrameX + j + 1: the frame's
+                            // place on this page, and the child index used is iWhere - 1.
+                            int iWhere = i * iFrameX + iKeta + j;
 
                             cnvFrame = (Canvas)cv.Children[iWhere - 1];
                         }
@@ -155,8 +152,6 @@ namespace JALRALOR.Model
 
                     if (lst.Count != 0)
                     {
-                        RoutedEventHandler onLoadRef = null;  // 表示ﾌﾚｰﾑ設定変更時、姿図の再中央ｲﾍﾞﾝﾄ用
-
                         double dBottomMarginTop = 0d;
                         double dBottomMarginBottom = 0d;
                         // フレームエリア変更
@@ -178,10 +173,10 @@ namespace JALRALOR.Model
                         {
                             if (iFrameNo > stDraw.iFrameCountX * stDraw.iFrameCountY )
                             {
-                                // iFrameNo - (iFrameNo - 1) is always 1, so nComp is j + 1. Frames
-                                // past the sheet therefore take their row counts and grid height
-                                // from the first row of frame data, by column.
-                                int nComp = iFrameNo - (iFrameNo - 1) + j;
+                                // iFrameNo - (iFrameNo - 1) is always 1, so nComp is i * iFrameX + j
+                                // + 1: the frame's place on this page, which indexes this page's
+                                // row counts and grid heights.
+                                int nComp = i * iFrameX + iFrameNo - (iFrameNo - 1) + j;
 
                                 dBottomMarginTop = Utility.ConvMiliToPix(stFrame.dblUpperRowHeight) * dbScale * lstPlotListFrameInRowData[nComp - 1].iUpperRowCount;
                                 dBottomMarginBottom = cnvFrame.Height - Utility.ConvMiliToPix(stFrame.dblLowerRowHeight) * dbScale * lstPlotListFrameInRowData[nComp - 1].iLowerRowCount;
@@ -220,7 +215,7 @@ namespace JALRALOR.Model
                                     int iKeta = 0;
                                     iKeta = iFrameNo - (iFrameNo - 1);
 
-                                    int iWhere = i * iFrameX + iFrameNo - iKeta + j;
+                                    int iWhere = i * iFrameX + iKeta + j;
 
                                     cv.Children[iWhere - 1] = cnvFrame;
                                 }
@@ -380,7 +375,13 @@ namespace JALRALOR.Model
                         if (!bPrint)
                         {
                             plotCtrl.Focusable = true;
-                            cnvPlotDrawArea.Loaded += onLoadRef;
+
+                            // ドラッグで姿図を移動（終了時に位置を lstPlotCD へ保存）
+                            MouseDragElementBehaviorEx dragPlot = new MouseDragElementBehaviorEx();
+                            dragPlot.ParentCanvas = cnvPlotDrawArea;
+                            dragPlot.TargetObject = plotCtrl;
+                            dragPlot.DragFinishedEvent += mouseDragPlot_DragFinishedEvent;
+                            Interaction.GetBehaviors(plotCtrl).Add(dragPlot);
                         }
 
                         // 追加
@@ -405,7 +406,7 @@ namespace JALRALOR.Model
                                 int iKeta = 0;
                                 iKeta = iFrameNo - (iFrameNo - 1);
 
-                                int iWhere = i * iFrameX + iFrameNo - iKeta + j;
+                                int iWhere = i * iFrameX + iKeta + j;
 
                                 cv.Children[iWhere - 1] = cnvFrame;
                             }
@@ -419,10 +420,6 @@ namespace JALRALOR.Model
 
                         if (data.strSpec != null && data.strSpec.Length > 0)
                         {
-                            RoutedEventHandler onLoadRef_Spec = null;  // 表示ﾌﾚｰﾑ設定変更時、姿図の再中央ｲﾍﾞﾝﾄ用
-
-                            
-
                             // 追加
                             Canvas cnvSpecFrame = new Canvas();
                             if (!bPrint)
@@ -436,7 +433,7 @@ namespace JALRALOR.Model
                                     int iKeta = 0;
                                     iKeta = iFrameNo - (iFrameNo - 1);
 
-                                    int iWhere = i * iFrameX + iFrameNo - iKeta + j;
+                                    int iWhere = i * iFrameX + iKeta + j;
 
                                     cnvSpecFrame = (Canvas)cv.Children[iWhere - 1];
                                 }
@@ -643,7 +640,12 @@ namespace JALRALOR.Model
 
                             if (!bPrint)
                             {
-                                cnvSpecFrame.Loaded += onLoadRef_Spec;
+                                // ドラッグで仕様を移動（終了時に位置を lstSpecCD へ保存）
+                                MouseDragElementBehaviorEx dragSpec = new MouseDragElementBehaviorEx();
+                                dragSpec.ParentCanvas = cnvSpecDrawArea;
+                                dragSpec.TargetObject = tbxSpec;
+                                dragSpec.DragFinishedEvent += mouseDragSpec_DragFinishedEvent;
+                                Interaction.GetBehaviors(tbxSpec).Add(dragSpec);
                             }
 
                             // 仕様書追加
@@ -661,7 +663,7 @@ namespace JALRALOR.Model
                                     int iKeta = 0;
                                     iKeta = iFrameNo - (iFrameNo - 1);
 
-                                    int iWhere = i * iFrameX + iFrameNo - iKeta + j;
+                                    int iWhere = i * iFrameX + iKeta + j;
 
                                     cv.Children[iWhere - 1] = cnvSpecFrame;
                                 }

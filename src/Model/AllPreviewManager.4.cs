@@ -308,8 +308,9 @@ namespace JALRALOR.Model
 				dbCurrentScale = (dbCurrentScale + 2) / 100;
 
 				// The check runs on the size before the 2% growth, and IsCanZoom applies the 1.02
-				// factor itself, so the size is only changed after it is known to fit.
-				bool bResult = IsCanZoom(iFrameNo - 1, conPlot.Width, conPlot.Height);
+				// factor itself, so the size is only changed after it is known to fit. The stored
+				// area and position are divided by the preview scale, so the on-screen size is too.
+				bool bResult = IsCanZoom(iFrameNo - 1, conPlot.Width / AllPreviewScale, conPlot.Height / AllPreviewScale);
 				if (bResult == false)
 				{
 					e.Handled = true;

@@ -13,7 +13,6 @@ using WW.Math;
 using WW.Cad.Model.Tables;
 using WW.Cad.Model;
 using WW.Cad.Model.Entities;
-using WW.Cad.IO;
 
 namespace JALRALOR.Model
 {
@@ -45,6 +44,9 @@ namespace JALRALOR.Model
             stInitData.dbFrameSizeX = ImportData.stSettingsData.dbFrameSizeX;
             stInitData.dbFrameSizeY = ImportData.stSettingsData.dbFrameSizeY;
             SettingsManager.stFrameSettings stFrameSetting = new SettingsManager.stFrameSettings();
+            // 入力ファイルに大記号列の有無はないので、現在の設定を引き継ぐ
+            stFrameSetting.bIsAvailableUpperLargeSymbolColumn = mSettingsMgr.GetFrameSettingsData().bIsAvailableUpperLargeSymbolColumn;
+            stFrameSetting.bIsAvailableLowerLargeSymbolColumn = mSettingsMgr.GetFrameSettingsData().bIsAvailableLowerLargeSymbolColumn;
             stFrameSetting.dblUpperLargeSymbolColWidth = ImportData.stSettingsData.dbULargeSymbolColWidth;
             stFrameSetting.dblUpperLargeSymbolStringHeight = ImportData.stSettingsData.dbULargeSymbolSize;
             stFrameSetting.iUpperRowCount = ImportData.stSettingsData.iURowCount;
@@ -373,6 +375,121 @@ namespace JALRALOR.Model
         }
 
         /// <summary>
+        /// 全景プレビューを描画する（印刷時は１ページ分）
+        /// </summary>
+        /// <param name="cnvCanvas">描画先のキャンバス（この中へ描く）</param>
+        /// <param name="iStartFramePos">印刷：ページ先頭の枠（０始まり）</param>
+        /// <param name="iPrintFrameNum">印刷：ページの枠数</param>
+        /// <param name="bPrint">印刷区分</param>
+        public void DrawAllPreview(ref Canvas cnvCanvas, int iStartFramePos, int iPrintFrameNum, bool bPrint)
+        {
+            SettingsManager.stDrawingSettings drawData = mSettingsMgr.GetDrawSettingsData();
+
+            // 倍率（DrawOneFrame と同じ：プレビューは表示倍率、印刷は 0.95）
+            double dbScale = bPrint ? 0.95 : AllPreviewScale;
+
+            //プロット一覧の情報を取得
+            List<PlotListManager.stRowData> lstPlotListData;
+            List<PlotListManager.stPlotListRowData> lstPlotListFrameRowData;
+            mPlotListMgr.GetPlotListFrameInRowData(out lstPlotListFrameRowData);
+
+            // 座標リストを枠数分用意する（枠番号－１で引くため）
+            if (lstPlotCD.Count < lstPlotListFrameRowData.Count)
+            {
+                AddCDDataMulti(lstPlotListFrameRowData.Count - lstPlotCD.Count);
+            }
+
+            int iFrameX = drawData.iFrameCountX;
+            int iFrameY = drawData.iFrameCountY;
+            if (!bPrint)
+            {
+                mPlotListMgr.GetPlotListData(out lstPlotListData);
+                // 行数は全枠が入るように切り上げる（DrawAllPreviewToDXF と同じ）
+                iFrameY = (lstPlotListFrameRowData.Count + iFrameX - 1) / iFrameX;
+            }
+            else
+            {
+                // 印刷は１ページ分の枠（枠ごとの行数はページ内の位置で引く）
+                mPlotListMgr.GetPlotListData(out lstPlotListData, iStartFramePos, iPrintFrameNum);
+                int iCount = System.Math.Min(iPrintFrameNum, lstPlotListFrameRowData.Count - iStartFramePos);
+                lstPlotListFrameRowData = lstPlotListFrameRowData.GetRange(iStartFramePos, iCount);
+            }
+
+            // 用紙サイズ（"短辺 * 長辺"、横置き）とタイトル欄の高さ（短辺の５％、DXF と同じ）
+            string strDrawSize = Utility.ConvDrawSizeDetail(drawData.iDrawingSize);
+            int iPaperShort = int.Parse(strDrawSize.Substring(0, 3));
+            int iPaperLong = int.Parse(strDrawSize.Substring(6, 3));
+            double dbTitleY = iPaperShort * 0.05;
+
+            double dbFrameW = Utility.ConvMiliToPix(drawData.dbFrameSizeX) * dbScale;
+            double dbFrameH = Utility.ConvMiliToPix(drawData.dbFrameSizeY) * dbScale;
+            double dbStartX = Utility.ConvMiliToPix(drawData.dbStartPosX) * dbScale;
+            // 枠の下端から用紙の下端まで（開始位置＋タイトル欄）
+            double dbBottom = Utility.ConvMiliToPix(drawData.dbStartPosY + dbTitleY) * dbScale;
+
+            // キャンバスを用紙の大きさに（プレビューで枠が用紙を超える場合はそこまで広げる）
+            double dbSheetW = Utility.ConvMiliToPix(iPaperLong) * dbScale;
+            double dbSheetH = Utility.ConvMiliToPix(iPaperShort) * dbScale;
+            if (!bPrint)
+            {
+                dbSheetW = System.Math.Max(dbSheetW, dbStartX + iFrameX * (dbFrameW - 1) + 1);
+                dbSheetH = System.Math.Max(dbSheetH, dbBottom + iFrameY * (dbFrameH - 1) + 1);
+            }
+            cnvCanvas.Children.Clear();
+            cnvCanvas.Width = dbSheetW;
+            cnvCanvas.Height = dbSheetH;
+
+            // 枠を行順に配置（Children[k] が枠 k+1、隣の枠とは線を１ピクセル重ねる）
+            double dbTop = dbSheetH - dbBottom - iFrameY * (dbFrameH - 1) - 1;
+            if (!bPrint)
+            {
+                lstFrameCD.Clear();
+            }
+            for (int i = 0; i < iFrameY; i++)
+            {
+                for (int j = 0; j < iFrameX; j++)
+                {
+                    Canvas cnvFrame = new Canvas();
+                    cnvFrame.Width = dbFrameW;
+                    cnvFrame.Height = dbFrameH;
+                    DrawOneFrame(ref cnvFrame, bPrint);
+
+                    // 外枠線を表示しない場合は白で描く（DrawTitle と同じ）
+                    if (drawData.bIsDispalyFrame == false)
+                    {
+                        foreach (Shape shape in cnvFrame.Children)
+                        {
+                            shape.Stroke = new SolidColorBrush(Colors.White);
+                        }
+                    }
+
+                    double dbLeft = dbStartX + j * (dbFrameW - 1);
+                    double dbFrameTop = dbTop + i * (dbFrameH - 1);
+                    Canvas.SetLeft(cnvFrame, dbLeft);
+                    Canvas.SetTop(cnvFrame, dbFrameTop);
+                    cnvCanvas.Children.Add(cnvFrame);
+
+                    if (!bPrint)
+                    {
+                        lstFrameCD.Add(new Point3D(dbLeft / dbScale, dbFrameTop / dbScale, 0));
+                    }
+                }
+            }
+
+            // 照度分布グリッド → 文字 → 姿図・仕様（印刷は先頭行から枠位置を求めるので行がある時だけ）
+            if (lstPlotListData.Count > 0)
+            {
+                double[] dbBSGridHeight = DrawBrightScopeGrid(ref cnvCanvas, iFrameX, iFrameY, lstPlotListData, lstPlotListFrameRowData, dbScale, bPrint);
+                DrawText(ref cnvCanvas, lstPlotListData, lstPlotListFrameRowData, drawData.dbFrameSizeX, drawData.dbFrameSizeY, iFrameX, iFrameY, dbBSGridHeight, dbScale, bPrint);
+                DrawPlotAndSpec(ref cnvCanvas, iFrameX, iFrameY, lstPlotListData, lstPlotListFrameRowData, dbBSGridHeight, bPrint, dbScale);
+            }
+
+            // タイトル欄は枠の後（DrawTitle は倍率を掛けないので、倍率を掛けた値を渡す）
+            DrawTitle(ref cnvCanvas, iFrameX, iFrameY, drawData.dbFrameSizeX * dbScale, drawData.dbFrameSizeY * dbScale,
+                drawData.dbStartPosX * dbScale, drawData.dbStartPosY * dbScale, dbScale, Utility.ConvMiliToPix(dbTitleY) * dbScale);
+        }
+
+        /// <summary>
         /// Draws all preview to dxf.
         /// </summary>
         /// <param name="cnvCanvas">The CNV canvas.</param>
@@ -388,8 +505,9 @@ namespace JALRALOR.Model
             SettingsManager.stDrawingSettings drawData = mSettingsMgr.GetDrawSettingsData();
             SettingsManager.stFrameSettings frameData = mSettingsMgr.GetFrameSettingsData();
 
-            double wkWidth = cnvCanvas.Width;
-            double wkHeight = cnvCanvas.Height;
+            // The canvas is sized at the preview scale, so the scale is taken out again.
+            double wkWidth = cnvCanvas.Width / AllPreviewScale;
+            double wkHeight = cnvCanvas.Height / AllPreviewScale;
 
             // 3.7795275590551176 is pixels per millimetre at 96 DPI (96 / 25.4), so the canvas
             // size is converted to millimetres for the drawing.
@@ -628,10 +746,8 @@ namespace JALRALOR.Model
                                 // full width.
                                 if (currentRow != wkUpperRowCount - 1)
                                 {
-                                    // Horizontal table lines use the grid start X rather than this
-                                    // frame's X, so every frame's table lines begin at the first
-                                    // column.
-                                    DxfLine newLine = new DxfLine(new Point2D(iWkStartX + frameData.dblUpperLargeSymbolColWidth, wkRowHeight - frameData.dblUpperRowHeight), new Point2D(iWkStartX + dbFrameX, wkRowHeight - frameData.dblUpperRowHeight));
+                                    // Table lines start at this frame's X, like its outline.
+                                    DxfLine newLine = new DxfLine(new Point2D(iWkX + frameData.dblUpperLargeSymbolColWidth, wkRowHeight - frameData.dblUpperRowHeight), new Point2D(iWkX + dbFrameX, wkRowHeight - frameData.dblUpperRowHeight));
                                     if (bLayer1IsVisible)
                                     {
                                         newLine.Layer = new DxfLayer("1");
@@ -641,7 +757,7 @@ namespace JALRALOR.Model
                                 }
                                 else
                                 {
-                                    DxfLine newLine = new DxfLine(new Point2D(iWkStartX, wkRowHeight - frameData.dblUpperRowHeight), new Point2D(iWkStartX + dbFrameX, wkRowHeight - frameData.dblUpperRowHeight));
+                                    DxfLine newLine = new DxfLine(new Point2D(iWkX, wkRowHeight - frameData.dblUpperRowHeight), new Point2D(iWkX + dbFrameX, wkRowHeight - frameData.dblUpperRowHeight));
                                     if (bLayer1IsVisible)
                                     {
                                         newLine.Layer = new DxfLayer("1");
@@ -651,7 +767,7 @@ namespace JALRALOR.Model
                             }
                             else
                             {
-                                DxfLine newLineMid = new DxfLine(new Point2D(iWkStartX, wkRowHeight - frameData.dblUpperRowHeight), new Point2D(iWkStartX + dbFrameX, wkRowHeight - frameData.dblUpperRowHeight));
+                                DxfLine newLineMid = new DxfLine(new Point2D(iWkX, wkRowHeight - frameData.dblUpperRowHeight), new Point2D(iWkX + dbFrameX, wkRowHeight - frameData.dblUpperRowHeight));
                                 if (bLayer1IsVisible)
                                 {
                                     newLineMid.Layer = new DxfLayer("1");
@@ -663,8 +779,8 @@ namespace JALRALOR.Model
                         if (frameData.bIsAvailableUpperLargeSymbolColumn)
                         {
                             //両端の線を追加する
-                            DxfLine newLeftSideLine = new DxfLine(new Point2D(iWkStartX + frameData.dblUpperLargeSymbolColWidth, iWkY), new Point2D(iWkStartX + frameData.dblUpperLargeSymbolColWidth, iWkY - frameData.dblUpperRowHeight * wkUpperRowCount));
-                            DxfLine newRightSideLine = new DxfLine(new Point2D(iWkStartX + frameData.dblUpperLargeSymbolColWidth + frameData.dblUpperRowSymbolColWidth, iWkY), new Point2D(iWkStartX + frameData.dblUpperLargeSymbolColWidth + frameData.dblUpperRowSymbolColWidth, iWkY - frameData.dblUpperRowHeight * wkUpperRowCount));
+                            DxfLine newLeftSideLine = new DxfLine(new Point2D(iWkX + frameData.dblUpperLargeSymbolColWidth, iWkY), new Point2D(iWkX + frameData.dblUpperLargeSymbolColWidth, iWkY - frameData.dblUpperRowHeight * wkUpperRowCount));
+                            DxfLine newRightSideLine = new DxfLine(new Point2D(iWkX + frameData.dblUpperLargeSymbolColWidth + frameData.dblUpperRowSymbolColWidth, iWkY), new Point2D(iWkX + frameData.dblUpperLargeSymbolColWidth + frameData.dblUpperRowSymbolColWidth, iWkY - frameData.dblUpperRowHeight * wkUpperRowCount));
                             if (bLayer1IsVisible)
                             {
                                 newLeftSideLine.Layer = new DxfLayer("1");
@@ -675,7 +791,7 @@ namespace JALRALOR.Model
                         }
                         else
                         {
-                            DxfLine newLineRightSide = new DxfLine(new Point2D(iWkStartX + frameData.dblUpperRowSymbolColWidth, iWkY), new Point2D(iWkStartX + frameData.dblUpperRowSymbolColWidth, iWkY - frameData.dblUpperRowHeight * wkUpperRowCount));
+                            DxfLine newLineRightSide = new DxfLine(new Point2D(iWkX + frameData.dblUpperRowSymbolColWidth, iWkY), new Point2D(iWkX + frameData.dblUpperRowSymbolColWidth, iWkY - frameData.dblUpperRowHeight * wkUpperRowCount));
                             if (bLayer1IsVisible)
                             {
                                 newLineRightSide.Layer = new DxfLayer("1");
@@ -702,7 +818,7 @@ namespace JALRALOR.Model
                                 // reverse of the upper table, because rows are counted upward.
                                 if (currentRow == wkLowerRowCount - 1)
                                 {
-                                    DxfLine newLine = new DxfLine(new Point2D(iWkStartX, wkRowHeight + frameData.dblLowerRowHeight), new Point2D(iWkStartX + dbFrameX, wkRowHeight + frameData.dblLowerRowHeight));
+                                    DxfLine newLine = new DxfLine(new Point2D(iWkX, wkRowHeight + frameData.dblLowerRowHeight), new Point2D(iWkX + dbFrameX, wkRowHeight + frameData.dblLowerRowHeight));
                                     if (bLayer1IsVisible)
                                     {
                                         newLine.Layer = new DxfLayer("1");
@@ -711,7 +827,7 @@ namespace JALRALOR.Model
                                 }
                                 else
                                 {
-                                    DxfLine newLine = new DxfLine(new Point2D(iWkStartX + frameData.dblLowerLargeSymbolColWidth, wkRowHeight + frameData.dblLowerRowHeight), new Point2D(iWkStartX + dbFrameX, wkRowHeight + frameData.dblLowerRowHeight));
+                                    DxfLine newLine = new DxfLine(new Point2D(iWkX + frameData.dblLowerLargeSymbolColWidth, wkRowHeight + frameData.dblLowerRowHeight), new Point2D(iWkX + dbFrameX, wkRowHeight + frameData.dblLowerRowHeight));
                                     if (bLayer1IsVisible)
                                     {
                                         newLine.Layer = new DxfLayer("1");
@@ -721,7 +837,7 @@ namespace JALRALOR.Model
                             }
                             else
                             {
-                                DxfLine newLine = new DxfLine(new Point2D(iWkStartX, wkRowHeight + frameData.dblLowerRowHeight), new Point2D(iWkStartX + dbFrameX, wkRowHeight + frameData.dblLowerRowHeight));
+                                DxfLine newLine = new DxfLine(new Point2D(iWkX, wkRowHeight + frameData.dblLowerRowHeight), new Point2D(iWkX + dbFrameX, wkRowHeight + frameData.dblLowerRowHeight));
                                 if (bLayer1IsVisible)
                                 {
                                     newLine.Layer = new DxfLayer("1");
@@ -733,8 +849,8 @@ namespace JALRALOR.Model
 
                         if (frameData.bIsAvailableLowerLargeSymbolColumn)
                         {
-                            DxfLine newLeftSideLine = new DxfLine(new Point2D(iWkStartX + frameData.dblLowerLargeSymbolColWidth, iWkY - dbFrameY), new Point2D(iWkStartX + frameData.dblLowerLargeSymbolColWidth, (iWkY - dbFrameY) + frameData.dblLowerRowHeight * wkLowerRowCount));
-                            DxfLine newRightSideLine = new DxfLine(new Point2D(iWkStartX + frameData.dblLowerLargeSymbolColWidth + frameData.dblLowerRowSymbolColWidth, iWkY - dbFrameY), new Point2D(iWkStartX + frameData.dblLowerLargeSymbolColWidth + frameData.dblLowerRowSymbolColWidth, (iWkY - dbFrameY) + frameData.dblLowerRowHeight * wkLowerRowCount));
+                            DxfLine newLeftSideLine = new DxfLine(new Point2D(iWkX + frameData.dblLowerLargeSymbolColWidth, iWkY - dbFrameY), new Point2D(iWkX + frameData.dblLowerLargeSymbolColWidth, (iWkY - dbFrameY) + frameData.dblLowerRowHeight * wkLowerRowCount));
+                            DxfLine newRightSideLine = new DxfLine(new Point2D(iWkX + frameData.dblLowerLargeSymbolColWidth + frameData.dblLowerRowSymbolColWidth, iWkY - dbFrameY), new Point2D(iWkX + frameData.dblLowerLargeSymbolColWidth + frameData.dblLowerRowSymbolColWidth, (iWkY - dbFrameY) + frameData.dblLowerRowHeight * wkLowerRowCount));
                             if (bLayer1IsVisible)
                             {
                                 newLeftSideLine.Layer = new DxfLayer("1");
@@ -745,7 +861,7 @@ namespace JALRALOR.Model
                         }
                         else
                         {
-                            DxfLine newLineRightSide = new DxfLine(new Point2D(iWkStartX + frameData.dblLowerRowSymbolColWidth, iWkY - dbFrameY), new Point2D(iWkStartX + frameData.dblLowerRowSymbolColWidth, (iWkY - dbFrameY) + frameData.dblLowerRowHeight * wkLowerRowCount));
+                            DxfLine newLineRightSide = new DxfLine(new Point2D(iWkX + frameData.dblLowerRowSymbolColWidth, iWkY - dbFrameY), new Point2D(iWkX + frameData.dblLowerRowSymbolColWidth, (iWkY - dbFrameY) + frameData.dblLowerRowHeight * wkLowerRowCount));
                             if (bLayer1IsVisible)
                             {
                                 newLineRightSide.Layer = new DxfLayer("1");

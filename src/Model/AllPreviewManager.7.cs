@@ -1,7 +1,6 @@
 using C1.WPF.C1Report;
 using System;
 using System.Collections.Generic;
-using WW.Cad.Drawing;
 using WW.Cad.Model;
 using WW.Cad.Model.Entities;
 using WW.Cad.Model.Tables;

@@ -1,22 +1,76 @@
 using System;
 using System.Collections.Generic;
-using WW.Cad.Drawing;
 using WW.Math;
-using WW.Cad.IO;
-using WW.Cad.Drawing.GDI;
 using JALRALOR.StaticClass;
 using C1.WPF.C1Report;
-using JALRALOR.View;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows;
-using WW.Math.Geometry;
 using System.Windows.Shapes;
 
 namespace JALRALOR.Model
 {
     partial class AllPreviewManager
     {
+        // ---------------------------------------------------------------------
+        // シングルトン・参照するマネージャ
+        // ---------------------------------------------------------------------
+        private static AllPreviewManager mInstance;
+        private SettingsManager mSettingsMgr;
+        private PlotListManager mPlotListMgr;
+        private TitleManager mTitleMgr;
+
+        // Ctrl キー押下中フラグ（CtrlOn プロパティの実体）
+        private bool bCtrlOn;
+
+        // ---------------------------------------------------------------------
+        // 枠ごとの座標リスト（添字＝枠番号－１、位置はプレビュー倍率で割った値）
+        // ---------------------------------------------------------------------
+        private List<Point3D> lstPlotCD = new List<Point3D>();                  // 姿図の左上（姿図表示エリア内）
+        private List<Point3D> lstSpecCD = new List<Point3D>();                  // 仕様の左上（姿図表示エリア内）
+        private List<Point3D> lstPlotDrawArea = new List<Point3D>();            // 姿図表示エリアの枠内位置
+        private List<Size> lstPlotDrawAreaSize = new List<Size>();              // 姿図表示エリアの大きさ
+        private List<stPlotSize> lstPlotCtrlSize = new List<stPlotSize>();      // 姿図コントロールの大きさ
+        private List<stBSGridDXF> lstBSGridCordinate = new List<stBSGridDXF>(); // 照度分布グリッドのDXF用座標
+        private List<Point3D> lstFrameCD = new List<Point3D>();                 // 枠の左上（全景プレビュー内）
+
+        /// <summary>
+        /// インスタンスの取得（他のマネージャの作成後に作る）
+        /// </summary>
+        public static AllPreviewManager Instance
+        {
+            get
+            {
+                if (mInstance == null)
+                {
+                    mInstance = new AllPreviewManager();
+                }
+                return mInstance;
+            }
+        }
+
+        private AllPreviewManager()
+        {
+            mSettingsMgr = SettingsManager.Instance;
+            mPlotListMgr = PlotListManager.Instance;
+            mTitleMgr = TitleManager.Instance;
+            AllPreviewScale = 1.0;
+            // 枠数分の座標リストを用意する
+            ClearCordinateData();
+        }
+
+        /// <summary>全景プレビューの倍率</summary>
+        public double AllPreviewScale { get; set; }
+
+        /// <summary>入力データ（.spl）の保存・読込フォルダ</summary>
+        public string ImportFilePath { get; set; }
+
+        /// <summary>図面枠設定データの保存・読込フォルダ</summary>
+        public string SettingsFilePath { get; set; }
+
+        /// <summary>DXF出力フォルダ</summary>
+        public string DXFFilePath { get; set; }
+
         // ---------------------------------------------------------------------
         // 機　能：照度分布グリッドを描画
         // 引　数：[I/ ]Canvas / 配置キャット
@@ -170,8 +224,8 @@ namespace JALRALOR.Model
                             // The table is drawn only when the CSV was read.
                             if (bReadRet)
                             {
-                                // 各フレーム情報と同じな光源が指定されたファイルパスのCSVファイルを検索
-                                List<PlotListManager.stRowData> lstPlotListDataTemp = lstPlotListData.FindAll(x => x.strBrightScope.Equals(stData.strBrightScope));
+                                // このフレームの行（上段・下段の振り分けに使う）
+                                List<PlotListManager.stRowData> lstPlotListDataTemp = lstTemp;
 
                                 // The two filters split the rows by line position: 1 to 99 go to
                                 // the first group and over 100 go to the second. Rows with a
