@@ -32,7 +32,7 @@ namespace JALRALOR
             cbIsDontShow.IsChecked = Properties.Settings.Default.USER_JALRALOR_SHOW_INIT_SETTINGS_MESSAGE;
 
             // When bFrom is true, the checkbox and its description are hidden, but OK still writes
-            // back the value loaded at line 35, so the setting is kept unchanged.
+            // back the value loaded above, so the setting is kept unchanged.
             if (bTrigger == true)
             {
                 cbIsDontShow.Visibility = System.Windows.Visibility.Hidden;
