@@ -2,20 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using WW.Cad.IO;
 using WW.Cad.Model;
 using Microsoft.Win32;
 using WW.Cad.Model.Entities;
 using WW.Cad.Model.Tables;
-using WW.Cad.Model.Objects;
 using WW.Math;
-using WW.Text;
-using WW.Drawing;
-using WW.Drawing.Printing;
 using WW.Cad.Drawing;
-using WW.Cad.Drawing.GDI;
-using JALRALOR.PlotViewers;
-using System.Windows;
+using JALRALOR.StaticClass;
 
 namespace JALRALOR.Model
 {
@@ -645,5 +638,383 @@ namespace JALRALOR.Model
         }
 
         #endregion //ブライトスコープ情報ブロック作図
+
+        #region "タイトル・文字・姿図・仕様ブロック作図"
+        //---------------------------------------------------------------
+        // タイトル欄ブロック作図（DrawTitle の DXF 版）
+        // 引数　　：[R] model – モデル
+        //         ：[R] dbSheetWidth / dbSheetHeight – 図面の幅・高さ
+        //         ：[R] iFrameCountX / iFrameCountY – 枠の列数・行数
+        //         ：[R] dbFrameSizeX / dbFrameSizeY – 枠の幅・高さ
+        //         ：[R] dbStartPosX / dbStartPosY – 開始位置（左下）
+        //         ：[R] dbTitleY – タイトル欄の高さ
+        //---------------------------------------------------------------
+        private void CreateBlock_Title(ref DxfModel model, double dbSheetWidth, double dbSheetHeight,
+                                int iFrameCountX, int iFrameCountY, double dbFrameSizeX, double dbFrameSizeY,
+                                double dbStartPosX, double dbStartPosY, double dbTitleY)
+        {
+            SettingsManager.stDrawingSettings stDrawSettingsData = mSettingsMgr.GetDrawSettingsData();
+
+            // タイトル欄は枠の下（開始位置から枠の列数分の幅）
+            double dbX = dbStartPosX;
+            double dbY = dbStartPosY;
+            double dbW = iFrameCountX * dbFrameSizeX;
+            double dbH = dbTitleY;
+
+            //枠線（外枠、右側の縦線、右側の中線）
+            if (stDrawSettingsData.bIsDispalyFrame)
+            {
+                AddDxfLine(ref model, dbX, dbY, dbX + dbW, dbY);
+                AddDxfLine(ref model, dbX, dbY + dbH, dbX + dbW, dbY + dbH);
+                AddDxfLine(ref model, dbX, dbY, dbX, dbY + dbH);
+                AddDxfLine(ref model, dbX + dbW, dbY, dbX + dbW, dbY + dbH);
+                AddDxfLine(ref model, dbX + dbW * 0.8, dbY, dbX + dbW * 0.8, dbY + dbH);
+                AddDxfLine(ref model, dbX + dbW * 0.8, dbY + dbH / 2, dbX + dbW, dbY + dbH / 2);
+            }
+
+            //タイトル（左寄せ、5%～80%の間に収める）
+            DxfText text = CreateDxfText(ref model, mTitleMgr.Title, System.Math.Min(PreviewFontToMili(24), dbH), dbW * 0.75);
+            text.Position = new Point3D(dbX + dbW * 0.05, dbY + (dbH - text.Height) / 2, 0);
+
+            //作成日（右上、中央揃え）
+            text = CreateDxfText(ref model, mTitleMgr.Date.ToString("yyyy/MM/dd"), System.Math.Min(PreviewFontToMili(18), dbH / 2), dbW * 0.2);
+            text.Position = new Point3D(dbX + dbW * 0.8 + (dbW * 0.2 - text.BoxWidth) / 2, dbY + dbH / 2 + (dbH / 2 - text.Height) / 2, 0);
+
+            //作成会社（右下、中央揃え）
+            if (mTitleMgr.IsDisplayCampany)
+            {
+                text = CreateDxfText(ref model, mTitleMgr.Company, System.Math.Min(PreviewFontToMili(18), dbH / 2), dbW * 0.2);
+                text.Position = new Point3D(dbX + dbW * 0.8 + (dbW * 0.2 - text.BoxWidth) / 2, dbY + (dbH / 2 - text.Height) / 2, 0);
+            }
+        }
+
+        //---------------------------------------------------------------
+        // 文字ブロック作図（DrawText の DXF 版：上段・下段の記号と品名、大記号、形名の行）
+        // 引数　　：[R] model – モデル
+        //         ：[R] lstPlotListData – プロットリストデータ
+        //         ：[R] lstPlotListFrameRowData – 図面枠ごとの行数
+        //         ：[R] iRow / iCol – 図面枠の行・列（１始まり）
+        //         ：[R] dbFrameX / dbFrameY – 枠の幅・高さ
+        //         ：[R] dbBSGridHeight – 照度分布グリッドの高さ
+        //         ：[R] p2DFramePos – 枠の左端、上段の表の下端
+        //---------------------------------------------------------------
+        private void CreateBlock_Text(ref DxfModel model
+                                , List<PlotListManager.stRowData> lstPlotListData
+                                , List<PlotListManager.stPlotListRowData> lstPlotListFrameRowData
+                                , int iRow
+                                , int iCol
+                                , double dbFrameX
+                                , double dbFrameY
+                                , double dbBSGridHeight
+                                , Point2D p2DFramePos)
+        {
+            SettingsManager.stFrameSettings stFrame = mSettingsMgr.GetFrameSettingsData();
+
+            List<PlotListManager.stRowData> lstfindData = lstPlotListData.FindAll(x => x.iFrameRow == iRow && x.iFrameCol == iCol);
+            List<PlotListManager.stRowData> lstUpper = lstfindData.FindAll(x => x.iLinePos > 0 && x.iLinePos < 100);
+            List<PlotListManager.stRowData> lstLower = lstfindData.FindAll(x => x.iLinePos > 100);
+
+            double dbLeft = p2DFramePos.X;
+            double dbTop = GetFrameTopForDXF(lstPlotListFrameRowData, iRow, iCol, p2DFramePos);
+            double dbBottom = dbTop - dbFrameY;
+
+            //上段（枠の上端から下へ）
+            if (lstUpper.Count > 0)
+            {
+                double dbSymbolX = stFrame.bIsAvailableUpperLargeSymbolColumn ? stFrame.dblUpperLargeSymbolColWidth : 0;
+                if (stFrame.bIsAvailableUpperLargeSymbolColumn && lstUpper[0].strSymbol != "")
+                {
+                    //大記号（先頭１文字、上段の全行の中央）
+                    AddCellText(ref model, lstUpper[0].strSymbol.Substring(0, 1), stFrame.dblUpperLargeSymbolStringHeight,
+                        dbLeft, stFrame.dblUpperLargeSymbolColWidth, dbTop - stFrame.dblUpperRowHeight * lstUpper.Count / 2, true);
+                }
+                for (int i = 0; i < lstUpper.Count; i++)
+                {
+                    double dbRowCenter = dbTop - stFrame.dblUpperRowHeight * (i + 0.5);
+                    AddCellText(ref model, lstUpper[i].strSymbol, stFrame.dblUpperRowSymbolStringHeight,
+                        dbLeft + dbSymbolX, stFrame.dblUpperRowSymbolColWidth, dbRowCenter, true);
+                    AddCellText(ref model, lstUpper[i].strProductName, stFrame.dblUpperRowProductStringHeight,
+                        dbLeft + dbSymbolX + stFrame.dblUpperRowSymbolColWidth, stFrame.dblUpperRowProductColWidth, dbRowCenter, false);
+                }
+            }
+
+            //下段（下段の表の上端から下へ）
+            if (lstLower.Count > 0)
+            {
+                double dbLowerTop = dbBottom + stFrame.dblLowerRowHeight * lstLower.Count;
+                double dbSymbolX = stFrame.bIsAvailableLowerLargeSymbolColumn ? stFrame.dblLowerLargeSymbolColWidth : 0;
+                if (stFrame.bIsAvailableLowerLargeSymbolColumn && lstLower[0].strSymbol != "")
+                {
+                    AddCellText(ref model, lstLower[0].strSymbol.Substring(0, 1), stFrame.dblLowerLargeSymbolStringHeight,
+                        dbLeft, stFrame.dblLowerLargeSymbolColWidth, dbLowerTop - stFrame.dblLowerRowHeight * lstLower.Count / 2, true);
+                }
+                for (int i = 0; i < lstLower.Count; i++)
+                {
+                    double dbRowCenter = dbLowerTop - stFrame.dblLowerRowHeight * (i + 0.5);
+                    AddCellText(ref model, lstLower[i].strSymbol, stFrame.dblLowerRowSymbolStringHeight,
+                        dbLeft + dbSymbolX, stFrame.dblLowerRowSymbolColWidth, dbRowCenter, true);
+                    AddCellText(ref model, lstLower[i].strProductName, stFrame.dblLowerRowProductStringHeight,
+                        dbLeft + dbSymbolX + stFrame.dblLowerRowSymbolColWidth, stFrame.dblLowerRowProductColWidth, dbRowCenter, false);
+                }
+            }
+
+            //形名の行（右寄せ、下段と照度分布グリッドの上に積む）
+            List<PlotListManager.stRowData> lstUnit = lstfindData.FindAll(x => x.strUnitName != "");
+            double dbUnitTop = dbBottom + stFrame.dblLowerRowHeight * lstLower.Count + dbBSGridHeight + stFrame.dblUnitStringHight * lstUnit.Count;
+            foreach (PlotListManager.stRowData row in lstUnit)
+            {
+                string strUnit = "三菱 " + row.strUnitName + (row.bIsDisplayEquivalent ? "相当品 " : " ");
+                if (lstUnit.Count > 1)
+                {
+                    strUnit = row.strSymbol + " " + strUnit;
+                }
+                DxfText text = CreateDxfText(ref model, strUnit, PreviewFontToMili(72.0 * stFrame.dblUnitStringHight / 25.4), 0);
+                double dbX = dbLeft + dbFrameX - text.BoxWidth;
+                if (text.BoxWidth + 0.53 >= dbFrameX)
+                {
+                    dbX = dbLeft + 0.53;
+                }
+                text.Position = new Point3D(dbX, dbUnitTop - (stFrame.dblUnitStringHight + text.Height) / 2, 0);
+                dbUnitTop -= stFrame.dblUnitStringHight;
+            }
+        }
+
+        //---------------------------------------------------------------
+        // 姿図ブロック作図（DrawPlotAndSpec の姿図の DXF 版）
+        // 姿図の DXF を読み、ブロックにして姿図表示エリア内のプレビューと同じ位置・大きさで挿入する
+        // 引数　　：CreateBlock_Text と同じ
+        //---------------------------------------------------------------
+        private void CreateBlock_Plot(ref DxfModel model
+                                , List<PlotListManager.stRowData> lstPlotListData
+                                , List<PlotListManager.stPlotListRowData> lstPlotListFrameRowData
+                                , int iRow
+                                , int iCol
+                                , double dbFrameX
+                                , double dbFrameY
+                                , double dbBSGridHeight
+                                , Point2D p2DFramePos)
+        {
+            SettingsManager.stPathSettings stPath = mSettingsMgr.GetPathSettingsData();
+
+            PlotListManager.stRowData stData = lstPlotListData.Find(x => x.iFrameRow == iRow && x.iFrameCol == iCol && x.bIsDisplayPlot);
+            if (!stData.bIsDisplayPlot || stData.strDXFFile == null || stData.strDXFFile == "")
+            {
+                return;
+            }
+
+            //姿図ファイル（第１パス、無ければ第２パス）
+            string strFile = stPath.str1stPath + "\\" + stData.strDXFFile + ".dxf";
+            if (!DXFFileIO.DXFFileExist(strFile))
+            {
+                strFile = stPath.str2ndPath + "\\" + stData.strDXFFile + ".dxf";
+            }
+            DxfModel plotModel = DXFFileIO.DXFFileRead(strFile);
+            if (plotModel == null)
+            {
+                return;
+            }
+            //PlotControl と同じく文字を除き、色を画層の色にする
+            DXFFileIO.RemoveTextData(ref plotModel);
+            DXFFileIO.ChangeEntityColor(ref plotModel);
+
+            BoundsCalculator calc = new BoundsCalculator();
+            calc.GetBounds(plotModel);
+            Bounds3D bounds = calc.Bounds;
+            if (bounds.Delta.X <= 0 && bounds.Delta.Y <= 0)
+            {
+                return;
+            }
+
+            //姿図表示エリア（上段の表の下から、下段・照度分布グリッドの上まで）
+            double dbAreaW, dbAreaH;
+            GetPlotAreaForDXF(lstPlotListFrameRowData, iRow, iCol, dbFrameX, dbFrameY, dbBSGridHeight, out dbAreaW, out dbAreaH);
+
+            //姿図の枠（エリアの半分×倍率）と左上（保存位置、未配置なら既定の位置）
+            double dbPlotW = dbAreaW * 0.5 * stData.dblScale / 100;
+            double dbPlotH = dbAreaH * 0.5 * stData.dblScale / 100;
+            int iFrameNo = GetFrameIndexForDXF(iRow, iCol);
+            double dbPlotX = (dbAreaW - dbPlotW) / 2;
+            double dbPlotY = (dbAreaH - dbPlotH) * 0.2;
+            if (iFrameNo < lstPlotCD.Count && (lstPlotCD[iFrameNo].X != 0 || lstPlotCD[iFrameNo].Y != 0))
+            {
+                dbPlotX = lstPlotCD[iFrameNo].X / Utility.ConvMiliToPix(1.0);
+                dbPlotY = lstPlotCD[iFrameNo].Y / Utility.ConvMiliToPix(1.0);
+            }
+
+            //枠に収まる縮尺で、姿図の中心を枠の中心へ（幅か高さが０の図は他方で決まる）
+            double dbScale = System.Math.Min(dbPlotW / bounds.Delta.X, dbPlotH / bounds.Delta.Y);
+
+            DxfBlock block = new DxfBlock("PLOT_" + (iFrameNo + 1));
+            block.BasePoint = bounds.Center;
+            foreach (DxfEntity entity in plotModel.Entities)
+            {
+                //ブロック内は画層 "0"（挿入した画層で表示）
+                entity.Layer = new DxfLayer("0");
+                block.Entities.Add(entity);
+            }
+            model.Blocks.Add(block);
+
+            DxfInsert insert = new DxfInsert(block, new Point3D(p2DFramePos.X + dbPlotX + dbPlotW / 2, p2DFramePos.Y - dbPlotY - dbPlotH / 2, 0));
+            insert.ScaleFactor = new Vector3D(dbScale, dbScale, 1);
+            insert.Layer = new DxfLayer("1");
+            model.Entities.Add(insert);
+        }
+
+        //---------------------------------------------------------------
+        // 仕様ブロック作図（DrawPlotAndSpec の仕様の DXF 版：5pt、１行ずつ）
+        // 引数　　：CreateBlock_Text と同じ
+        //---------------------------------------------------------------
+        private void CreateBlock_Spec(ref DxfModel model
+                                , List<PlotListManager.stRowData> lstPlotListData
+                                , List<PlotListManager.stPlotListRowData> lstPlotListFrameRowData
+                                , int iRow
+                                , int iCol
+                                , double dbFrameX
+                                , double dbFrameY
+                                , double dbBSGridHeight
+                                , Point2D p2DFramePos)
+        {
+            PlotListManager.stRowData stData = lstPlotListData.Find(x => x.iFrameRow == iRow && x.iFrameCol == iCol && x.bIsDisplayPlot);
+            if (!stData.bIsDisplayPlot || stData.strSpec == null)
+            {
+                return;
+            }
+            List<string> lstSpec = new List<string>();
+            foreach (string strSpec in stData.strSpec)
+            {
+                if (strSpec != null && strSpec != "")
+                {
+                    lstSpec.Add(strSpec);
+                }
+            }
+            if (lstSpec.Count == 0)
+            {
+                return;
+            }
+
+            double dbAreaW, dbAreaH;
+            GetPlotAreaForDXF(lstPlotListFrameRowData, iRow, iCol, dbFrameX, dbFrameY, dbBSGridHeight, out dbAreaW, out dbAreaH);
+
+            //5pt の文字、行の間隔は文字の 1.5 倍（プレビューの行の高さ）
+            double dbHeight = PreviewFontToMili(5.0 * 96 / 72);
+            double dbPitch = dbHeight * 1.5;
+            double dbTextW = 0;
+            foreach (string strSpec in lstSpec)
+            {
+                dbTextW = System.Math.Max(dbTextW, new DxfText(strSpec + " ", new Point3D(), dbHeight).BoxWidth);
+            }
+            //エリアより大きい場合は縮める（幅はエリアの95%）
+            double dbWidthScale = 1;
+            if (dbTextW > dbAreaW * 0.95)
+            {
+                dbWidthScale = dbAreaW * 0.95 / dbTextW;
+            }
+            if (dbPitch * lstSpec.Count > dbAreaH)
+            {
+                dbPitch = dbAreaH / lstSpec.Count;
+                dbHeight = dbPitch / 1.5;
+            }
+
+            //左上（保存位置、未配置なら左寄せ・下寄せ）
+            int iFrameNo = GetFrameIndexForDXF(iRow, iCol);
+            double dbSpecX = dbAreaW * 0.05;
+            double dbSpecY = dbAreaH - dbPitch * (lstSpec.Count + 1);
+            if (iFrameNo < lstSpecCD.Count && (lstSpecCD[iFrameNo].X != 0 || lstSpecCD[iFrameNo].Y != 0))
+            {
+                dbSpecX = lstSpecCD[iFrameNo].X / Utility.ConvMiliToPix(1.0);
+                dbSpecY = lstSpecCD[iFrameNo].Y / Utility.ConvMiliToPix(1.0);
+            }
+
+            double dbLineTop = p2DFramePos.Y - dbSpecY;
+            foreach (string strSpec in lstSpec)
+            {
+                DxfText text = new DxfText(strSpec, new Point3D(p2DFramePos.X + dbSpecX, dbLineTop - (dbPitch + dbHeight) / 2, 0), dbHeight);
+                text.Style = model.DefaultTextStyle;
+                text.WidthFactor = dbWidthScale;
+                text.Layer = new DxfLayer("2");
+                model.Entities.Add(text);
+                dbLineTop -= dbPitch;
+            }
+        }
+
+        // プレビューの文字サイズ（1/96 インチ単位）を mm にする
+        private static double PreviewFontToMili(double dbFontSize)
+        {
+            return dbFontSize * 25.4 / 96;
+        }
+
+        // 線を画層 "1" に追加
+        private static void AddDxfLine(ref DxfModel model, double dbX1, double dbY1, double dbX2, double dbY2)
+        {
+            DxfLine line = new DxfLine(new Point2D(dbX1, dbY1), new Point2D(dbX2, dbY2));
+            line.Layer = new DxfLayer("1");
+            model.Entities.Add(line);
+        }
+
+        // 文字を画層 "2" に追加（幅 dbMaxWidth を超える場合は横に縮める、０は縮めない）。位置は呼び出し側で決める
+        private static DxfText CreateDxfText(ref DxfModel model, string strText, double dbHeight, double dbMaxWidth)
+        {
+            DxfText text = new DxfText(strText ?? "", new Point3D(), dbHeight);
+            text.Style = model.DefaultTextStyle;
+            if (text.BoxWidth > dbMaxWidth && dbMaxWidth > 0)
+            {
+                text.WidthFactor = text.WidthFactor * dbMaxWidth / text.BoxWidth;
+            }
+            text.Layer = new DxfLayer("2");
+            model.Entities.Add(text);
+            return text;
+        }
+
+        // 欄の文字（欄の幅に収め、中央揃えまたは左寄せ、縦は dbCenterY を中心）。文字高さは設定の mm をプレビューと同じ大きさにする
+        private static void AddCellText(ref DxfModel model, string strText, double dbStringHeight, double dbCellX, double dbCellW, double dbCenterY, bool bCenter)
+        {
+            if (strText == null || strText == "")
+            {
+                return;
+            }
+            DxfText text = CreateDxfText(ref model, strText, PreviewFontToMili(72.0 * dbStringHeight / 25.4), dbCellW);
+            double dbX = bCenter ? dbCellX + (dbCellW - text.BoxWidth) / 2 : dbCellX + 0.53;
+            text.Position = new Point3D(dbX, dbCenterY - text.Height / 2, 0);
+        }
+
+        // 図面枠の添字（０始まり、行順）
+        private int GetFrameIndexForDXF(int iRow, int iCol)
+        {
+            return (iRow - 1) * mSettingsMgr.GetDrawSettingsData().iFrameCountX + (iCol - 1);
+        }
+
+        // 図面枠の上段・下段の行数（一覧に無い枠は設定の行数、DrawFrameToDXF と同じ）
+        private void GetFrameRowCountForDXF(List<PlotListManager.stPlotListRowData> lstPlotListFrameRowData, int iRow, int iCol, out int iUpper, out int iLower)
+        {
+            SettingsManager.stFrameSettings stFrame = mSettingsMgr.GetFrameSettingsData();
+            int iFrameNo = GetFrameIndexForDXF(iRow, iCol);
+            iUpper = stFrame.iUpperRowCount;
+            iLower = stFrame.iLowerRowCount;
+            if (iFrameNo < lstPlotListFrameRowData.Count)
+            {
+                iUpper = lstPlotListFrameRowData[iFrameNo].iUpperRowCount;
+                iLower = lstPlotListFrameRowData[iFrameNo].iLowerRowCount;
+            }
+        }
+
+        // 図面枠の上端（上段の表の下端＋上段の高さ）
+        private double GetFrameTopForDXF(List<PlotListManager.stPlotListRowData> lstPlotListFrameRowData, int iRow, int iCol, Point2D p2DFramePos)
+        {
+            int iUpper, iLower;
+            GetFrameRowCountForDXF(lstPlotListFrameRowData, iRow, iCol, out iUpper, out iLower);
+            return p2DFramePos.Y + mSettingsMgr.GetFrameSettingsData().dblUpperRowHeight * iUpper;
+        }
+
+        // 姿図表示エリアの大きさ（DrawPlotAndSpec と同じ：上段の下から、下段と照度分布グリッドの上まで）
+        private void GetPlotAreaForDXF(List<PlotListManager.stPlotListRowData> lstPlotListFrameRowData, int iRow, int iCol,
+                                double dbFrameX, double dbFrameY, double dbBSGridHeight, out double dbAreaW, out double dbAreaH)
+        {
+            SettingsManager.stFrameSettings stFrame = mSettingsMgr.GetFrameSettingsData();
+            int iUpper, iLower;
+            GetFrameRowCountForDXF(lstPlotListFrameRowData, iRow, iCol, out iUpper, out iLower);
+            dbAreaW = dbFrameX;
+            dbAreaH = dbFrameY - stFrame.dblUpperRowHeight * iUpper - stFrame.dblLowerRowHeight * iLower - dbBSGridHeight;
+        }
+        #endregion
     }
 }
