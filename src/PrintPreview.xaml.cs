@@ -8,12 +8,6 @@ using C1.WPF;
 using C1.WPF.C1Report;
 using Microsoft.VisualBasic;
 
-using WW.Cad.Drawing;
-using WW.Cad.Drawing.Wpf;
-using WW.Cad.IO;
-using WW.Cad.Model;
-using WW.Cad.Model.Entities;
-using WW.Math;
 using System.Windows.Media;
 using System.Printing;
 

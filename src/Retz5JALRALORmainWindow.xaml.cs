@@ -114,9 +114,8 @@ namespace JALRALOR
 					mAllPreviewManager.ImportFilePath = Path.GetDirectoryName(openFileDialog.FileName);
 					stImportReadParam structImportFile = new stImportReadParam();
 					structImportFile.strFilename = openFileDialog.FileName;
-					// The canvas is cleared before the read command runs, so the old drawing is
-					// gone even if reading fails.
-					cnvAllPreview.Children.Clear();	//描画領域初期化
+					// The read command redraws the canvas only on success; on failure the old
+					// drawing stays.
 					structImportFile.cnvCanvas = this.cnvAllPreview;
 					MainWindowViewModel mainWindowViewModel = (MainWindowViewModel)DataContext;
 					mainWindowViewModel.ReadImportFileCmd.Execute(structImportFile);
@@ -311,7 +310,6 @@ namespace JALRALOR
 					mAllPreviewManager.SettingsFilePath = Path.GetDirectoryName(openFileDialog.FileName);
 					stImportReadParam structSettingsFile = new stImportReadParam();
 					structSettingsFile.strFilename = openFileDialog.FileName;
-					cnvAllPreview.Children.Clear();	//描画領域初期化
 					structSettingsFile.cnvCanvas = this.cnvAllPreview;
 					MainWindowViewModel mainWindowViewModel = (MainWindowViewModel)DataContext;
 					mainWindowViewModel.ReadSettingsFileCmd.Execute(structSettingsFile);

@@ -269,14 +269,15 @@ namespace JALRALOR.ViewModel
         /// </summary>
         public double PreviewScale
         {
-            // No PropertyChanged is raised for PreviewScale itself. The setter publishes through
-            // StatusBarScale and the zoom and reduction flags instead.
+            // The status bar binds PreviewScale itself; the setter also publishes StatusBarScale
+            // and the zoom and reduction flags.
             get { return dblScale; }
             set
             {
                 // Every assignment, including one of the current value, rewrites the status text
                 // and both flags and raises their events.
                 dblScale = value;
+                RaisePropertyChanged(new string[] { "PreviewScale" });
                 // Formatted with the current culture, so in an English-style culture 0.75 becomes
                 // "倍率：×0.75".
                 string s = "倍率：×" + dblScale.ToString();
