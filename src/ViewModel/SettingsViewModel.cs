@@ -906,28 +906,24 @@ namespace JALRALOR.ViewModel
                     // 外枠線を表示しないときは薄い破線で位置だけ示す
                     Brush brFrame = d.bIsDispalyFrame ? Brushes.Black : Brushes.LightGray;
 
+                    // 全図と同じ配置：始点Xは用紙の左から、始点Yは用紙の下からで、その上にタイトル欄（短辺の５％）、さらに上に枠
+                    double dbTitleY = dbPaperH * 0.05;
+                    double dbFramesBottom = dbPaperH - d.dbStartPosY - dbTitleY;
+                    AddRect(canvas, dbLeft + d.dbStartPosX * dbScale, dbTop + dbFramesBottom * dbScale,
+                            d.iFrameCountX * d.dbFrameSizeX * dbScale, dbTitleY * dbScale, brFrame, d.bIsDispalyFrame);
+
                     for (int y = 0; y < d.iFrameCountY; y++)
                     {
                         for (int x = 0; x < d.iFrameCountX; x++)
                         {
                             // 枠の左上（mm）
                             double fx = d.dbStartPosX + x * d.dbFrameSizeX;
-                            double fy = d.dbStartPosY + y * d.dbFrameSizeY;
+                            double fy = dbFramesBottom - (d.iFrameCountY - y) * d.dbFrameSizeY;
                             double fw = d.dbFrameSizeX;
                             double fh = d.dbFrameSizeY;
 
                             // 外枠
-                            Rectangle rectFrame = new Rectangle();
-                            rectFrame.Width = Math.Max(fw * dbScale, 0);
-                            rectFrame.Height = Math.Max(fh * dbScale, 0);
-                            rectFrame.Stroke = brFrame;
-                            if (!d.bIsDispalyFrame)
-                            {
-                                rectFrame.StrokeDashArray = new DoubleCollection(new double[] { 2, 2 });
-                            }
-                            Canvas.SetLeft(rectFrame, dbLeft + fx * dbScale);
-                            Canvas.SetTop(rectFrame, dbTop + fy * dbScale);
-                            canvas.Children.Add(rectFrame);
+                            AddRect(canvas, dbLeft + fx * dbScale, dbTop + fy * dbScale, fw * dbScale, fh * dbScale, brFrame, d.bIsDispalyFrame);
 
                             // 上側一覧表（枠の上端から下へ）
                             DrawRows(canvas, dbLeft, dbTop, dbScale, fx, fy, fw, f.iUpperRowCount, f.dblUpperRowHeight,
@@ -970,6 +966,24 @@ namespace JALRALOR.ViewModel
                     dbSymX += dbLargeSymbolWidth;
                 }
                 AddLine(canvas, dbLeft + (fx + dbSymX) * dbScale, dbTop + dbBaseY * dbScale, dbLeft + (fx + dbSymX) * dbScale, dbTop + dbYEnd * dbScale);
+            }
+
+            /// <summary>
+            /// 枠（表示しない外枠は破線）を１つ追加する
+            /// </summary>
+            private void AddRect(Canvas canvas, double x, double y, double w, double h, Brush brush, bool bSolid)
+            {
+                Rectangle rect = new Rectangle();
+                rect.Width = Math.Max(w, 0);
+                rect.Height = Math.Max(h, 0);
+                rect.Stroke = brush;
+                if (!bSolid)
+                {
+                    rect.StrokeDashArray = new DoubleCollection(new double[] { 2, 2 });
+                }
+                Canvas.SetLeft(rect, x);
+                Canvas.SetTop(rect, y);
+                canvas.Children.Add(rect);
             }
 
             /// <summary>
