@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using JALRALOR.View;
 using JALRALOR.ViewModel;
 using JALRALOR.Model;
 

@@ -27,14 +27,15 @@ namespace JALRALOR
             InitializeComponent();
 
             strDxfPath = strPath;
+            // 名称は表示に関係なく保持する（検索画面が形名・品名・DXFで検索結果を探し直すため）
+            mUnitName   = strUnit;
+            mProductName = strProduct;
 
             if (strUnit != "" && strProduct != "" && strDxfFile != "")
             {
                 bKind = true;
 
                 mUnitProduct = strUnit + "(" + strProduct + ")";
-                mUnitName   = strUnit;
-                mProductName = strProduct;
                 mDxfFile = strDxfFile;
             }
             else

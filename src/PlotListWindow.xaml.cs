@@ -109,12 +109,13 @@ namespace JALRALOR
             dgPlotList.Focus();
 
             //データグリッドで選択されている行番号メモリ
-            dgPlotList.SelectedIndex = viewModel.CurrentRow;
+            dgPlotList.SelectedCells.Clear();
             dgPlotList.SelectedItem = viewModel.CurrentColumn;
             System.Windows.Controls.DataGridCellInfo cellInfo = new DataGridCellInfo(
                                     this.dgPlotList.Items[viewModel.CurrentRow],
                                     this.dgPlotList.Columns[viewModel.CurrentColumn]);
             dgPlotList.CurrentCell = cellInfo;
+            dgPlotList.SelectedCells.Add(cellInfo);
 
             //選択中の行をプレビュー左側に描画
             viewModel.mPlotListMgr.DrawPreviewSelectedRow(ref cnvPlotPreview, viewModel.CurrentRow);
@@ -141,12 +142,13 @@ namespace JALRALOR
             dgPlotList.Focus();
 
             //データグリッドで選択されている行番号メモリ
-            dgPlotList.SelectedIndex = viewModel.CurrentRow;
+            dgPlotList.SelectedCells.Clear();
             dgPlotList.SelectedItem = viewModel.CurrentColumn;
             System.Windows.Controls.DataGridCellInfo cellInfo = new DataGridCellInfo(
                                     dgPlotList.Items[viewModel.CurrentRow],
                                     dgPlotList.Columns[viewModel.CurrentColumn]);
             dgPlotList.CurrentCell = cellInfo;
+            dgPlotList.SelectedCells.Add(cellInfo);
 
             //選択中の行をプレビュー左側に描画
             viewModel.mPlotListMgr.DrawPreviewSelectedRow(ref cnvPlotPreview, viewModel.CurrentRow);
@@ -194,12 +196,13 @@ namespace JALRALOR
                 dgPlotList.Focus();
 
                 //データグリッドで選択されている行番号メモリ
-                dgPlotList.SelectedIndex = viewModel.CurrentRow;
+                dgPlotList.SelectedCells.Clear();
                 dgPlotList.SelectedItem = viewModel.CurrentColumn;
                 System.Windows.Controls.DataGridCellInfo cellInfo = new DataGridCellInfo(
                                         this.dgPlotList.Items[viewModel.CurrentRow],
                                         this.dgPlotList.Columns[viewModel.CurrentColumn]);
                 dgPlotList.CurrentCell = cellInfo;
+                dgPlotList.SelectedCells.Add(cellInfo);
 
                 //選択中の行をプレビュー左側に描画
                 viewModel.mPlotListMgr.DrawPreviewSelectedRow(ref cnvPlotPreview, viewModel.CurrentRow);
@@ -227,12 +230,13 @@ namespace JALRALOR
             dgPlotList.Focus();
 
             //データグリッドで選択されている行番号メモリ
-            dgPlotList.SelectedIndex = viewModel.CurrentRow;
+            dgPlotList.SelectedCells.Clear();
             dgPlotList.SelectedItem = viewModel.CurrentColumn;
             System.Windows.Controls.DataGridCellInfo cellInfo = new DataGridCellInfo(
                                     this.dgPlotList.Items[viewModel.CurrentRow],
                                     this.dgPlotList.Columns[viewModel.CurrentColumn]);
             dgPlotList.CurrentCell = cellInfo;
+            dgPlotList.SelectedCells.Add(cellInfo);
 
             //選択中の行をプレビュー左側に描画
             viewModel.mPlotListMgr.DrawPreviewSelectedRow(ref cnvPlotPreview, viewModel.CurrentRow);
@@ -259,12 +263,13 @@ namespace JALRALOR
             dgPlotList.Focus();
 
             //データグリッドで選択されている行番号メモリ
-            dgPlotList.SelectedIndex = viewModel.CurrentRow;
+            dgPlotList.SelectedCells.Clear();
             dgPlotList.SelectedItem = viewModel.CurrentColumn;
             System.Windows.Controls.DataGridCellInfo cellInfo = new DataGridCellInfo(
                                     dgPlotList.Items[viewModel.CurrentRow],
                                     dgPlotList.Columns[viewModel.CurrentColumn]);
             dgPlotList.CurrentCell = cellInfo;
+            dgPlotList.SelectedCells.Add(cellInfo);
 
             //全描画（余白を確認するため枠がなくても描画処理）
             viewModel.DrawPreviewCmd.Execute(cnvPlotPreview);
@@ -312,12 +317,13 @@ namespace JALRALOR
                 dgPlotList.Focus();
 
                 //データグリッドで選択されている行番号メモリ
-                dgPlotList.SelectedIndex = viewModel.CurrentRow;
+                dgPlotList.SelectedCells.Clear();
                 dgPlotList.SelectedItem = viewModel.CurrentColumn;
                 System.Windows.Controls.DataGridCellInfo cellInfo = new DataGridCellInfo(
                                         this.dgPlotList.Items[viewModel.CurrentRow],
                                         this.dgPlotList.Columns[viewModel.CurrentColumn]);
                 dgPlotList.CurrentCell = cellInfo;
+                dgPlotList.SelectedCells.Add(cellInfo);
 
                 //選択中の行をプレビュー左側に描画
                 viewModel.mPlotListMgr.DrawPreviewSelectedRow(ref cnvPlotPreview, viewModel.CurrentRow);
@@ -333,6 +339,8 @@ namespace JALRALOR
         {
             ViewModel.PlotListViewModel viewModel = DataContext as ViewModel.PlotListViewModel;
             ViewModel.PlotListViewModel.stEditData oldData = new ViewModel.PlotListViewModel.stEditData();
+            // 確定の後で一覧をモデルの行に戻して再描画する（検索画面がモデルに書いた値、登録しなかった入力）
+            Dispatcher.BeginInvoke(new Action(() => viewModel.DrawPreviewCmd.Execute(cnvPlotPreview)), System.Windows.Threading.DispatcherPriority.Background);
             ViewModel.PlotListViewModel.stEditData newData = new ViewModel.PlotListViewModel.stEditData();
             Model.SettingsManager settingsMgr = Model.SettingsManager.Instance;
             Model.SettingsManager.stPathSettings pathSettings = settingsMgr.GetPathSettingsData();
@@ -411,7 +419,7 @@ namespace JALRALOR
                                     stRow.dblScale = 0.000;
                                     viewModel.DeleteRowDataCmd.Execute(stRow);
 
-                                    //最新の行だけはこれやらん方がいい
+                                    //新規入力行はない（CanUserAddRows=False）ので、最終行も編集した行に戻す
                                     if (oldData.iRow != dgPlotList.Items.Count - 1)
                                     {
                                         //フォーカスあてるものを更新
@@ -424,11 +432,10 @@ namespace JALRALOR
                                         this.dgPlotList.Columns[oldData.iCol]);
                                     } else {
                                         currentCell = new DataGridCellInfo(
-                                        this.dgPlotList.Items[oldData.iRow - 1],
+                                        this.dgPlotList.Items[oldData.iRow],
                                         this.dgPlotList.Columns[oldData.iCol]);
                                     }
                                     //フォーカスを合わせる
-                                    dgPlotList.SelectedIndex = oldData.iRow;
                                     dgPlotList.CurrentCell = currentCell;
                             }
                             else if (stCurRow.strUnitName == "" && pTextBox.Text == "")
@@ -476,12 +483,11 @@ namespace JALRALOR
                                     this.dgPlotList.Columns[oldData.iCol]);
                                 } else {
                                     currentCell = new DataGridCellInfo(
-                                    this.dgPlotList.Items[oldData.iRow - 1],
+                                    this.dgPlotList.Items[oldData.iRow],
                                     this.dgPlotList.Columns[oldData.iCol]);
                                 }
 
                                 dgPlotList.Focus();
-                                dgPlotList.SelectedIndex = oldData.iRow;
                                 dgPlotList.CurrentCell = currentCell;
                                 return;
                             }
@@ -527,10 +533,9 @@ namespace JALRALOR
                                     this.dgPlotList.Columns[oldData.iCol]);
                                 } else {
                                     currentCell = new DataGridCellInfo(
-                                    this.dgPlotList.Items[oldData.iRow - 1],
+                                    this.dgPlotList.Items[oldData.iRow],
                                     this.dgPlotList.Columns[oldData.iCol]);
                                 }
-                                dgPlotList.SelectedIndex = oldData.iRow;
                                 dgPlotList.CurrentCell = currentCell;
                             }
                             else if (eResult == Model.SearchingManager.eResult.PARTIAL)
@@ -592,11 +597,10 @@ namespace JALRALOR
                                     this.dgPlotList.Columns[oldData.iCol]);
                                 } else {
                                     currentCell = new DataGridCellInfo(
-                                    this.dgPlotList.Items[oldData.iRow - 1],
+                                    this.dgPlotList.Items[oldData.iRow],
                                     this.dgPlotList.Columns[oldData.iCol]);
                                 }
                                 dgPlotList.Focus();
-                                dgPlotList.SelectedIndex = oldData.iRow;
                                 dgPlotList.CurrentCell = currentCell;
                             }
                             else
@@ -633,11 +637,10 @@ namespace JALRALOR
                                     this.dgPlotList.Columns[oldData.iCol]);
                                 } else {
                                     currentCell = new DataGridCellInfo(
-                                    this.dgPlotList.Items[oldData.iRow - 1],
+                                    this.dgPlotList.Items[oldData.iRow],
                                     this.dgPlotList.Columns[oldData.iCol]);
                                 }
                                 dgPlotList.Focus();
-                                dgPlotList.SelectedIndex = oldData.iRow;
                                 dgPlotList.CurrentCell = currentCell;
                             }
 
@@ -719,11 +722,10 @@ namespace JALRALOR
                                 this.dgPlotList.Columns[oldData.iCol]);
                             } else {
                                 currentCell = new DataGridCellInfo(
-                                this.dgPlotList.Items[oldData.iRow - 1],
+                                this.dgPlotList.Items[oldData.iRow],
                                 this.dgPlotList.Columns[oldData.iCol]);
                             }
                             dgPlotList.Focus();
-                            dgPlotList.SelectedIndex = oldData.iRow;
                             dgPlotList.CurrentCell = currentCell;
                             break;
 
@@ -768,11 +770,10 @@ namespace JALRALOR
                                 this.dgPlotList.Columns[oldData.iCol]);
                             } else {
                                 currentCell = new DataGridCellInfo(
-                                this.dgPlotList.Items[oldData.iRow - 1],
+                                this.dgPlotList.Items[oldData.iRow],
                                 this.dgPlotList.Columns[oldData.iCol]);
                             }
                             dgPlotList.Focus();
-                            dgPlotList.SelectedIndex = oldData.iRow;
                             dgPlotList.CurrentCell = currentCell;
                             break;
 
@@ -796,10 +797,9 @@ namespace JALRALOR
                                 this.dgPlotList.Columns[oldData.iCol]);
                             } else {
                                 currentCell = new DataGridCellInfo(
-                                this.dgPlotList.Items[oldData.iRow - 1],
+                                this.dgPlotList.Items[oldData.iRow],
                                 this.dgPlotList.Columns[oldData.iCol]);
                             }
-                            dgPlotList.SelectedIndex = oldData.iRow;
                             dgPlotList.CurrentCell = currentCell;
                             break;
 
@@ -823,10 +823,9 @@ namespace JALRALOR
                                 this.dgPlotList.Columns[oldData.iCol]);
                             } else {
                                 currentCell = new DataGridCellInfo(
-                                this.dgPlotList.Items[oldData.iRow - 1],
+                                this.dgPlotList.Items[oldData.iRow],
                                 this.dgPlotList.Columns[oldData.iCol]);
                             }
-                            dgPlotList.SelectedIndex = oldData.iRow;
                             dgPlotList.CurrentCell = currentCell;
                             break;
 
@@ -969,10 +968,11 @@ namespace JALRALOR
                         int iCbRow = dgPlotList.Items.IndexOf(dgPlotList.CurrentItem);
                         int iCbCol = cellInfo.Column.DisplayIndex;
 
-                        // A Checked event counts only when the current cell is this same column.
-                        // Checked also fires when rows are realized or rebound, and this test
-                        // keeps those cases from changing the model.
-                        if (iCbRow >= 0 && iCbCol == (int)ePlotListColumnHeader.COLUMN_BS_DISPLAY)
+                        // A Checked event counts only when it comes from the current cell's own
+                        // checkbox (this column, current row). Checked also fires when rows are
+                        // realized or rebound, and this test keeps those cases from changing the
+                        // model.
+                        if (iCbRow >= 0 && iCbCol == (int)ePlotListColumnHeader.COLUMN_BS_DISPLAY && ((CheckBox)sender).DataContext == dgPlotList.CurrentItem)
                         {
                             CBData.iCol = iCbCol;
                             CBData.iRow = iCbRow;
@@ -1021,7 +1021,7 @@ namespace JALRALOR
 
                         // Unchecked has no already-false test, so each qualifying uncheck always
                         // sends the command and redraws.
-                        if (iCbRow >= 0 && iCbCol == (int)ePlotListColumnHeader.COLUMN_BS_DISPLAY)
+                        if (iCbRow >= 0 && iCbCol == (int)ePlotListColumnHeader.COLUMN_BS_DISPLAY && ((CheckBox)sender).DataContext == dgPlotList.CurrentItem)
                         {
                             CBData.iCol = iCbCol;
                             CBData.iRow = iCbRow;
@@ -1067,7 +1067,7 @@ namespace JALRALOR
 
                         // This works the same way as the light-range checkbox but is tied to the
                         // equivalence column index.
-                        if (iCbRow >= 0 && iCbCol == (int)ePlotListColumnHeader.COLUMN_EQUIVALENT)
+                        if (iCbRow >= 0 && iCbCol == (int)ePlotListColumnHeader.COLUMN_EQUIVALENT && ((CheckBox)sender).DataContext == dgPlotList.CurrentItem)
                         {
                             CBData.iCol = iCbCol;
                             CBData.iRow = iCbRow;
@@ -1110,7 +1110,7 @@ namespace JALRALOR
                         int iCbRow = dgPlotList.Items.IndexOf(dgPlotList.CurrentItem);
                         int iCbCol = cellInfo.Column.DisplayIndex;
 
-                        if (iCbRow >= 0 && iCbCol == (int)ePlotListColumnHeader.COLUMN_EQUIVALENT)
+                        if (iCbRow >= 0 && iCbCol == (int)ePlotListColumnHeader.COLUMN_EQUIVALENT && ((CheckBox)sender).DataContext == dgPlotList.CurrentItem)
                         {
                             CBData.iCol = iCbCol;
                             CBData.iRow = iCbRow;
@@ -1156,7 +1156,7 @@ namespace JALRALOR
 
                         // This works the same way as the light-range checkbox but is tied to the
                         // plot-display column index.
-                        if (iCbRow >= 0 && iCbCol == (int)ePlotListColumnHeader.COLUMN_PLOT_DISPLAY)
+                        if (iCbRow >= 0 && iCbCol == (int)ePlotListColumnHeader.COLUMN_PLOT_DISPLAY && ((CheckBox)sender).DataContext == dgPlotList.CurrentItem)
                         {
                             CBData.iCol = iCbCol;
                             CBData.iRow = iCbRow;
@@ -1199,7 +1199,7 @@ namespace JALRALOR
                         int iCbRow = dgPlotList.Items.IndexOf(dgPlotList.CurrentItem);
                         int iCbCol = cellInfo.Column.DisplayIndex;
 
-                        if (iCbRow >= 0 && iCbCol == (int)ePlotListColumnHeader.COLUMN_PLOT_DISPLAY)
+                        if (iCbRow >= 0 && iCbCol == (int)ePlotListColumnHeader.COLUMN_PLOT_DISPLAY && ((CheckBox)sender).DataContext == dgPlotList.CurrentItem)
                         {
                             CBData.iCol = iCbCol;
                             CBData.iRow = iCbRow;

@@ -744,7 +744,7 @@ namespace JALRALOR
                 // On the CAD tab, the paging buttons follow the view model's page flags for the
                 // rebuilt list.
                 tabItemCADList.IsEnabled = true;   //CADタブ項目使用可（Enableをtrue）
-                btnCADPreview.IsEnabled = false;
+                btnCADPreview.IsEnabled = true;
                 btnOK.IsEnabled = true;
                 if (vm.IsTopPage)
                 {
