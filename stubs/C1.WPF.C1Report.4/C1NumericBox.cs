@@ -56,7 +56,7 @@ namespace C1.WPF
             double dbValue;
             if (double.TryParse(Text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out dbValue))
             {
-                Value = dbValue;
+                SetCurrentValue(ValueProperty, dbValue);
             }
             ShowValue();
             base.OnLostFocus(e);
