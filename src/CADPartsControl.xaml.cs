@@ -6,7 +6,6 @@ using WW.Cad.Drawing;
 using WW.Cad.Drawing.Wpf;
 using WW.Cad.Model;
 using WW.Math;
-using WW.Math.Geometry;
 using System.Windows.Media;
 using JALRALOR.StaticClass;
 

@@ -7,12 +7,8 @@ using System.Windows.Media;
 using WW.Cad.Base;
 using WW.Cad.Drawing;
 using WW.Cad.Drawing.Wpf;
-using WW.Cad.IO;
 using WW.Cad.Model;
-using WW.Cad.Model.Entities;
-using WW.Drawing;
 using WW.Math;
-using WW.Math.Interpolation;
 using JALRALOR.StaticClass;
 
 namespace JALRALOR

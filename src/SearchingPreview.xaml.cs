@@ -6,9 +6,7 @@ using System.Windows.Controls;
 using WW.Cad.Base;
 using WW.Cad.Drawing;
 using WW.Cad.Drawing.Wpf;
-using WW.Cad.IO;
 using WW.Cad.Model;
-using WW.Cad.Model.Entities;
 using WW.Math;
 using System.Windows.Media;
 

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 
 using WW.Cad;
-using WW.Cad.Base;
 using WW.Cad.Model;
 using WW.Cad.Model.Entities;
 using WW.Cad.Model.Tables;
-using WW.Cad.Drawing.GDI;
 using WW.Cad.IO;
 using WW.Math;
 
