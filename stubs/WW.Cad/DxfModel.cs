@@ -57,11 +57,6 @@ namespace WW.Cad.Model
 
         public short ColorIndex { get { return sIndex; } }
 
-        public static EntityColor CreateFromColorIndex(short index)
-        {
-            return new EntityColor(index);
-        }
-
         public static bool operator ==(EntityColor a, EntityColor b) { return a.sIndex == b.sIndex; }
         public static bool operator !=(EntityColor a, EntityColor b) { return a.sIndex != b.sIndex; }
         public override bool Equals(object obj) { return obj is EntityColor && ((EntityColor)obj).sIndex == sIndex; }
@@ -73,7 +68,6 @@ namespace WW.Cad.Model
     /// </summary>
     public static class EntityColors
     {
-        public static readonly EntityColor ByBlock = new EntityColor(0);
         public static readonly EntityColor ByLayer = new EntityColor(256);
     }
 
