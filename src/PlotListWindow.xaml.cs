@@ -336,10 +336,19 @@ namespace JALRALOR
         /// <param name="e"></param>
         private void dgPlotList_CellEditEnding(object sender, System.Windows.Controls.DataGridCellEditEndingEventArgs e)
         {
+            CellEditEnding(e);
+
+            // 確定（DataGridが入力値を行に書く）の後で、一覧をモデルの行に戻して再描画する。
+            // 検索画面がモデルに書いた値、登録しなかった入力もこれで一覧に正しく出る。
+            ViewModel.PlotListViewModel viewModel = DataContext as ViewModel.PlotListViewModel;
+            Dispatcher.BeginInvoke(new Action(() => viewModel.DrawPreviewCmd.Execute(cnvPlotPreview)),
+                System.Windows.Threading.DispatcherPriority.Background);
+        }
+
+        private void CellEditEnding(System.Windows.Controls.DataGridCellEditEndingEventArgs e)
+        {
             ViewModel.PlotListViewModel viewModel = DataContext as ViewModel.PlotListViewModel;
             ViewModel.PlotListViewModel.stEditData oldData = new ViewModel.PlotListViewModel.stEditData();
-            // 確定の後で一覧をモデルの行に戻して再描画する（検索画面がモデルに書いた値、登録しなかった入力）
-            Dispatcher.BeginInvoke(new Action(() => viewModel.DrawPreviewCmd.Execute(cnvPlotPreview)), System.Windows.Threading.DispatcherPriority.Background);
             ViewModel.PlotListViewModel.stEditData newData = new ViewModel.PlotListViewModel.stEditData();
             Model.SettingsManager settingsMgr = Model.SettingsManager.Instance;
             Model.SettingsManager.stPathSettings pathSettings = settingsMgr.GetPathSettingsData();
