@@ -259,7 +259,7 @@ namespace JALRALOR.Model
                         lstPlotDrawAreaSize[iFrameNo-1] = new Size { Width = dWidth / dbScale, Height = dHeight / dbScale};
 
                         // 記入情報取得
-                        PlotListManager.stRowData data = lst[0];
+                        PlotListManager.stRowData data = lst.Find(x => x.bIsDisplayPlot);
 
                         // 姿図ｺﾝﾄﾛｰﾙ
                         string strDXF = data.strDXFFile;

@@ -293,9 +293,12 @@ namespace JALRALOR.Model
 			// The plot list is indexed from zero while FRAME_NO starts at one, so the frame number
 			// is shifted down by one here and in every per-frame list below.
 			mPlotListMgr.GetPlotListData(out lstRowData, (iFrameNo - 1), 1);   //プロット一覧は０始まりなので１ずらす
-			// Find returns a default row when no row of this frame has bIsDisplayPlot set, so the
-			// scale then starts from that default value.
+			// 姿図表示の行が無い枠には姿図が無いので、倍率も変えない
 			PlotListManager.stRowData stUseData = lstRowData.Find(x => x.bIsDisplayPlot);
+			if (!stUseData.bIsDisplayPlot)
+			{
+				return;
+			}
 			//倍率を取得⇒拡大縮小後の倍率をプロット一覧にセット＆幅・高さを再設定して再描画
 			double dbCurrentScale = stUseData.dblScale;
 			double dbMagRate = 1.02;	//２％ずつ
