@@ -202,7 +202,7 @@ namespace JALRALOR.Model
                         {
                             cnvFrame.Children.Clear();
                             // 外枠描画
-                            DrawOneFrame(ref cnvFrame, bPrint);
+                            DrawOneFrame(ref cnvFrame, bPrint, lstPlotListFrameInRowData[i * iFrameX + j]);
 
                             if (!bPrint)
                             {

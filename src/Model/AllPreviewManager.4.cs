@@ -16,10 +16,17 @@ namespace JALRALOR.Model
 		/// <summary>１枠部分の描画</summary>
 		/// <param name="cnvCanvas">キャンパスコントロールのオブジェクト</param>
 		/// <param name="bPrint">印刷区分</param>
-		public void DrawOneFrame(ref Canvas cnvCanvas, bool bPrint)
+		/// <param name="stFrameRow">枠の行数（省略時は設定の行数）</param>
+		public void DrawOneFrame(ref Canvas cnvCanvas, bool bPrint, PlotListManager.stPlotListRowData? stFrameRow = null)
 		{
 			//全景プレビューの設定情報取得
 			SettingsManager.stFrameSettings stFrameSettings = mSettingsMgr.GetFrameSettingsData();
+			//枠ごとの行数（プロット一覧で行を追加・削除した枠は設定と異なる）
+			if (stFrameRow.HasValue)
+			{
+				stFrameSettings.iUpperRowCount = stFrameRow.Value.iUpperRowCount;
+				stFrameSettings.iLowerRowCount = stFrameRow.Value.iLowerRowCount;
+			}
 			SettingsManager.stDrawingSettings stDrawingSettings = mSettingsMgr.GetDrawSettingsData();
 			double dbScale;
 			if (bPrint == false)

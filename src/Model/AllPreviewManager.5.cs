@@ -452,7 +452,8 @@ namespace JALRALOR.Model
                     Canvas cnvFrame = new Canvas();
                     cnvFrame.Width = dbFrameW;
                     cnvFrame.Height = dbFrameH;
-                    DrawOneFrame(ref cnvFrame, bPrint);
+                    int k = i * iFrameX + j;
+                    DrawOneFrame(ref cnvFrame, bPrint, k < lstPlotListFrameRowData.Count ? lstPlotListFrameRowData[k] : (PlotListManager.stPlotListRowData?)null);
 
                     // 外枠線を表示しない場合は白で描く（DrawTitle と同じ）
                     if (drawData.bIsDispalyFrame == false)
