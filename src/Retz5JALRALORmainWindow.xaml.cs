@@ -217,8 +217,7 @@ namespace JALRALOR
 			PlotSettingsWindow.tabCtrl_Settings.SelectedIndex = 0;
 			PlotSettingsWindow.ShowDialog();
 
-			// A null DialogResult counts as accepted, so closing the settings window without
-			// setting a result still redraws the preview.
+			// 閉じるボタン・キャンセルでは DialogResult が false なので、OK のときだけ再描画する
 			if (PlotSettingsWindow.DialogResult == null || (bool)PlotSettingsWindow.DialogResult == true )
 			{
 				//プレビュー全図作成

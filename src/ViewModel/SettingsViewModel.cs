@@ -336,6 +336,13 @@ namespace JALRALOR.ViewModel
                 settingsmgr.SetDrawSettingsData(owner.stDraw);
                 settingsmgr.SetFrameSettingsData(owner.stFrame);
                 settingsmgr.SetPathSettingsData(owner.stPath);
+
+                // プロット一覧が未登録なら、新しい枠数・行数で作り直す
+                if (!PlotListManager.Instance.EditPlotList)
+                {
+                    PlotListManager.Instance.ClearPlotListData();
+                    AllPreviewManager.Instance.ClearCordinateData();
+                }
                 bAccepted = true;
             }
         }
