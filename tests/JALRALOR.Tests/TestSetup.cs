@@ -17,10 +17,12 @@ namespace JALRALOR.Tests
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", NewDir());
         }
 
-        // 作業用フォルダを作る
+        // 作業用フォルダを作る（"\\" つなぎの名前のファイルもこの実行のフォルダの中にできる）
+        private static readonly string strRunDir = Path.Combine(Path.GetTempPath(), "jalralor-tests-" + Path.GetRandomFileName());
+
         internal static string NewDir()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "jalralor-" + Path.GetRandomFileName());
+            string dir = Path.Combine(strRunDir, Path.GetRandomFileName());
             Directory.CreateDirectory(dir);
             return dir;
         }
