@@ -284,7 +284,8 @@ namespace JALRALOR.Model
 		/// <summary>プロットコントロールのホイールを動かした時の動作</summary>
 		private void plotCtrl_MouseWheel(object sender, MouseWheelEventArgs e)
 		{
-			PlotControl conPlot = (PlotControl)e.Source;
+			//ホイールは姿図の線の上で発生し e.Source は姿図内の描画キャンバスになるので、ハンドラを登録したコントロールを使う
+			PlotControl conPlot = (PlotControl)sender;
 			// A wheel event over a plot that has not been clicked is swallowed, so it neither
 			// zooms the plot nor scrolls the parent.
 			if (conPlot.IsFocused == false)
