@@ -706,6 +706,12 @@ namespace JALRALOR.ViewModel
                 bool retval = settingsmgr.ImportSettingsDataFile(stParam.strFilename);
                 if (retval == true)
                 {
+                    // プロット一覧が未登録なら、読み込んだ枠数・行数で作り直す（設定画面の OK と同じ）
+                    if (!PlotListManager.Instance.EditPlotList)
+                    {
+                        PlotListManager.Instance.ClearPlotListData();
+                    }
+
                     // Coordinate data is cleared only after a successful settings import and
                     // before the redraw. On failure, the previous coordinates and preview are left
                     // as they were.
