@@ -85,6 +85,8 @@ namespace WW.Cad.IO
                 string strValue = lines[i + 1].TrimEnd('\r');
                 if (strValue.Contains("\\U+")) strValue = Regex.Replace(strValue, @"\\U\+([0-9A-Fa-f]{4})", m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString());
                 pairs.Add(new KeyValuePair<int, string>(code, strValue));
+                // EOF のあとの行（空行や DOS の終端文字 ^Z など）は読まない
+                if (code == 0 && strValue == "EOF") return pairs;
             }
             if (n % 2 != 0) throw new DxfException("グループコードの値がありません。");
             if (pairs.Count == 0) throw new DxfException("DXF のデータがありません。");
