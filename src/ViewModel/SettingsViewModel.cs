@@ -25,7 +25,7 @@ namespace JALRALOR.ViewModel
         private SettingsManager.stPathSettings stPath;
 
         /// <summary>
-        /// 図面範囲変更可能フラグ（プロット一覧に登録があれば変更不可）
+        /// 図面範囲・枠数（姿図版数）変更可能フラグ（プロット一覧に登録があれば変更不可）
         /// </summary>
         private bool bIsDrawingSizeEnable = true;
 
@@ -147,7 +147,7 @@ namespace JALRALOR.ViewModel
             stFrame = settingsmgr.GetFrameSettingsData();
             stPath = settingsmgr.GetPathSettingsData();
 
-            // プロット一覧に１件でも登録があったら図面サイズを変更不可
+            // プロット一覧に１件でも登録があったら図面サイズ、姿図版数を変更不可（行の枠位置は列数で決まるため）
             bIsDrawingSizeEnable = !PlotListManager.Instance.EditPlotList;
 
             // 空の名前は全プロパティの変更を表す
