@@ -346,7 +346,8 @@ namespace WW.Cad.IO
                             // ハンドル・所有者・反応子は書き出し時に付け直す
                             int code = pairs[k].Key;
                             if (code == 102) bReactors = pairs[k].Value.StartsWith("{");
-                            else if (!bReactors && code != 5 && code != 330) generic.Groups.Add(pairs[k]);
+                            // 塗りつぶしの境界の図形（97 の数の 330）は書き出す図面にないので、数を 0 にする
+                            else if (!bReactors && code != 5 && code != 330) generic.Groups.Add(code == 97 && strType == "HATCH" ? new KeyValuePair<int, string>(97, "0") : pairs[k]);
                         }
                         entity = generic;
                         break;
