@@ -27,7 +27,7 @@ namespace WW.Cad.IO
             byte[] data = File.ReadAllBytes(path);
             List<KeyValuePair<int, string>> pairs = ReadPairs(data);
             DxfModel model = new DxfModel(DxfVersion.AutoCad2000);
-            Dictionary<DxfInsert, string> dicInserts = new Dictionary<DxfInsert, string>();
+            Dictionary<DxfEntity, string> dicInserts = new Dictionary<DxfEntity, string>();
             int i = 0;
             while (i < pairs.Count)
             {
@@ -49,10 +49,12 @@ namespace WW.Cad.IO
                 i = iEnd + 1;
             }
 
-            // 挿入をブロック定義へ結び付ける（ない名前は空のブロック）
-            foreach (KeyValuePair<DxfInsert, string> ins in dicInserts)
+            // 挿入と寸法をブロック定義へ結び付ける（ない名前は空のブロック）
+            foreach (KeyValuePair<DxfEntity, string> ins in dicInserts)
             {
-                ins.Key.Block = model.Blocks.Find(b => string.Equals(b.Name, ins.Value, StringComparison.OrdinalIgnoreCase)) ?? new DxfBlock(ins.Value);
+                DxfBlock block = model.Blocks.Find(b => string.Equals(b.Name, ins.Value, StringComparison.OrdinalIgnoreCase)) ?? new DxfBlock(ins.Value);
+                if (ins.Key is DxfInsert) ((DxfInsert)ins.Key).Block = block;
+                else ((DxfGenericEntity)ins.Key).Block = block;
             }
             return model;
         }
@@ -227,7 +229,7 @@ namespace WW.Cad.IO
             }
         }
 
-        private static void ReadBlocks(DxfModel model, List<KeyValuePair<int, string>> pairs, int i, int iEnd, Dictionary<DxfInsert, string> dicInserts)
+        private static void ReadBlocks(DxfModel model, List<KeyValuePair<int, string>> pairs, int i, int iEnd, Dictionary<DxfEntity, string> dicInserts)
         {
             while (i < iEnd)
             {
@@ -258,7 +260,7 @@ namespace WW.Cad.IO
             }
         }
 
-        private static List<DxfEntity> ReadEntities(DxfModel model, List<KeyValuePair<int, string>> pairs, int i, int iEnd, Dictionary<DxfInsert, string> dicInserts)
+        private static List<DxfEntity> ReadEntities(DxfModel model, List<KeyValuePair<int, string>> pairs, int i, int iEnd, Dictionary<DxfEntity, string> dicInserts)
         {
             List<DxfEntity> list = new List<DxfEntity>();
             DxfEntity owner = null;  // VERTEX / ATTRIB を受けるポリラインか挿入
@@ -349,6 +351,10 @@ namespace WW.Cad.IO
                             // 塗りつぶしの境界の図形（97 の数の 330）は書き出す図面にないので、数を 0 にする
                             else if (!bReactors && code != 5 && code != 330) generic.Groups.Add(code == 97 && strType == "HATCH" ? new KeyValuePair<int, string>(97, "0") : pairs[k]);
                         }
+                        // 名前で指す文字スタイルと寸法の図形のブロックを結び付ける（書き出しで表とブロックに加える）
+                        string strGenericStyle = Text(pairs, s, e, 7);
+                        generic.Style = model.TextStyles.Find(x => string.Equals(x.Name, strGenericStyle, StringComparison.OrdinalIgnoreCase));
+                        if (strType == "DIMENSION") dicInserts[generic] = Text(pairs, s, e, 2) ?? "";
                         entity = generic;
                         break;
                 }
@@ -356,6 +362,8 @@ namespace WW.Cad.IO
                 string strLayer = Text(pairs, s, e, 8);
                 entity.Layer = model.Layers.Find(x => x.Name == strLayer) ?? new DxfLayer(strLayer ?? "0");
                 entity.Color = new EntityColor((short)Value(pairs, s, e, 62, 256));
+                string strLineType = Text(pairs, s, e, 6);
+                entity.LineType = model.LineTypes.Find(x => string.Equals(x.Name, strLineType, StringComparison.OrdinalIgnoreCase));
                 list.Add(entity);
             }
             return list;

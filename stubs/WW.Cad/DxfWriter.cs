@@ -48,6 +48,8 @@ namespace WW.Cad.IO
         {
             private readonly DxfModel model;
             private readonly StringBuilder sb = new StringBuilder();
+            // 名前を付け直した名前のない（* で始まる）ブロック
+            private readonly Dictionary<DxfBlock, string> dicBlockNames = new Dictionary<DxfBlock, string>();
 
             public Output(DxfModel model)
             {
@@ -99,22 +101,48 @@ namespace WW.Cad.IO
                 if (item != null && !list.Exists(x => string.Equals(name(x), name(item), StringComparison.OrdinalIgnoreCase))) list.Add(item);
             }
 
+            // ブロックを加える。名前のないブロック（*D1 など）は図面ごとに同じ名前が付くので、別の名前で書く
+            private void AddBlock(List<DxfBlock> list, DxfBlock block)
+            {
+                if (block == null || list.Contains(block)) return;
+                if (!block.Name.StartsWith("*")) AddByName(list, block, x => x.Name);
+                else
+                {
+                    list.Add(block);
+                    dicBlockNames[block] = block.Name.TrimEnd("0123456789".ToCharArray()) + list.Count;
+                }
+            }
+
+            // 書き出すブロックの名前
+            private string BlockName(DxfBlock block)
+            {
+                string strName;
+                return block == null ? "" : dicBlockNames.TryGetValue(block, out strName) ? strName : block.Name;
+            }
+
             public string Build()
             {
                 // 表には、モデルの表の項目と、図形が名前で指すものを入れる
+                // （挿入と寸法が指すブロックも、その中の図形が指すものも）
                 List<DxfEntity> all = new List<DxfEntity>(model.Entities);
                 List<DxfBlock> blocks = new List<DxfBlock>();
-                foreach (DxfBlock b in model.Blocks) AddByName(blocks, b, x => x.Name);
-                for (int i = 0; i < blocks.Count; i++) all.AddRange(blocks[i].Entities);
-                foreach (DxfEntity e in all)
+                foreach (DxfBlock b in model.Blocks) AddBlock(blocks, b);
+                for (int i = 0, k = 0; i < all.Count || k < blocks.Count;)
                 {
-                    if (e is DxfInsert) AddByName(blocks, ((DxfInsert)e).Block, x => x.Name);
+                    if (k < blocks.Count)
+                    {
+                        all.AddRange(blocks[k++].Entities);
+                        continue;
+                    }
+                    DxfEntity e = all[i++];
+                    AddBlock(blocks, e is DxfInsert ? ((DxfInsert)e).Block : e is DxfGenericEntity ? ((DxfGenericEntity)e).Block : null);
                 }
                 List<DxfLineType> lineTypes = new List<DxfLineType>();
                 foreach (DxfLineType lt in model.LineTypes) AddByName(lineTypes, lt, x => x.Name);
                 AddByName(lineTypes, new DxfLineType("BYBLOCK", ""), x => x.Name);
                 AddByName(lineTypes, new DxfLineType("BYLAYER", ""), x => x.Name);
                 AddByName(lineTypes, new DxfLineType("CONTINUOUS", "Solid line"), x => x.Name);
+                foreach (DxfEntity e in all) AddByName(lineTypes, e.LineType, x => x.Name);
                 List<DxfLayer> layers = new List<DxfLayer>();
                 AddByName(layers, model.Layers.Count > 0 ? model.Layers[0] : null, x => x.Name);
                 AddByName(layers, new DxfLayer("0"), x => x.Name);
@@ -125,8 +153,21 @@ namespace WW.Cad.IO
                 foreach (DxfEntity e in all)
                 {
                     if (e is DxfText) AddByName(styles, ((DxfText)e).Style, x => x.Name);
+                    if (e is DxfGenericEntity) AddByName(styles, ((DxfGenericEntity)e).Style, x => x.Name);
                 }
                 AddByName(styles, new DxfTextStyle("STANDARD"), x => x.Name);
+                // 寸法スタイルは名前だけ（値は既定）。寸法・引出線・公差の図形が名前で指すもの（グループ 3）
+                List<string> dimStyles = new List<string> { "STANDARD" };
+                foreach (DxfEntity e in all)
+                {
+                    if (e.EntityType == "DIMENSION" || e.EntityType == "LEADER" || e.EntityType == "TOLERANCE")
+                    {
+                        foreach (KeyValuePair<int, string> g in ((DxfGenericEntity)e).Groups)
+                        {
+                            if (g.Key == 3) AddByName(dimStyles, g.Value, x => x);
+                        }
+                    }
+                }
 
                 // TABLES
                 G(0, "SECTION");
@@ -184,9 +225,9 @@ namespace WW.Cad.IO
                 string strAppId = Table("APPID", 1);
                 Record("APPID", NewHandle(), strAppId, "AcDbRegAppTableRecord", "ACAD");
                 EndTable();
-                string strDimStyle = Table("DIMSTYLE", 1);
+                string strDimStyle = Table("DIMSTYLE", dimStyles.Count);
                 G(100, "AcDbDimStyleTable");
-                Record("DIMSTYLE", NewHandle(), strDimStyle, "AcDbDimStyleTableRecord", "STANDARD", 105);
+                foreach (string strName in dimStyles) Record("DIMSTYLE", NewHandle(), strDimStyle, "AcDbDimStyleTableRecord", strName, 105);
                 EndTable();
 
                 string strBlockRecord = Table("BLOCK_RECORD", blocks.Count + 2);
@@ -198,7 +239,7 @@ namespace WW.Cad.IO
                 foreach (DxfBlock b in blocks)
                 {
                     lstRecords.Add(Handle(b.Handle, h => b.Handle = h));
-                    Record("BLOCK_RECORD", lstRecords[lstRecords.Count - 1], strBlockRecord, "AcDbBlockTableRecord", b.Name);
+                    Record("BLOCK_RECORD", lstRecords[lstRecords.Count - 1], strBlockRecord, "AcDbBlockTableRecord", BlockName(b));
                 }
                 EndTable();
                 G(0, "ENDSEC");
@@ -210,7 +251,7 @@ namespace WW.Cad.IO
                 WriteBlock("*Paper_Space", strPaperSpace, new Point3D(), new List<DxfEntity>(), true);
                 for (int i = 0; i < blocks.Count; i++)
                 {
-                    WriteBlock(blocks[i].Name, lstRecords[i], blocks[i].BasePoint, blocks[i].Entities, false);
+                    WriteBlock(BlockName(blocks[i]), lstRecords[i], blocks[i].BasePoint, blocks[i].Entities, false);
                 }
                 G(0, "ENDSEC");
 
@@ -368,6 +409,7 @@ namespace WW.Cad.IO
             private void Common(DxfEntity e)
             {
                 G(8, e.Layer != null && !string.IsNullOrEmpty(e.Layer.Name) ? e.Layer.Name : "0");
+                if (e.LineType != null) G(6, e.LineType.Name);
                 if (e.Color != EntityColors.ByLayer) G(62, (int)e.Color.ColorIndex);
             }
 
@@ -462,7 +504,7 @@ namespace WW.Cad.IO
                     DxfInsert insert = (DxfInsert)e;
                     Head(e, "INSERT", strHandle, owner);
                     G(100, "AcDbBlockReference");
-                    G(2, insert.Block != null ? insert.Block.Name : "");
+                    G(2, BlockName(insert.Block));
                     P(10, insert.InsertionPoint);
                     if (insert.ScaleFactor.X != 1 || insert.ScaleFactor.Y != 1 || insert.ScaleFactor.Z != 1)
                     {
@@ -474,8 +516,10 @@ namespace WW.Cad.IO
                 }
                 else if (e is DxfGenericEntity)
                 {
-                    // 読んだグループをそのまま書く（画層と色はモデルの値に置き換える）
-                    List<KeyValuePair<int, string>> groups = ((DxfGenericEntity)e).Groups;
+                    // 読んだグループをそのまま書く（画層・線種・色はモデルの値に、寸法のブロック名は書き出す名前に置き換え、
+                    // 表にない文字スタイルは省く）
+                    DxfGenericEntity generic = (DxfGenericEntity)e;
+                    List<KeyValuePair<int, string>> groups = generic.Groups;
                     G(0, e.EntityType);
                     G(5, strHandle);
                     G(330, owner);
@@ -483,8 +527,8 @@ namespace WW.Cad.IO
                     if (!bMarker) Common(e);
                     foreach (KeyValuePair<int, string> g in groups)
                     {
-                        if (g.Key == 8 || g.Key == 62) continue;
-                        G(g.Key, g.Value);
+                        if (g.Key == 8 || g.Key == 6 || g.Key == 62 || (g.Key == 7 && generic.Style == null)) continue;
+                        G(g.Key, g.Key == 2 && generic.Block != null ? BlockName(generic.Block) : g.Value);
                         if (g.Key == 100 && g.Value == "AcDbEntity") Common(e);
                     }
                 }

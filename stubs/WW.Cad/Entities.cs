@@ -15,6 +15,8 @@ namespace WW.Cad.Model.Entities
         public abstract string EntityType { get; }
         public EntityColor Color { get; set; } = EntityColors.ByLayer;
         public DxfLayer Layer { get; set; }
+        // 線種（グループ 6、null は ByLayer）
+        internal DxfLineType LineType { get; set; }
         internal ulong Handle { get; set; }
 
         // 線画（描画と範囲に使う折れ線）。既定は持たない
@@ -300,5 +302,8 @@ namespace WW.Cad.Model.Entities
         public override string EntityType { get { return strType; } }
         // グループ 0・ハンドル（5）・所有者（330）を除いた生のグループ
         public List<KeyValuePair<int, string>> Groups { get; } = new List<KeyValuePair<int, string>>();
+        // 名前で指す文字スタイル（グループ 7）と、寸法（DIMENSION）の図形のブロック（グループ 2）
+        internal DxfTextStyle Style { get; set; }
+        internal DxfBlock Block { get; set; }
     }
 }
