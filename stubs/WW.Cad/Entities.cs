@@ -57,7 +57,8 @@ namespace WW.Cad.Model.Entities
                 Point3D p1 = vertices[i];
                 Point3D p2 = vertices[(i + 1) % n];
                 double b = bulges[i];
-                if (b == 0)
+                // 長さ 0 の区間は円弧にならない（中心が求まらない）
+                if (b == 0 || (p1.X == p2.X && p1.Y == p2.Y))
                 {
                     pts.Add(p1);
                     continue;
