@@ -94,18 +94,21 @@ namespace JALRALOR.Model
                 DependencyProperty.Register(
                     "TargetPlot", typeof(object), typeof(MouseDragElementBehaviorEx), new PropertyMetadata(null));
 
-            // 値型のプロパティの既定値は型に合わせる（null は登録時に例外になる）
+            /// <summary>
+            /// The default metadata value is null for a value-type property. WPF checks defaults at
+            /// registration, so these must stay compatible with the property type.
+            /// </summary>
             public static readonly DependencyProperty XYPositionProperty =
                 DependencyProperty.Register(
-                    "XYPosition", typeof(WW.Math.Point3D), typeof(MouseDragElementBehaviorEx), new PropertyMetadata(new WW.Math.Point3D()));
+                    "XYPosition", typeof(WW.Math.Point3D), typeof(MouseDragElementBehaviorEx), new PropertyMetadata(null));
 
             public static readonly DependencyProperty XPositionProperty =
                         DependencyProperty.Register(
-                            "XPosition", typeof(double), typeof(MouseDragElementBehaviorEx), new PropertyMetadata(0.0));
+                            "XPosition", typeof(double), typeof(MouseDragElementBehaviorEx), new PropertyMetadata(null));
 
             public static readonly DependencyProperty YPositionProperty =
                         DependencyProperty.Register(
-                            "YPosition", typeof(double), typeof(MouseDragElementBehaviorEx), new PropertyMetadata(0.0));
+                            "YPosition", typeof(double), typeof(MouseDragElementBehaviorEx), new PropertyMetadata(null));
             /// <summary>
             /// Taken once per behavior instance, so every behavior reads the same shared CtrlOn
             /// flag.
