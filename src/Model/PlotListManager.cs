@@ -400,7 +400,7 @@ namespace JALRALOR.Model
         /// <summary>
         /// 行番号・枠番号・枠位置・段内位置・行名称を枠順に振り直す
         /// </summary>
-        private void RenumberRowData()
+        public void RenumberRowData()
         {
             int iFrameCountX = mSettingsMgr.GetDrawSettingsData().iFrameCountX;
             int iRow = 0;

@@ -711,6 +711,11 @@ namespace JALRALOR.ViewModel
                     {
                         PlotListManager.Instance.ClearPlotListData();
                     }
+                    else
+                    {
+                        // 登録済みなら、各行の枠位置を読み込んだ列数で振り直す
+                        PlotListManager.Instance.RenumberRowData();
+                    }
 
                     // Coordinate data is cleared only after a successful settings import and
                     // before the redraw. On failure, the previous coordinates and preview are left
