@@ -1,6 +1,6 @@
 // 外部 CAD ライブラリの DXF 出力 DxfWriter（WW.Cad.IO）の代替。
 // ASCII の DXF（AutoCAD 2000 = AC1015）を書く: ヘッダー（バージョン、コードページ、範囲、ハンドルの種）、
-// 表（VPORT, LTYPE, LAYER, STYLE, VIEW, UCS, APPID, DIMSTYLE, BLOCK_RECORD）、ブロック、図形、ルート辞書。
+// 表（VPORT, LTYPE, LAYER, STYLE, VIEW, UCS, APPID, DIMSTYLE, BLOCK_RECORD）、ブロック、図形、ルート辞書と印刷スタイル名。
 // 文字列はヘッダーのコードページ（Windows932 なら Shift-JIS）で書く。
 using System;
 using System.Collections.Generic;
@@ -169,6 +169,12 @@ namespace WW.Cad.IO
                     }
                 }
 
+                // ルート辞書、グループ辞書、印刷スタイル名の辞書とその既定（Normal）。画層が印刷スタイル名を指す（390）
+                string strRoot = NewHandle();
+                string strGroup = NewHandle();
+                string strPlotStyles = NewHandle();
+                string strPlotStyleNormal = NewHandle();
+
                 // TABLES
                 G(0, "SECTION");
                 G(2, "TABLES");
@@ -201,6 +207,7 @@ namespace WW.Cad.IO
                     Record("LAYER", Handle(l.Handle, h => l.Handle = h), strLayer, "AcDbLayerTableRecord", l.Name);
                     G(62, (int)l.Color.ColorIndex);
                     G(6, "CONTINUOUS");
+                    G(390, strPlotStyleNormal);
                 }
                 EndTable();
 
@@ -264,8 +271,6 @@ namespace WW.Cad.IO
                 // OBJECTS: ルート辞書とグループ辞書
                 G(0, "SECTION");
                 G(2, "OBJECTS");
-                string strRoot = NewHandle();
-                string strGroup = NewHandle();
                 G(0, "DICTIONARY");
                 G(5, strRoot);
                 G(330, "0");
@@ -273,11 +278,25 @@ namespace WW.Cad.IO
                 G(281, 1);
                 G(3, "ACAD_GROUP");
                 G(350, strGroup);
+                G(3, "ACAD_PLOTSTYLENAME");
+                G(350, strPlotStyles);
                 G(0, "DICTIONARY");
                 G(5, strGroup);
                 G(330, strRoot);
                 G(100, "AcDbDictionary");
                 G(281, 1);
+                G(0, "ACDBDICTIONARYWDFLT");
+                G(5, strPlotStyles);
+                G(330, strRoot);
+                G(100, "AcDbDictionary");
+                G(281, 1);
+                G(3, "Normal");
+                G(350, strPlotStyleNormal);
+                G(100, "AcDbDictionaryWithDefault");
+                G(340, strPlotStyleNormal);
+                G(0, "ACDBPLACEHOLDER");
+                G(5, strPlotStyleNormal);
+                G(330, strPlotStyles);
                 G(0, "ENDSEC");
                 G(0, "EOF");
 
@@ -324,6 +343,16 @@ namespace WW.Cad.IO
                 G(0, "ENDSEC");
                 G(0, "SECTION");
                 G(2, "CLASSES");
+                foreach (string[] cls in new[] { new[] { "ACDBDICTIONARYWDFLT", "AcDbDictionaryWithDefault" }, new[] { "ACDBPLACEHOLDER", "AcDbPlaceHolder" } })
+                {
+                    G(0, "CLASS");
+                    G(1, cls[0]);
+                    G(2, cls[1]);
+                    G(3, "ObjectDBX Classes");
+                    G(90, 0);
+                    G(280, 0);
+                    G(281, 0);
+                }
                 G(0, "ENDSEC");
             }
 
