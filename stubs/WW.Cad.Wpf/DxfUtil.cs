@@ -21,6 +21,8 @@ namespace WW.Cad.Base
             // 片方の軸の幅が 0 のときはもう一方の倍率を使う
             double s = System.Math.Min(double.IsNaN(sx) ? double.PositiveInfinity : System.Math.Abs(sx),
                                        double.IsNaN(sy) ? double.PositiveInfinity : System.Math.Abs(sy));
+            // 両方とも 0（図形がない、または 1 点だけ）のときは等倍（無限大の倍率では中心が NaN になる）
+            if (double.IsInfinity(s)) s = 1;
             double m11 = sx < 0 ? -s : s;
             double m22 = sy < 0 ? -s : s;
             return new MatrixTransform(m11, 0, 0, m22, toCenter.X - m11 * fromCenter.X, toCenter.Y - m22 * fromCenter.Y);
