@@ -364,7 +364,8 @@ namespace WW.Cad.IO
                 entity.Color = new EntityColor((short)Value(pairs, s, e, 62, 256));
                 string strLineType = Text(pairs, s, e, 6);
                 entity.LineType = model.LineTypes.Find(x => string.Equals(x.Name, strLineType, StringComparison.OrdinalIgnoreCase));
-                list.Add(entity);
+                // ペーパー空間の図形（67 = 1、表示中のレイアウトのもの）はモデル空間の図形に入れない
+                if (Value(pairs, s, e, 67) == 0) list.Add(entity);
             }
             return list;
         }
