@@ -322,7 +322,6 @@ namespace WW.Cad.IO
                         break;
                     case "TEXT":
                         DxfText text = new DxfText(Text(pairs, s, e, 1), Point(pairs, s, e, 10), Value(pairs, s, e, 40));
-                        text.AlignmentPoint1 = Point(pairs, s, e, 11);
                         text.WidthFactor = Value(pairs, s, e, 41, 1.0);
                         string strStyle = Text(pairs, s, e, 7) ?? "STANDARD";
                         text.Style = model.TextStyles.Find(x => string.Equals(x.Name, strStyle, StringComparison.OrdinalIgnoreCase)) ?? new DxfTextStyle(strStyle);

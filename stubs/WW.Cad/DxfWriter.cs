@@ -525,8 +525,9 @@ namespace WW.Cad.IO
                     G(1, text.Text ?? "");
                     if (text.WidthFactor != 1.0) G(41, text.WidthFactor);
                     G(7, text.Style != null ? text.Style.Name : "STANDARD");
-                    P(11, text.AlignmentPoint1);
+                    if (text.AlignmentPoint1.HasValue) P(11, text.AlignmentPoint1.Value);
                     G(100, "AcDbText");
+                    if (text.AlignmentPoint1.HasValue) G(73, 1);
                 }
                 else if (e is DxfInsert)
                 {

@@ -213,8 +213,8 @@ namespace WW.Cad.Model.Entities
         public double Height { get; set; } = 1.0;
         public double WidthFactor { get; set; } = 1.0;
         public DxfTextStyle Style { get; set; }
-        // 位置合わせ点（グループ 11）
-        public Point3D AlignmentPoint1 { get; set; }
+        // 位置合わせ点（グループ 11）。指定した文字はこの点を左下として置く
+        public Point3D? AlignmentPoint1 { get; set; }
 
         // 文字列の幅
         public double BoxWidth
