@@ -30,6 +30,12 @@ namespace JALRALOR.Model
             AllPreviewManager.Instance.ClearCDData(iFrame);
         }
 
+        // 行をプロット表示にした：その枠の座標情報を初期化
+        partial void PlotRowDisplayed(int iFrame)
+        {
+            AllPreviewManager.Instance.ClearCDData(iFrame);
+        }
+
         /// <summary>
         /// 選択中の行の枠をプレビューに描画する（枠ごとの上段・下段行数で表を描き、選択行を塗る）
         /// </summary>

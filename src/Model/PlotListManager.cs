@@ -161,6 +161,11 @@ namespace JALRALOR.Model
             stData.strPosition = stOld.strPosition;
             stData.strRowName = stOld.strRowName;
             lstRowData[iRow] = stData;
+            // プロット表示にした行なら、その枠の座標情報を初期化（検索画面での登録と同じ）
+            if (stData.bIsDisplayPlot && !stOld.bIsDisplayPlot)
+            {
+                PlotRowDisplayed(stData.iFrameNo - 1);
+            }
         }
 
         /// <summary>
@@ -343,6 +348,7 @@ namespace JALRALOR.Model
         partial void FrameInserted(int iFrame);
         partial void FrameRemoved(int iFrame);
         partial void PlotRowRemoved(int iFrame);
+        partial void PlotRowDisplayed(int iFrame);
 
         /// <summary>
         /// 枠追加：現在の枠の後（行がなければ末尾）に１行の枠を挿入する
