@@ -441,10 +441,6 @@ namespace JALRALOR.Model
 
             // 枠を行順に配置（Children[k] が枠 k+1、隣の枠とは線を１ピクセル重ねる）
             double dbTop = dbSheetH - dbBottom - iFrameY * (dbFrameH - 1) - 1;
-            if (!bPrint)
-            {
-                lstFrameCD.Clear();
-            }
             for (int i = 0; i < iFrameY; i++)
             {
                 for (int j = 0; j < iFrameX; j++)
@@ -469,11 +465,6 @@ namespace JALRALOR.Model
                     Canvas.SetLeft(cnvFrame, dbLeft);
                     Canvas.SetTop(cnvFrame, dbFrameTop);
                     cnvCanvas.Children.Add(cnvFrame);
-
-                    if (!bPrint)
-                    {
-                        lstFrameCD.Add(new Point3D(dbLeft / dbScale, dbFrameTop / dbScale, 0));
-                    }
                 }
             }
 

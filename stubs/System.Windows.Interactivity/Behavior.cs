@@ -1,23 +1,19 @@
 // 外部ライブラリ System.Windows.Interactivity のビヘイビア（Behavior / Behavior<T>）の代替。
 // AllPreviewManager.7.cs の MouseDragElementBehaviorEx が使う分だけを持つ:
-// DependencyObject であること、AssociatedObject、OnAttached、OnDetaching と、それらを呼ぶ Attach / Detach。
+// DependencyObject であること、AssociatedObject、OnAttached、OnDetaching と、OnAttached を呼ぶ Attach。
 namespace System.Windows.Interactivity
 {
     /// <summary>
-    /// 要素に付けて動作を足すビヘイビアの基底。Interaction.GetBehaviors の集合が型を問わず付け外しに使う。
+    /// 要素に付けて動作を足すビヘイビアの基底。Interaction.GetBehaviors の集合が型を問わず付けるのに使う。
     /// </summary>
     public abstract class Behavior : DependencyObject
     {
         // 要素に付ける
         public abstract void Attach(DependencyObject dependencyObject);
-
-        // 要素から外す
-        public abstract void Detach();
     }
 
     /// <summary>
-    /// T 型の要素に付けるビヘイビア。付けると AssociatedObject が決まり OnAttached が走り、
-    /// 外すと OnDetaching が走ってから AssociatedObject が空になる。
+    /// T 型の要素に付けるビヘイビア。付けると AssociatedObject が決まり OnAttached が走る。
     /// </summary>
     public abstract class Behavior<T> : Behavior where T : DependencyObject
     {
@@ -30,18 +26,12 @@ namespace System.Windows.Interactivity
             OnAttached();
         }
 
-        public override void Detach()
-        {
-            OnDetaching();
-            AssociatedObject = null;
-        }
-
         // 付けた直後の処理（派生クラスでイベントを登録する）
         protected virtual void OnAttached()
         {
         }
 
-        // 外す直前の処理（派生クラスでイベントを解除する）
+        // 外す直前の処理（派生クラスでイベントを解除する。この代替は外さないので呼ばない）
         protected virtual void OnDetaching()
         {
         }

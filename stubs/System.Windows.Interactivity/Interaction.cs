@@ -28,7 +28,7 @@ namespace System.Windows.Interactivity
     }
 
     /// <summary>
-    /// 一つの要素に付いたビヘイビアの集合。入れると要素に付け、取り除くと要素から外す。
+    /// 一つの要素に付いたビヘイビアの集合。入れると要素に付ける。
     /// </summary>
     public class BehaviorCollection : Collection<Behavior>
     {
@@ -44,28 +44,6 @@ namespace System.Windows.Interactivity
         {
             base.InsertItem(index, item);
             item.Attach(objOwner);
-        }
-
-        protected override void SetItem(int index, Behavior item)
-        {
-            this[index].Detach();
-            base.SetItem(index, item);
-            item.Attach(objOwner);
-        }
-
-        protected override void RemoveItem(int index)
-        {
-            this[index].Detach();
-            base.RemoveItem(index);
-        }
-
-        protected override void ClearItems()
-        {
-            foreach (Behavior behavior in this)
-            {
-                behavior.Detach();
-            }
-            base.ClearItems();
         }
     }
 }

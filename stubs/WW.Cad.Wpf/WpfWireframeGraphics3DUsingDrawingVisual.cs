@@ -83,19 +83,6 @@ namespace WW.Cad.Drawing.Wpf
                 canvas.Add(item);
             }
 
-            protected override void SetItem(int index, DrawingVisual item)
-            {
-                canvas.Remove(this[index]);
-                base.SetItem(index, item);
-                canvas.Add(item);
-            }
-
-            protected override void RemoveItem(int index)
-            {
-                canvas.Remove(this[index]);
-                base.RemoveItem(index);
-            }
-
             protected override void ClearItems()
             {
                 foreach (DrawingVisual v in this) canvas.Remove(v);

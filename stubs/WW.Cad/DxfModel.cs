@@ -125,7 +125,6 @@ namespace WW.Cad.Model
         /// </summary>
         public DxfModel(DxfVersion version)
         {
-            Version = version;
             Layers.Add(new DxfLayer("0"));
             LineTypes.Add(new DxfLineType("BYBLOCK", ""));
             LineTypes.Add(new DxfLineType("BYLAYER", ""));
@@ -133,7 +132,6 @@ namespace WW.Cad.Model
             TextStyles.Add(new DxfTextStyle("STANDARD"));
         }
 
-        public DxfVersion Version { get; }
         public DxfHeader Header { get; } = new DxfHeader();
         public List<DxfTextStyle> TextStyles { get; } = new List<DxfTextStyle>();
         public List<DxfLineType> LineTypes { get; } = new List<DxfLineType>();

@@ -196,10 +196,6 @@ namespace WW.Cad.Model.Entities
     /// </summary>
     public class DxfText : DxfEntity
     {
-        public DxfText()
-        {
-        }
-
         public DxfText(string text, Point3D position, double height)
         {
             Text = text;
