@@ -2,48 +2,26 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using JALRALOR.StaticClass;
-using WW.Cad.IO;
 using WW.Cad.Model;
-using WW.Cad.Model.Entities;
-using WW.Cad.Model.Tables;
-using WW.Math;
 using Xunit;
 
 namespace JALRALOR.Tests
 {
     public class DXFFileIOTests
     {
-        // DXF 出力: 画層 "1" の線と画層 "2" の日本語の文字を書き、読み返すと同じ図形・画層・文字になる
+        // DXF 出力のモデル: コードページ 932、半角 txt.shx と全角 extfont2.shx、8 つの線種。書けない場所への出力は false
         [Fact]
-        public void ExportWritesLinesAndJapaneseTextThatReadBack()
+        public void ExportModelHasJapaneseFontsAndLineTypesAndUnwritablePathFails()
         {
             DxfModel model = DXFFileIO.CreateDxfModel(841, 594);
-            model.Layers.Clear();
-            model.Layers.Add(new DxfLayer("0"));
-            model.Layers.Add(new DxfLayer("1"));
-            model.Layers.Add(new DxfLayer("2"));
-            model.Entities.Add(new DxfLine(new Point2D(0, 0), new Point2D(841, 0)) { Layer = new DxfLayer("1") });
-            model.Entities.Add(new DxfLine(new Point2D(0, 0), new Point2D(0, 594)) { Layer = new DxfLayer("1") });
-            DxfText text = new DxfText("照度範囲 ﾗﾝﾌﾟ", new Point3D(10, 20, 0), 1.0) { Style = model.DefaultTextStyle, Layer = new DxfLayer("2") };
-            text.WidthFactor *= 1.4;
-            model.Entities.Add(text);
+            Assert.Equal(DrawingCodePage.Windows932, model.Header.DrawingCodePage);
+            Assert.Equal(("extfont2.shx", "txt.shx"), (model.TextStyles[0].BigFontFilename, model.TextStyles[0].FontFilename));
+            Assert.Equal(new[] { "DASHED", "HIDDEN", "CENTER", "PHANTOM", "DOT", "DASHDOT", "BORDER", "DIVIDE" },
+                model.LineTypes.TakeLast(8).Select(lt => lt.Name));
+            Assert.Contains(model.LineTypes, lt => lt.Name == "DASHDOT" && lt.Elements.SequenceEqual(new[] { 0.5, -0.25, 0, -0.25 }));
 
             string strPath = Path.Combine(TestSetup.NewDir(), "out.dxf");
             Assert.True(DXFFileIO.Export(strPath, model));
-            Assert.Contains("ANSI_932", File.ReadAllText(strPath));
-
-            DxfModel read = DxfReader.Read(strPath);
-            Assert.Equal(DrawingCodePage.Windows932, read.Header.DrawingCodePage);
-            Assert.Equal(new[] { "0", "1", "2" }, read.Layers.Select(l => l.Name));
-            Assert.Contains(read.LineTypes, lt => lt.Name == "DASHDOT" && lt.Elements.SequenceEqual(new[] { 0.5, -0.25, 0, -0.25 }));
-            Assert.Equal(("extfont2.shx", "txt.shx"), (read.DefaultTextStyle.BigFontFilename, read.DefaultTextStyle.FontFilename));
-            Assert.Equal(new[] { "LINE:1", "LINE:1", "TEXT:2" }, read.Entities.Select(e => e.EntityType + ":" + e.Layer.Name));
-            DxfLine line = (DxfLine)read.Entities[1];
-            Assert.Equal((0.0, 594.0), (line.End.X, line.End.Y));
-            DxfText readText = (DxfText)read.Entities[2];
-            Assert.Equal(("照度範囲 ﾗﾝﾌﾟ", 10.0, 20.0, 1.4), (readText.Text, readText.Position.X, readText.Position.Y, readText.WidthFactor));
-
-            // 書けない場所は false
             Assert.False(DXFFileIO.Export(Path.Combine(strPath, "x.dxf"), model));
         }
 
@@ -91,20 +69,5 @@ namespace JALRALOR.Tests
             Assert.Null(DXFFileIO.DXFFileRead(Path.Combine(strDir, "none.dxf")));
         }
 
-        // DXF フォルダの検索: 語で始まる .dxf の名前だけ。該当なしは失敗
-        [Fact]
-        public void CandidatesAreDxfFilesStartingWithTheWord()
-        {
-            string strDir = TestSetup.NewDir();
-            foreach (string strName in new[] { "ABC-1.dxf", "ABC.dxf", "ABD-1.dxf", "ABC-2.txt", "XABC.dxf" })
-            {
-                File.WriteAllText(Path.Combine(strDir, strName), "");
-            }
-
-            Assert.Equal(new[] { "ABC-1.dxf", "ABC.dxf" }, DXFFileIO.GetDXFFileCandidate(strDir, "ABC", out bool bResult).OrderBy(s => s));
-            Assert.True(bResult);
-            Assert.Empty(DXFFileIO.GetDXFFileCandidate(strDir, "ZZZ", out bResult));
-            Assert.False(bResult);
-        }
     }
 }

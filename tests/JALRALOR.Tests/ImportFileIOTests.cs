@@ -7,6 +7,24 @@ namespace JALRALOR.Tests
 {
     public class ImportFileIOTests
     {
+        // 全項目に異なる値を入れた設定
+        internal static SettingsFileIO.stSettingsInfo Sample()
+        {
+            return new SettingsFileIO.stSettingsInfo
+            {
+                strVersion = Properties.Resources.STR_IMP_ZMW_VERSION.Replace("\"", ""),
+                iDrawingSize = 2, iDrawingAreaX = 420, iDrawingAreaY = 594,
+                iFrameCountX = 3, iFrameCountY = 4, dbStartPosX = 10.5, dbStartPosY = 12.25,
+                blsFrameDisplay = true, dbFrameSizeX = 130.5, dbFrameSizeY = 140.75,
+                dbULargeSymbolColWidth = 1.5, dbULargeSymbolSize = 2.5, iURowCount = 5,
+                dbURowHeight = 3.5, dbUSymbolColWidth = 4.5, dbUProductNameColWidth = 5.5,
+                dbUSymbolSize = 6.5, dbUProductNameSize = 7.5,
+                dbLLargeSymbolColWidth = 8.5, dbLLargeSymbolSize = 9.5, iLRowCount = 6,
+                dbLRowHeight = 10.25, dbLSymbolColWidth = 11.25, dbLProductNameColWidth = 12.75,
+                dbLSymbolSize = 13.25, dbLProductNameSize = 14.25, dbUnitNameSize = 15.25,
+            };
+        }
+
         static ImportFileIO.stPlotListDataInfo Row(string strRowName, bool bFlag, double dbX)
         {
             string[] strSpec = new string[10];
@@ -29,7 +47,7 @@ namespace JALRALOR.Tests
         {
             return new ImportFileIO.stImportInfo
             {
-                stSettingsData = SettingsFileIOTests.Sample(),
+                stSettingsData = Sample(),
                 iclRowCountInFrame = new List<ImportFileIO.stPlotListFrameRowInfo>
                 {
                     new ImportFileIO.stPlotListFrameRowInfo { iUpperRowCount = 1, iLowerRowCount = 1 },

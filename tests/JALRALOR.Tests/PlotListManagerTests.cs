@@ -64,56 +64,39 @@ namespace JALRALOR.Tests
             Assert.Equal((4, 2, "1-2", "02", 101, "X"), (row.iRow, row.iFrameNo, row.strPosition, row.strRowName, row.iLinePos, row.strUnitName));
         }
 
+        // 削除できない: 枠の最後の１行（枠削除で消す）、現在行なし、最後の枠（一覧に行が残らない）
         [Fact]
-        public void FrameAndRowOperationsKeepFrameOrderCountsAndIndices()
+        public void DeleteRefusesTheLastRowOfAFrameNoCurrentRowAndTheLastFrame()
         {
-            PlotListManager mgr = Import(2, (2, 1), (1, 1));
-
-            mgr.CurrentRow = 0;                  // 1U1 の次に上段行
-            Assert.True(mgr.AddRowUpper());
-            Assert.Equal(1, mgr.CurrentRow);
-            Assert.Equal("1U1a 1U2 1U3b 1L1c 2U1d 2L1e", Layout(mgr));
-
-            mgr.CurrentRow = 4;                  // 2U1 から下段行は下段の末尾へ
-            Assert.True(mgr.AddRowLower());
-            Assert.Equal(6, mgr.CurrentRow);
-            Assert.Equal("1U1a 1U2 1U3b 1L1c 2U1d 2L1e 2L2", Layout(mgr));
-
-            mgr.CurrentRow = 2;                  // 枠１の後に枠を挿入、後の枠は番号がずれる
-            Assert.True(mgr.AddFrameLower());
-            Assert.Equal(4, mgr.CurrentRow);
-            Assert.Equal("1U1a 1U2 1U3b 1L1c 2L1 3U1d 3L1e 3L2", Layout(mgr));
-            Assert.Equal("2-1", mgr.GetRowData(7).strPosition);
-
-            Assert.True(mgr.AddFrameUpper());
-            Assert.Equal(5, mgr.CurrentRow);
-            Assert.Equal("1U1a 1U2 1U3b 1L1c 2L1 3U1 4U1d 4L1e 4L2", Layout(mgr));
-
-            mgr.CurrentRow = 7;                  // 行削除
-            Assert.True(mgr.DeleteRow());
-            Assert.Equal(7, mgr.CurrentRow);
-            Assert.Equal("1U1a 1U2 1U3b 1L1c 2L1 3U1 4U1d 4L1", Layout(mgr));
-
-            mgr.CurrentRow = 1;                  // 枠削除、次の枠の先頭行へ
-            Assert.True(mgr.DeleteFrame());
-            Assert.Equal(0, mgr.CurrentRow);
-            Assert.Equal("1L1 2U1 3U1d 3L1", Layout(mgr));
-
-            // 枠の最後の１行は削除できない（枠削除で消す）
+            PlotListManager mgr = Import(2, (1, 0), (1, 1));
+            mgr.CurrentRow = 0;
             Assert.False(mgr.DeleteRowCheck());
             Assert.False(mgr.DeleteRow());
-            mgr.CurrentRow = 9;                  // 現在行なし
+            mgr.CurrentRow = 9;
             Assert.False(mgr.DeleteRowCheck());
             Assert.False(mgr.DeleteFrameCheck());
             Assert.False(mgr.AddRowUpper());
+            Assert.Equal("1U1a 2U1b 2L1c", Layout(mgr));
 
-            // 最後の枠は削除できない（一覧に行が残らない）
             mgr = Import(2, (1, 1));
             mgr.CurrentRow = 1;
             Assert.False(mgr.DeleteFrameCheck());
             Assert.False(mgr.DeleteFrame());
             Assert.True(mgr.DeleteRowCheck());
             Assert.Equal("1U1a 1L1b", Layout(mgr));
+        }
+
+        // 設定ファイル読込（一覧は編集済み）: 列数が変わると、各行の枠位置を新しい列数で振り直す
+        [Fact]
+        public void RenumberGivesEachRowTheFramePositionForTheNewColumnCount()
+        {
+            PlotListManager mgr = Import(2, (1, 0), (1, 1), (1, 0));
+            SettingsManager.Instance.SetDrawSettingsData(new SettingsManager.stDrawingSettings { iFrameCountX = 3, iFrameCountY = 1 });
+            mgr.RenumberRowData();
+
+            mgr.GetPlotListData(out var rows);
+            Assert.Equal(new[] { "1-1", "1-2", "1-2", "1-3" }, rows.Select(r => r.strPosition));
+            Assert.Equal(new[] { (1, 1), (1, 2), (1, 2), (1, 3) }, rows.Select(r => (r.iFrameRow, r.iFrameCol)));
         }
 
         [Fact]

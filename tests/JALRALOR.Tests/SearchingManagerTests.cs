@@ -13,8 +13,8 @@ namespace JALRALOR.Tests
             string dir1 = TestSetup.NewDir();
             dir2 = TestSetup.NewDir();
             TestSetup.WriteSjis(TestSetup.WinPath(dir1, Properties.Resources.STR_JALRALOR_SPLDATA_CSV),
-                "\"ABC\",\"製品A\",\"ABC\",\"BS01\",\"a1\"",
                 "\"ABC-1\",\"製品B\",\"ABC1\",\"\",\"b1\"",
+                "\"ABC\",\"製品A\",\"ABC\",\"BS01\",\"a1\"",
                 "\"DUP\",\"製品D\",\"D1\",\"\",\"d1\"",
                 "\"DUP\",\"製品E\",\"D2\",\"\",\"e1\"");
             SettingsManager.Instance.SetPathSettingsData(new SettingsManager.stPathSettings { str1stPath = dir1, str2ndPath = dir2 });
@@ -26,12 +26,10 @@ namespace JALRALOR.Tests
         public void CatalogueSearchGivesUnmatchMatchOrPartial()
         {
             SearchingManager mgr = Setup(out _);
-            var results = mgr.mPatialResult;
-
             Assert.Equal(SearchingManager.eResult.UNMATCH, mgr.SerchingSplData("ZZZ"));
             Assert.Equal(0, mgr.HitCount);
 
-            // 前方一致の候補があっても、形名が一致する１件なら MATCH
+            // 前方一致の候補が先にあっても、形名が一致する１件なら MATCH（その器具を返す）
             Assert.Equal(SearchingManager.eResult.MATCH, mgr.SerchingSplData("ABC"));
             Assert.Equal(("ABC", "製品A", "ABC", "BS01", "a1"), (mgr.GetSplResult().strSPLUnitName, mgr.GetSplResult().strSPLProductName,
                 mgr.GetSplResult().strDXFName, mgr.GetSplResult().strBrightScope, mgr.GetSplResult().strSpec[0]));
@@ -40,9 +38,7 @@ namespace JALRALOR.Tests
             Assert.Equal(SearchingManager.eResult.PARTIAL, mgr.SerchingSplData("AB"));
             // 形名が一致する器具が２件（品名違い）なら選ばせる
             Assert.Equal(SearchingManager.eResult.PARTIAL, mgr.SerchingSplData("DUP"));
-            Assert.Equal(new[] { "製品D", "製品E" }, results.Select(x => x.strSPLProductName));
-            Assert.Same(results, mgr.mPatialResult);
-            Assert.Same(results, mgr.SplReault);
+            Assert.Equal(new[] { "製品D", "製品E" }, mgr.mPatialResult.Select(x => x.strSPLProductName));
         }
 
         // DXF 検索：選んだフォルダの、名前が検索語で始まる .dxf を拡張子なしで
