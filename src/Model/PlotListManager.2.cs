@@ -24,14 +24,8 @@ namespace JALRALOR.Model
             AllPreviewManager.Instance.RemoveCDData(iFrame);
         }
 
-        // プロット表示の行を削除した：その枠の座標情報を初期化
-        partial void PlotRowRemoved(int iFrame)
-        {
-            AllPreviewManager.Instance.ClearCDData(iFrame);
-        }
-
-        // 行をプロット表示にした：その枠の座標情報を初期化
-        partial void PlotRowDisplayed(int iFrame)
+        // プロット表示の行を削除した・行をプロット表示にした：その枠の座標情報を初期化
+        partial void PlotPositionCleared(int iFrame)
         {
             AllPreviewManager.Instance.ClearCDData(iFrame);
         }

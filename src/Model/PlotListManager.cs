@@ -164,7 +164,7 @@ namespace JALRALOR.Model
             // プロット表示にした行なら、その枠の座標情報を初期化（検索画面での登録と同じ）
             if (stData.bIsDisplayPlot && !stOld.bIsDisplayPlot)
             {
-                PlotRowDisplayed(stData.iFrameNo - 1);
+                PlotPositionCleared(stData.iFrameNo - 1);
             }
         }
 
@@ -338,7 +338,7 @@ namespace JALRALOR.Model
             // プロットしていた行なら、その枠の座標情報を初期化
             if (stCur.bIsDisplayPlot)
             {
-                PlotRowRemoved(iFrame);
+                PlotPositionCleared(iFrame);
             }
             return true;
         }
@@ -347,8 +347,7 @@ namespace JALRALOR.Model
         // AllPreviewManager の枠ごとの座標リストを合わせる（実装は PlotListManager.2.cs）
         partial void FrameInserted(int iFrame);
         partial void FrameRemoved(int iFrame);
-        partial void PlotRowRemoved(int iFrame);
-        partial void PlotRowDisplayed(int iFrame);
+        partial void PlotPositionCleared(int iFrame);
 
         /// <summary>
         /// 枠追加：現在の枠の後（行がなければ末尾）に１行の枠を挿入する
