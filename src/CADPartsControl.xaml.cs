@@ -191,6 +191,8 @@ namespace JALRALOR
 
         private void UpdateRenderTransform()
         {
+            // 図面を読む前（Loaded より先の SizeChanged）や読めなかったときは範囲がない
+            if (bounds == null) return;
             double actualWidth = cvModel.ActualWidth;
             double actualHeight = cvModel.ActualHeight;
             if (model != null)
@@ -203,6 +205,8 @@ namespace JALRALOR
                     double minScale = System.Math.Min(actualWidth / delta.X, actualHeight / delta.Y);
                     graphicsConfig.DotsPerInch = 100.0 / minScale;
                     graphicsConfig.DotsPerInch /= scaling;
+                    // 描画後にキャッシュは空になるので、新しい DotsPerInch で作り直してから描く
+                    graphicsCache.CreateDrawables(model, Matrix4D.Identity);
                     UpdateWpfGraphics();
                 }
             }

@@ -218,8 +218,8 @@ namespace JALRALOR
         drawable.Draw(g);
       }
 
-      // The cache is cleared after drawing, so a second call draws nothing until Init has rebuilt
-      // the drawables.
+      // The cache is cleared after drawing, so a second call draws nothing until Init or a resize
+      // has rebuilt the drawables.
       graphicsCache.Clear();
     }
     private void canvas_SizeChanged(object sender, SizeChangedEventArgs e)
@@ -250,6 +250,8 @@ namespace JALRALOR
 
     private void UpdateRenderTransform()
     {
+      // 図面を読む前（Loaded より先の SizeChanged）や読めなかったときは範囲がない
+      if (bounds == null) return;
       double width = cnvPlot.ActualWidth;
       double height = cnvPlot.ActualHeight;
 
@@ -270,6 +272,8 @@ namespace JALRALOR
           // ScaleTransform applied below.
           graphicsConfig.DotsPerInch /= scaling;
 
+          // 描画後にキャッシュは空になるので、新しい DotsPerInch で作り直してから描く
+          graphicsCache.CreateDrawables(model, Matrix4D.Identity);
           UpdateWpfGraphics();
         }
       }
