@@ -365,8 +365,8 @@ namespace JALRALOR.ViewModel {
                     PlotListManager pltMgr = PlotListManager.Instance;
                     PlotListManager.stRowData stData = pltMgr.GetRowData(owner.SelectedPlotListRow);
 
-                    // Only the file name and scale change. Unit, product and spec data on the row
-                    // are kept.
+                    // Only the file name and scale change, and the frame's stored plot position is
+                    // cleared. Unit, product and spec data on the row are kept.
                     stData.strDXFFile = stDXF.strDXFNameOnly;
                     if (stData.bIsDisplayPlot) {
                         stData.dblScale = 100;
@@ -374,6 +374,9 @@ namespace JALRALOR.ViewModel {
                         stData.dblScale = 0;
                     }
                     pltMgr.SetPlotListRowData(owner.SelectedPlotListRow, stData);
+
+                    // 器具の登録と同じく、その枠の座標情報を初期化（前の図面の位置に置かない）
+                    AllPreviewManager.Instance.ClearCDData(stData.iFrameNo - 1);
                 }
             }
         }
