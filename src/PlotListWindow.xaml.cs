@@ -373,7 +373,7 @@ namespace JALRALOR
                 // current cell has already moved away.
                 newData.iCol = e.Column.DisplayIndex;
                 //編集後の行データ(DataGrid内Index)
-                ViewModel.PlotListViewModel.stPlotListRowData nowPlotListRowData = (ViewModel.PlotListViewModel.stPlotListRowData)cellInfo.Item;
+                ViewModel.PlotListViewModel.stPlotListRowData nowPlotListRowData = (ViewModel.PlotListViewModel.stPlotListRowData)e.Row.Item;
                 newData.strLine = nowPlotListRowData.strLine;
 
                 // GetIndex is -1 for a row container that is not bound to an item, so edits from
