@@ -225,6 +225,11 @@ namespace JALRALOR
                 // ログ出力
                 Utility.ErrorLogger(DateTime.Now, Rctv.Assembly.GetExecutingAssembly().Location, ex.Source, ex.Message);
             }
+            finally
+            {
+                // ダイアログを破棄
+                folderDialog.Dispose();
+            }
         }
 
         // <DXFデータ 第２パス> 設定変更ボタン処理
@@ -330,6 +335,11 @@ namespace JALRALOR
 
                 // ログ出力
                 Utility.ErrorLogger(DateTime.Now, Rctv.Assembly.GetExecutingAssembly().Location, ex.Source, ex.Message);
+            }
+            finally
+            {
+                // ダイアログを破棄
+                folderDialog.Dispose();
             }
         }
 
