@@ -309,7 +309,6 @@ namespace JALRALOR.Model
 			}
 			//倍率を取得⇒拡大縮小後の倍率をプロット一覧にセット＆幅・高さを再設定して再描画
 			double dbCurrentScale = stUseData.dblScale;
-			double dbMagRate = 1.02;	//２％ずつ
 
 			// A wheel event with a Delta of zero matches neither branch and is left unhandled.
 			if (e.Delta > 0)
@@ -328,11 +327,9 @@ namespace JALRALOR.Model
 					return;
 				}
 
-				// The control grows by the fixed 1.02 factor, not by the ratio of the new to the
-				// old percentage, so over many steps the on-screen size and the stored percentage
-				// drift apart.
-				conPlot.Width = conPlot.Width * dbMagRate;
-				conPlot.Height = conPlot.Height * dbMagRate;
+				// 大きさは新旧の倍率の比で変える（全体の再描画で倍率から求める大きさと同じ）
+				conPlot.Width = conPlot.Width * dbCurrentScale * 100 / stUseData.dblScale;
+				conPlot.Height = conPlot.Height * dbCurrentScale * 100 / stUseData.dblScale;
 				//PlotControlに保存する寸の値はキャンパスと等倍なので同じように再設定
 				conPlot.cnvPlot.Width = conPlot.Width;
 				conPlot.cnvPlot.Height = conPlot.Height;
@@ -356,8 +353,8 @@ namespace JALRALOR.Model
 					e.Handled = true;
 					return;
 				}
-				conPlot.Width = conPlot.Width / dbMagRate;
-				conPlot.Height = conPlot.Height / dbMagRate;
+				conPlot.Width = conPlot.Width * dbCurrentScale * 100 / stUseData.dblScale;
+				conPlot.Height = conPlot.Height * dbCurrentScale * 100 / stUseData.dblScale;
 				//PlotControlに保存する寸の値はキャンパスと等倍なので同じように再設定
 				conPlot.cnvPlot.Width = conPlot.Width;
 				conPlot.cnvPlot.Height = conPlot.Height;
