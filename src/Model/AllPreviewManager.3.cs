@@ -610,8 +610,9 @@ namespace JALRALOR.Model
                                         posX = lstSpecCD[iFrameNo - 1].X * dbScale;
                                     }
 
-                                    // The vertical limit uses the unscaled text height.
-                                    double posY_Height = cnvSpecDrawArea.Height - tbxSpec.Height;
+                                    // The vertical limit uses the text height after the
+                                    // vertical shrink, as the horizontal one uses M11.
+                                    double posY_Height = cnvSpecDrawArea.Height - tbxSpec.Height * dblSpecHeightScale;
 
                                     if (lstSpecCD[iFrameNo - 1].Y * dbScale < 0)
                                     {//枠よりはみ出ていたら枠内に戻す
