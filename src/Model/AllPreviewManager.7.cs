@@ -95,8 +95,9 @@ namespace JALRALOR.Model
                     "TargetPlot", typeof(object), typeof(MouseDragElementBehaviorEx), new PropertyMetadata(null));
 
             /// <summary>
-            /// The default metadata value is null for a value-type property. WPF checks defaults at
-            /// registration, so these must stay compatible with the property type.
+            /// new PropertyMetadata(null) takes the PropertyChangedCallback overload (null converts
+            /// to the delegate type first), so no default is given and WPF uses the property
+            /// type's own default; a null default value for these value types would throw.
             /// </summary>
             public static readonly DependencyProperty XYPositionProperty =
                 DependencyProperty.Register(
@@ -310,9 +311,9 @@ namespace JALRALOR.Model
                 XPosition = newPosition.X;
                 Canvas.SetLeft(AssociatedObject, XPosition);
 
-                // If the element is taller than the canvas this is negative, so any Y at or above
-                // 0 snaps to that negative value.
-                double height = ParentCanvas.ActualHeight - AssociatedObject.ActualHeight;
+                // The height after the render transform's vertical scale (M22) is used, so spec
+                // text shrunk to fit the area stays inside it.
+                double height = ParentCanvas.ActualHeight - AssociatedObject.ActualHeight * AssociatedObject.RenderTransform.Value.M22;
 
 
                 // 縦方向の制限
