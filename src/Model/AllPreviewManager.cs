@@ -221,7 +221,8 @@ namespace JALRALOR.Model
                             // 各フレーム情報のCSVファイルの情報
                             BrightScopeCSV.stBrightScopeData stTemp = BrightScopeCSV.GetFileInfo(strFilePath, out bReadRet);
 
-                            // The table is drawn only when the CSV was read.
+                            // The table is drawn only when the CSV was read; otherwise the preview
+                            // records a zeroed entry, as for a frame with no range.
                             if (bReadRet)
                             {
                                 // このフレームの行（上段・下段の振り分けに使う）
@@ -1302,6 +1303,11 @@ namespace JALRALOR.Model
                                         dblRet[iIndexInScretch - 1] = lbLamp01.Height * (iRowCount + 1);
                                     }
                                 }
+                            }
+                            else if (!bPrint)
+                            {
+                                //　照度範囲ファイルが読めない場合も枠ごとに１件（DXF用座標の並びを揃える）
+                                lstBSGridCordinate.Add(new stBSGridDXF());
                             }
                         }
                     }
