@@ -138,15 +138,15 @@ namespace JALRALOR.StaticClass
             // 読込ステップ
             int iStage = 0;
 
+            StreamReader sr = null;
             try
             {
                 // The file is decoded as Shift_JIS; a file saved in UTF-8 gives Japanese keys that
                 // match no case, so only default rows would be read.
-                StreamReader sr =
+                sr =
                     new StreamReader(strFilePath, Encoding.GetEncoding("shift_jis"));
 
-                // An exception anywhere in the loop skips sr.Close, leaving the file handle open
-                // until the reader is finalized.
+                // An exception anywhere in the loop skips sr.Close; finally closes the file then.
                 while (sr.EndOfStream == false)
                 {
                     // 1行ずつ読み込む
@@ -260,6 +260,11 @@ namespace JALRALOR.StaticClass
 
                 bResult = false;
                 return ret;
+            }
+            finally
+            {
+                // 例外で抜けたときもファイルを閉じる
+                if (sr != null) sr.Close();
             }
         }
 

@@ -259,10 +259,11 @@ namespace JALRALOR.StaticClass
       strTitleTitle[2] = Properties.Resources.STR_IMP_TITLE_DATE;
       strTitleTitle[3] = stData.strDate;
 
+      StreamWriter sw = null;
       try
       {
         // The false argument overwrites any existing file rather than appending to it.
-        StreamWriter sw = new StreamWriter(strPath, false, Encoding.GetEncoding("shift_jis"));
+        sw = new StreamWriter(strPath, false, Encoding.GetEncoding("shift_jis"));
         for (int ii1 = 0; ii1 < strTitle.Length; ii1++)
         {
           sw.WriteLine(strTitle[ii1]);
@@ -291,6 +292,11 @@ namespace JALRALOR.StaticClass
         Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, error.Source, error.Message);
 
         return (false);
+      }
+      finally
+      {
+        // 書込み途中で失敗したときもファイルを閉じる
+        if (sw != null) sw.Close();
       }
     }
 

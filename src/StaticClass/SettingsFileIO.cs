@@ -225,19 +225,19 @@ namespace JALRALOR.StaticClass
             strTemp[(int)ZMW.ZMW_UNITNAME_SIZE_VALUE] = " " + stData.dbUnitNameSize.ToString() + " ";
 
 
+            StreamWriter sw = null;
             try{
                 // Shift_JIS is required so the Japanese label text round-trips. Import must open
                 // the file with the same encoding, or no label line would match.
-                StreamWriter sw = new StreamWriter(strPath, false, Encoding.GetEncoding("shift_jis"));
+                sw = new StreamWriter(strPath, false, Encoding.GetEncoding("shift_jis"));
 
                 for(int cnt = 0;cnt < strTemp.Length;cnt++)
                 {
                     sw.WriteLine(strTemp[cnt]);
                 }
 
-                // Close flushes the buffered lines. If WriteLine throws, the writer is never
-                // closed, and the file can be left partially written and locked until
-                // finalization.
+                // Close flushes the buffered lines. If WriteLine throws, finally closes the
+                // writer, and the file is left partially written but not locked.
                 sw.Close();
                 return true;
             }
@@ -245,6 +245,11 @@ namespace JALRALOR.StaticClass
             {
                 Utility.ErrorLogger(DateTime.Now, System.Reflection.Assembly.GetExecutingAssembly().Location, ex.Source, ex.Message);
                 return false;
+            }
+            finally
+            {
+                // 書込み途中で失敗したときもファイルを閉じる
+                if (sw != null) sw.Close();
             }
         }
 
@@ -257,9 +262,10 @@ namespace JALRALOR.StaticClass
         {
             stSettingsInfo stTemp = new stSettingsInfo();
 
+            StreamReader sr = null;
             try
             {
-                StreamReader sr = new StreamReader(strPath, Encoding.GetEncoding("shift_jis"));
+                sr = new StreamReader(strPath, Encoding.GetEncoding("shift_jis"));
 
                 List<string> strRead = new List<string>();
                 while (!sr.EndOfStream)
@@ -435,8 +441,8 @@ namespace JALRALOR.StaticClass
                 }
                 bResult = true;
 
-                // This line is reached only on success. If parsing throws, the reader is not
-                // closed and the file handle stays open until finalization.
+                // This line is reached only on success. If parsing throws, finally closes the
+                // reader.
                 sr.Close();
 
                 return stTemp;
@@ -446,6 +452,11 @@ namespace JALRALOR.StaticClass
                 Utility.ErrorLogger(DateTime.Now, System.Reflection.Assembly.GetExecutingAssembly().Location, ex.Source, ex.Message);
                 bResult = false;
                 return stTemp;
+            }
+            finally
+            {
+                // 読込み途中で失敗したときもファイルを閉じる
+                if (sr != null) sr.Close();
             }
         }
 

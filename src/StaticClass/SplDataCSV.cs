@@ -69,13 +69,14 @@ namespace JALRALOR.StaticClass
                 stTemp2.strSpec[i] = "";
             }
 
+            StreamReader sr = null;
             try
             {
                 // The CSV name comes from a resource and is joined to the folder with a backslash,
                 // so strPath must not end in one.
                 string strPathCsv = strPath + "\\" + Properties.Resources.STR_JALRALOR_SPLDATA_CSV;
 
-                StreamReader sr = new StreamReader(strPathCsv, Encoding.GetEncoding("shift_jis"));
+                sr = new StreamReader(strPathCsv, Encoding.GetEncoding("shift_jis"));
 
                 List<string> list = new List<string>();
                 List<string[]> list2 = new List<string[]>();
@@ -263,6 +264,11 @@ namespace JALRALOR.StaticClass
             {
                 Utility.ErrorLogger(DateTime.Now, System.Reflection.Assembly.GetExecutingAssembly().Location, ex.Source, ex.Message);
                 return stTemp;
+            }
+            finally
+            {
+                // 読込み途中で失敗したときもファイルを閉じる
+                if (sr != null) sr.Close();
             }
         }
 
