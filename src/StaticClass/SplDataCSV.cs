@@ -154,10 +154,9 @@ namespace JALRALOR.StaticClass
                         }
                     }
 
-                    // Eleven slots per row. A line with more than 11 fields throws
-                    // IndexOutOfRangeException, which aborts the whole search.
+                    // Eleven slots per row. Fields past the eleventh are ignored.
                     string[] work2 = new string[] { "", "", "", "", "", "", "", "", "", "", "" };
-                    for (int i = 0; i < list.Count; i++)
+                    for (int i = 0; i < list.Count && i < work2.Length; i++)
                     {
                         string csvData = list[i];
                         if (csvData.IndexOf("\"") != -1)
