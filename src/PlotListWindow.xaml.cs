@@ -347,6 +347,9 @@ namespace JALRALOR
 
         private void CellEditEnding(System.Windows.Controls.DataGridCellEditEndingEventArgs e)
         {
+            // Escで取り消した編集は確定しない（入力値を登録・検索しない）
+            if (e.EditAction == DataGridEditAction.Cancel) return;
+
             ViewModel.PlotListViewModel viewModel = DataContext as ViewModel.PlotListViewModel;
             ViewModel.PlotListViewModel.stEditData oldData = new ViewModel.PlotListViewModel.stEditData();
             ViewModel.PlotListViewModel.stEditData newData = new ViewModel.PlotListViewModel.stEditData();
