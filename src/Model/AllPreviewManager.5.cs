@@ -570,7 +570,9 @@ namespace JALRALOR.Model
             // height.
             CreateBlock_Title(ref dxfModel, dbWidthForDXF, dbHeightForDXF, iFrameCountX, iFrameCountY, drawData.dbFrameSizeX, drawData.dbFrameSizeY, drawData.dbStartPosX, drawData.dbStartPosY, wkTitleWidthY);
 
-            DXFFileIO.Export(strDXFFile, dxfModel);
+            // 書けなかったときは知らせる（入力ファイル・図面枠設定ファイルの保存と同じ）
+            if (!DXFFileIO.Export(strDXFFile, dxfModel))
+                MessageBox.Show("DXFファイルの出力に失敗しました。", "DXFﾌｧｲﾙ出力エラー", MessageBoxButton.OK, MessageBoxImage.Error);
         }
         /// <summary>
         /// Draws the frame to DXF.

@@ -575,8 +575,8 @@ namespace JALRALOR.ViewModel
                     stDXFCmdParam stParam = (stDXFCmdParam)pm;
                     AllPreviewManager allpreviewmgr = AllPreviewManager.Instance;
                     System.Windows.Controls.Canvas canvas = stParam.cnvCanvas;
-                    // No result of the export is checked here, so no failure message is shown. The
-                    // canvas is passed by value, not by ref.
+                    // A failed write is reported by DrawAllPreviewToDXF itself. The canvas is
+                    // passed by value, not by ref.
                     allpreviewmgr.DrawAllPreviewToDXF(canvas, stParam.strDxfFile);
                 }
             }
