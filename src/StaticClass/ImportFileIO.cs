@@ -295,8 +295,8 @@ namespace JALRALOR.StaticClass
       }
       finally
       {
-        // 書込み途中で失敗したときもファイルを閉じる
-        if (sw != null) sw.Close();
+        // 書込み途中で失敗したときもファイルを閉じる（失敗は記録済みなので、閉じる時の書込み失敗は捨てる）
+        try { if (sw != null) sw.Close(); } catch (IOException) { }
       }
     }
 
