@@ -6,7 +6,7 @@ namespace JALRALOR.Model
     /// プロット一覧管理クラス
     /// 枠（フレーム）ごとの上段行・下段行を、枠順・上段→下段の順に一本のリストで保持する。
     /// 行番号 iRow はこのリストの添字で、プロット一覧画面の DataGrid の行番号と同じ。
-    /// 描画に関わる部分（WPF、AllPreviewManager）は PlotListManager.2.cs にある。
+    /// 描画に関わる部分（WPF、AllPreviewManager）は PlotListManager.Wpf.cs にある。
     /// </summary>
     public partial class PlotListManager
     {
@@ -344,7 +344,7 @@ namespace JALRALOR.Model
         }
 
         //------------------------------------------------------------------
-        // AllPreviewManager の枠ごとの座標リストを合わせる（実装は PlotListManager.2.cs）
+        // AllPreviewManager の枠ごとの座標リストを合わせる（実装は PlotListManager.Wpf.cs）
         partial void FrameInserted(int iFrame);
         partial void FrameRemoved(int iFrame);
         partial void PlotPositionCleared(int iFrame);

@@ -9,7 +9,7 @@ namespace JALRALOR.Model
     /// 検索管理クラス
     /// 器具データ（SplData.csv、第１パス）と DXF フォルダを検索し、検索画面が表示する結果を保持する。
     /// 結果のコレクションは検索のたびに中身だけを入れ替える（画面は一度だけバインドする）。
-    /// CAD 部品（CADPartsControl）の作成は SearchingManager.2.cs にある。
+    /// CAD 部品（CADPartsControl）の作成は SearchingManager.Wpf.cs にある。
     /// </summary>
     public partial class SearchingManager
     {
@@ -175,7 +175,7 @@ namespace JALRALOR.Model
         }
 
         //------------------------------------------------------------------
-        // CAD 部品の結果（実装は SearchingManager.2.cs）
+        // CAD 部品の結果（実装は SearchingManager.Wpf.cs）
         partial void ClearCADResult();
         partial void AddCADResult(string strUnit, string strProduct, string strDxfFile, string strFolder);
     }

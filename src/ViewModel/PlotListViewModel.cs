@@ -10,7 +10,7 @@ namespace JALRALOR.ViewModel
     /// <summary>
     /// プロット一覧画面のViewModel
     /// 一覧（PlotListRowData）はPlotListManagerの行の写しで、コマンドでモデルを変えるたびに
-    /// モデルから読み直す。描画（Canvas）と全景プレビューに関わるコマンドは PlotListViewModel.2.cs にある。
+    /// モデルから読み直す。描画（Canvas）と全景プレビューに関わるコマンドは PlotListViewModel.Wpf.cs にある。
     /// </summary>
     public partial class PlotListViewModel : INotifyPropertyChanged
     {
@@ -121,7 +121,7 @@ namespace JALRALOR.ViewModel
         }
 
         /// <summary>
-        /// 描画を伴うコマンドの作成（PlotListViewModel.2.cs）
+        /// 描画を伴うコマンドの作成（PlotListViewModel.Wpf.cs）
         /// </summary>
         partial void CreateDrawCommands();
 

@@ -1,5 +1,5 @@
 // 外部ライブラリ System.Windows.Interactivity のビヘイビア（Behavior / Behavior<T>）の代替。
-// AllPreviewManager.7.cs の MouseDragElementBehaviorEx が使う分だけを持つ:
+// AllPreviewManager.DragBehavior.cs の MouseDragElementBehaviorEx が使う分だけを持つ:
 // DependencyObject であること、AssociatedObject、OnAttached、OnDetaching と、OnAttached を呼ぶ Attach。
 namespace System.Windows.Interactivity
 {
