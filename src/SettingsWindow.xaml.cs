@@ -6,8 +6,8 @@ using System.Windows.Input;
 
 using JALRALOR.StaticClass;
 
-using Rct = System.Windows.Forms;
-using Rctv = System.Reflection;
+using WinForms = System.Windows.Forms;
+using System.Reflection;
 namespace JALRALOR
 {
     /// <summary>
@@ -72,15 +72,15 @@ namespace JALRALOR
         {
             ViewModel.SettingsViewModel svm = (ViewModel.SettingsViewModel)this.DataContext;
 
-            // After OkExecute, err set to true means the settings were accepted. While it is false
+            // After OkExecute, bAccepted set to true means the settings were accepted. While it is false
             // the window stays open, so the user can correct the input.
-            bool err = true;
+            bool bAccepted = true;
 
             // DXFデータパスの再設定メソッド
-            svm.OKCommand.OkExecute(out err);
+            svm.OKCommand.OkExecute(out bAccepted);
             // The window returns without setting DialogResult, so a rejected OK does not close the
             // dialog.
-            if (!err)
+            if (!bAccepted)
                 return;
 
             // 設定ウインドーを閉じる
@@ -107,9 +107,9 @@ namespace JALRALOR
         // <DXFデータ 第１パス> 設定変更ボタン処理
         private void btnChg1stPath_Click(object sender, RoutedEventArgs e)
         {
-            // The Windows Forms folder dialog is used here, through the Rct alias. Its result is
+            // The Windows Forms folder dialog is used here, through the WinForms alias. Its result is
             // compared against the Windows Forms DialogResult, not the WPF MessageBoxResult.
-            Rct.FolderBrowserDialog folderDialog = new Rct.FolderBrowserDialog();
+            WinForms.FolderBrowserDialog folderDialog = new WinForms.FolderBrowserDialog();
 
             // フォルダ作成を不可に
             folderDialog.ShowNewFolderButton = false;
@@ -138,10 +138,10 @@ namespace JALRALOR
             try
             {
                 // フォルダ選択ダイアログ⇒メインフォルダ
-                Rct.DialogResult result = folderDialog.ShowDialog();
+                WinForms.DialogResult result = folderDialog.ShowDialog();
 
                 // OKボタン押下時のみ処理実行
-                if (result == Rct.DialogResult.OK)
+                if (result == WinForms.DialogResult.OK)
                 {
                     // 選択したフォルダ内のdxfファイルを取得
                     string[] fileList = Directory.GetFiles(folderDialog.SelectedPath, "*.dxf");
@@ -169,7 +169,7 @@ namespace JALRALOR
                                 "ﾊﾟｽ設定 エラー", MessageBoxButton.OK, MessageBoxImage.Error);
 
                 // ログ出力
-                Utility.ErrorLogger(DateTime.Now, Rctv.Assembly.GetExecutingAssembly().Location, UnAccEx.Source, UnAccEx.Message);
+                Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, UnAccEx.Source, UnAccEx.Message);
             }
             catch (System.IO.PathTooLongException LngEx)
             {
@@ -178,7 +178,7 @@ namespace JALRALOR
                                 "ﾊﾟｽ設定 エラー", MessageBoxButton.OK, MessageBoxImage.Error);
 
                 // ログ出力
-                Utility.ErrorLogger(DateTime.Now, Rctv.Assembly.GetExecutingAssembly().Location, LngEx.Source, LngEx.Message);
+                Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, LngEx.Source, LngEx.Message);
             }
             catch (System.IO.DirectoryNotFoundException NFEx)
             {
@@ -187,7 +187,7 @@ namespace JALRALOR
                                 "ﾊﾟｽ設定 エラー", MessageBoxButton.OK, MessageBoxImage.Error);
 
                 // ログ出力
-                Utility.ErrorLogger(DateTime.Now, Rctv.Assembly.GetExecutingAssembly().Location, NFEx.Source, NFEx.Message);
+                Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, NFEx.Source, NFEx.Message);
             }
             catch (System.ArgumentNullException ArgEx1)
             {
@@ -196,7 +196,7 @@ namespace JALRALOR
                                 "ﾊﾟｽ設定 エラー", MessageBoxButton.OK, MessageBoxImage.Error);
 
                 // ログ出力
-                Utility.ErrorLogger(DateTime.Now, Rctv.Assembly.GetExecutingAssembly().Location, ArgEx1.Source, ArgEx1.Message);
+                Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, ArgEx1.Source, ArgEx1.Message);
             }
             catch (System.ArgumentException ArgEx2)
             {
@@ -205,7 +205,7 @@ namespace JALRALOR
                                 "ﾊﾟｽ設定 エラー", MessageBoxButton.OK, MessageBoxImage.Error);
 
                 // ログ出力
-                Utility.ErrorLogger(DateTime.Now, Rctv.Assembly.GetExecutingAssembly().Location, ArgEx2.Source, ArgEx2.Message);
+                Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, ArgEx2.Source, ArgEx2.Message);
             }
             catch (System.IO.IOException IOEx)
             {
@@ -214,7 +214,7 @@ namespace JALRALOR
                                  "ﾊﾟｽ設定 エラー", MessageBoxButton.OK, MessageBoxImage.Error);
 
                 // ログ出力
-                Utility.ErrorLogger(DateTime.Now, Rctv.Assembly.GetExecutingAssembly().Location, IOEx.Source, IOEx.Message);
+                Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, IOEx.Source, IOEx.Message);
             }
             catch (Exception ex)
             {
@@ -223,7 +223,7 @@ namespace JALRALOR
                                 "ﾊﾟｽ設定 エラー", MessageBoxButton.OK, MessageBoxImage.Error);
 
                 // ログ出力
-                Utility.ErrorLogger(DateTime.Now, Rctv.Assembly.GetExecutingAssembly().Location, ex.Source, ex.Message);
+                Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, ex.Source, ex.Message);
             }
             finally
             {
@@ -237,7 +237,7 @@ namespace JALRALOR
         {
             // This is the second-path variant. It starts from USER_DXFDATA_2ND_PATH when the box
             // is empty or the folder is missing.
-            Rct.FolderBrowserDialog folderDialog = new Rct.FolderBrowserDialog();
+            WinForms.FolderBrowserDialog folderDialog = new WinForms.FolderBrowserDialog();
 
             // フォルダ作成を不可に
             folderDialog.ShowNewFolderButton = false;
@@ -264,10 +264,10 @@ namespace JALRALOR
             try
             {
                 // フォルダ選択ダイアログ⇒メインフォルダ
-                Rct.DialogResult result = folderDialog.ShowDialog();
+                WinForms.DialogResult result = folderDialog.ShowDialog();
 
                 // OKボタン押下時のみ処理実行
-                if (result == Rct.DialogResult.OK)
+                if (result == WinForms.DialogResult.OK)
                 {
                     // 第２パス用変更メソッド
                     svm.Change2ndPathCmd.Execute(folderDialog.SelectedPath);
@@ -280,7 +280,7 @@ namespace JALRALOR
                                 "ﾊﾟｽ設定 エラー", MessageBoxButton.OK, MessageBoxImage.Error);
 
                 // ログ出力
-                Utility.ErrorLogger(DateTime.Now, Rctv.Assembly.GetExecutingAssembly().Location, UnAccEx.Source, UnAccEx.Message);
+                Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, UnAccEx.Source, UnAccEx.Message);
             }
             catch (System.IO.PathTooLongException LngEx)
             {
@@ -289,7 +289,7 @@ namespace JALRALOR
                                 "ﾊﾟｽ設定 エラー", MessageBoxButton.OK, MessageBoxImage.Error);
 
                 // ログ出力
-                Utility.ErrorLogger(DateTime.Now, Rctv.Assembly.GetExecutingAssembly().Location, LngEx.Source, LngEx.Message);
+                Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, LngEx.Source, LngEx.Message);
             }
             catch (System.IO.DirectoryNotFoundException NFEx)
             {
@@ -298,7 +298,7 @@ namespace JALRALOR
                                 "ﾊﾟｽ設定 エラー", MessageBoxButton.OK, MessageBoxImage.Error);
 
                 // ログ出力
-                Utility.ErrorLogger(DateTime.Now, Rctv.Assembly.GetExecutingAssembly().Location, NFEx.Source, NFEx.Message);
+                Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, NFEx.Source, NFEx.Message);
             }
             catch (System.ArgumentNullException ArgEx1)
             {
@@ -307,7 +307,7 @@ namespace JALRALOR
                                 "ﾊﾟｽ設定 エラー", MessageBoxButton.OK, MessageBoxImage.Error);
 
                 // ログ出力
-                Utility.ErrorLogger(DateTime.Now, Rctv.Assembly.GetExecutingAssembly().Location, ArgEx1.Source, ArgEx1.Message);
+                Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, ArgEx1.Source, ArgEx1.Message);
             }
             catch (System.ArgumentException ArgEx2)
             {
@@ -316,7 +316,7 @@ namespace JALRALOR
                                 "ﾊﾟｽ設定 エラー", MessageBoxButton.OK, MessageBoxImage.Error);
 
                 // ログ出力
-                Utility.ErrorLogger(DateTime.Now, Rctv.Assembly.GetExecutingAssembly().Location, ArgEx2.Source, ArgEx2.Message);
+                Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, ArgEx2.Source, ArgEx2.Message);
             }
             catch (System.IO.IOException IOEx)
             {
@@ -325,7 +325,7 @@ namespace JALRALOR
                                  "ﾊﾟｽ設定 エラー", MessageBoxButton.OK, MessageBoxImage.Error);
 
                 // ログ出力
-                Utility.ErrorLogger(DateTime.Now, Rctv.Assembly.GetExecutingAssembly().Location, IOEx.Source, IOEx.Message);
+                Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, IOEx.Source, IOEx.Message);
             }
             catch (Exception ex)
             {
@@ -334,7 +334,7 @@ namespace JALRALOR
                                 "ﾊﾟｽ設定 エラー", MessageBoxButton.OK, MessageBoxImage.Error);
 
                 // ログ出力
-                Utility.ErrorLogger(DateTime.Now, Rctv.Assembly.GetExecutingAssembly().Location, ex.Source, ex.Message);
+                Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, ex.Source, ex.Message);
             }
             finally
             {
@@ -450,7 +450,7 @@ namespace JALRALOR
             ViewModel.SettingsViewModel svm = (ViewModel.SettingsViewModel)this.DataContext;
 
             // 枠線の幅を再設定メソッド
-            double d = (double)this.tbFrameWidth.Value;
+            double d = this.tbFrameWidth.Value;
             svm.ChangeFrameSizeXCmd.Execute(d);
 
             // 外枠線の表示更新処理 
@@ -463,7 +463,7 @@ namespace JALRALOR
             ViewModel.SettingsViewModel svm = (ViewModel.SettingsViewModel)this.DataContext;
 
             // 枠線の高さを再設定メソッド
-            double d = (double)this.tbFrameHeight.Value;
+            double d = this.tbFrameHeight.Value;
             svm.ChangeFrameSizeYCmd.Execute(d);
 
             // 外枠線の表示更新処理
@@ -489,7 +489,7 @@ namespace JALRALOR
             ViewModel.SettingsViewModel svm = (ViewModel.SettingsViewModel)this.DataContext;
 
             // 外枠線の始点原点X座標を再設定メソッド
-            double d = (double)this.tbFrameStartX.Value;
+            double d = this.tbFrameStartX.Value;
             svm.ChangeStartPosXCmd.Execute(d);
 
             // 外枠線の表示更新処理
@@ -502,7 +502,7 @@ namespace JALRALOR
             ViewModel.SettingsViewModel svm = (ViewModel.SettingsViewModel)this.DataContext;
 
             // 外枠線の始点原点Y座標を再設定メソッド
-            double d = (double)this.tbFrameStartY.Value;
+            double d = this.tbFrameStartY.Value;
             svm.ChangeStartPosYCmd.Execute(d);
 
             // 外枠線の表示更新処理
@@ -550,7 +550,7 @@ namespace JALRALOR
             ViewModel.SettingsViewModel svm = (ViewModel.SettingsViewModel)this.DataContext;
 
             // 上側の一覧表の縦型縮尺表示幅を再設定メソッド
-            double d = (double)this.tbUpperLargeSymbolWidth.Value;
+            double d = this.tbUpperLargeSymbolWidth.Value;
             svm.ChangeULargeSymbolColWidthCmd.Execute(d);
 
             // 外枠線の表示更新処理
@@ -563,7 +563,7 @@ namespace JALRALOR
             ViewModel.SettingsViewModel svm = (ViewModel.SettingsViewModel)this.DataContext;
 
             // 上側の一覧表の縦型縮尺文字高さを再設定メソッド
-            double d = (double)this.tbUpperLargeSymbolStringSizeHeight.Value;
+            double d = this.tbUpperLargeSymbolStringSizeHeight.Value;
             svm.ChangeULargeSymbolHeightCmd.Execute(d);
 
             // 外枠線の表示更新処理
@@ -595,7 +595,7 @@ namespace JALRALOR
             ViewModel.SettingsViewModel svm = (ViewModel.SettingsViewModel)this.DataContext;
 
             // 外枠線　上側の行の高さを再設定メソッド
-            double d = (double)this.tbUpperRowHeight.Value;
+            double d = this.tbUpperRowHeight.Value;
             svm.ChangeURowHightCmd.Execute(d);
 
             // 外枠線の表示更新処理
@@ -608,7 +608,7 @@ namespace JALRALOR
             ViewModel.SettingsViewModel svm = (ViewModel.SettingsViewModel)this.DataContext;
 
             // 上側の記号欄の列幅を再設定メソッド
-            double d = (double)this.tbUSymbolColWidth.Value;
+            double d = this.tbUSymbolColWidth.Value;
             svm.ChangeUSymbolColWidthCmd.Execute(d);
 
             // 外枠線の表示更新処理
@@ -621,7 +621,7 @@ namespace JALRALOR
             ViewModel.SettingsViewModel svm = (ViewModel.SettingsViewModel)this.DataContext;
 
             // 上側の製品名欄の列幅を再設定メソッド
-            double d = (double)this.tbUProductColWidth.Value;
+            double d = this.tbUProductColWidth.Value;
             svm.ChangeUProductNameColWidthCmd.Execute(d);
 
             // 外枠線の表示更新処理
@@ -634,7 +634,7 @@ namespace JALRALOR
             ViewModel.SettingsViewModel svm = (ViewModel.SettingsViewModel)this.DataContext;
 
             // 上側の記号欄の文字高さを再設定メソッド
-            double d = (double)this.tbUSymbolTextHeight.Value;
+            double d = this.tbUSymbolTextHeight.Value;
             svm.ChangeUSymbolHeightCmd.Execute(d);
 
             // 外枠線の表示更新処理
@@ -647,7 +647,7 @@ namespace JALRALOR
             ViewModel.SettingsViewModel svm = (ViewModel.SettingsViewModel)this.DataContext;
 
             // 上側の製品名欄の文字高さを再設定メソッド
-            double d = (double)this.tbUProductTextHeight.Value;
+            double d = this.tbUProductTextHeight.Value;
             svm.ChangeUProductNameHeightCmd.Execute(d);
 
             // 外枠線の表示更新処理
@@ -691,7 +691,7 @@ namespace JALRALOR
             ViewModel.SettingsViewModel svm = (ViewModel.SettingsViewModel)this.DataContext;
 
             // 下側の一覧表の横型縮尺表示幅を再設定メソッド
-            double d = (double)this.tbLowerLargeSymbolWidth.Value;
+            double d = this.tbLowerLargeSymbolWidth.Value;
             svm.ChangeLLargeSymbolColWidthCmd.Execute(d);
 
             // 外枠線の表示更新処理
@@ -704,7 +704,7 @@ namespace JALRALOR
             ViewModel.SettingsViewModel svm = (ViewModel.SettingsViewModel)this.DataContext;
 
             // 下側の一覧表の横型縮尺文字高さを再設定メソッド
-            double d = (double)this.tbLowerLargeSymbolStringSizeHeight.Value;
+            double d = this.tbLowerLargeSymbolStringSizeHeight.Value;
             svm.ChangeLLargeSymbolHeightCmd.Execute(d);
 
             // 外枠線の表示更新処理
@@ -735,7 +735,7 @@ namespace JALRALOR
             ViewModel.SettingsViewModel svm = (ViewModel.SettingsViewModel)this.DataContext;
 
             //  外枠線　下側の行の高さを再設定メソッド
-            double d = (double)this.tbLowerRowHeight.Value;
+            double d = this.tbLowerRowHeight.Value;
             svm.ChangeLRowHightCmd.Execute(d);
 
             // 外枠線の表示更新処理
@@ -747,7 +747,7 @@ namespace JALRALOR
             ViewModel.SettingsViewModel svm = (ViewModel.SettingsViewModel)this.DataContext;
 
             // 下側の記号欄の列幅を再設定メソッド
-            double d = (double)this.tbLSymbolColWidth.Value;
+            double d = this.tbLSymbolColWidth.Value;
             svm.ChangeLSymbolColWidthCmd.Execute(d);
 
             // 外枠線の表示更新処理
@@ -760,7 +760,7 @@ namespace JALRALOR
             ViewModel.SettingsViewModel svm = (ViewModel.SettingsViewModel)this.DataContext;
 
             // 下側の製品名欄の列幅を再設定メソッド
-            double d = (double)this.tbLProductColWidth.Value;
+            double d = this.tbLProductColWidth.Value;
             svm.ChangeLProductNameColWidthCmd.Execute(d);
 
             // 外枠線の表示更新処理
@@ -773,7 +773,7 @@ namespace JALRALOR
             ViewModel.SettingsViewModel svm = (ViewModel.SettingsViewModel)this.DataContext;
 
             // 下側の記号欄の文字高さを再設定メソッド
-            double d = (double)this.tbLSymbolTextHeight.Value;
+            double d = this.tbLSymbolTextHeight.Value;
             svm.ChangeLSymbolHeightCmd.Execute(d);
 
             // 外枠線の表示更新処理
@@ -786,7 +786,7 @@ namespace JALRALOR
             ViewModel.SettingsViewModel svm = (ViewModel.SettingsViewModel)this.DataContext;
 
             // 下側の製品名欄の文字高さを再設定メソッド
-            double d = (double)this.tbLProductTextHeight.Value;
+            double d = this.tbLProductTextHeight.Value;
             svm.ChangeLProductNameHeightCmd.Execute(d);
 
             // 外枠線の表示更新処理
@@ -799,7 +799,7 @@ namespace JALRALOR
             ViewModel.SettingsViewModel svm = (ViewModel.SettingsViewModel)this.DataContext;
 
             // 単位欄の文字高さを再設定メソッド
-            double d = (double)this.tbUnitTextHeight.Value;
+            double d = this.tbUnitTextHeight.Value;
             svm.ChangeUnitNameHeightCmd.Execute(d);
 
             // 外枠線の表示更新処理
@@ -1267,10 +1267,10 @@ namespace JALRALOR
                 }
 
                 // 第１パス用の文字列を渡す
-                string i = this.tBox_1stPath.Text;
+                string strPath = this.tBox_1stPath.Text;
 
                 // 第１パス用変更メソッド
-                svm.Change1stPathCmd.Execute(i);
+                svm.Change1stPathCmd.Execute(strPath);
             }
             catch (System.UnauthorizedAccessException UnAccEx)
             {
@@ -1279,7 +1279,7 @@ namespace JALRALOR
                                 "ﾊﾟｽ設定 エラー", MessageBoxButton.OK, MessageBoxImage.Error);
 
                 // ログ出力
-                Utility.ErrorLogger(DateTime.Now, Rctv.Assembly.GetExecutingAssembly().Location, UnAccEx.Source, UnAccEx.Message);
+                Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, UnAccEx.Source, UnAccEx.Message);
 
                 // 現在のパスの復帰処理メソッド
                 string x = svm.FirstPath;
@@ -1293,7 +1293,7 @@ namespace JALRALOR
                                 "ﾊﾟｽ設定 エラー", MessageBoxButton.OK, MessageBoxImage.Error);
 
                 // ログ出力
-                Utility.ErrorLogger(DateTime.Now, Rctv.Assembly.GetExecutingAssembly().Location, LngEx.Source, LngEx.Message);
+                Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, LngEx.Source, LngEx.Message);
 
                 // 現在のパスの復帰処理メソッド
                 string x = svm.FirstPath;
@@ -1307,7 +1307,7 @@ namespace JALRALOR
                                 "ﾊﾟｽ設定 エラー", MessageBoxButton.OK, MessageBoxImage.Error);
 
                 // ログ出力
-                Utility.ErrorLogger(DateTime.Now, Rctv.Assembly.GetExecutingAssembly().Location, NFEx.Source, NFEx.Message);
+                Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, NFEx.Source, NFEx.Message);
 
                 // 現在のパスの復帰処理メソッド
                 string x = svm.FirstPath;
@@ -1321,7 +1321,7 @@ namespace JALRALOR
                                 "ﾊﾟｽ設定 エラー", MessageBoxButton.OK, MessageBoxImage.Error);
 
                 // ログ出力
-                Utility.ErrorLogger(DateTime.Now, Rctv.Assembly.GetExecutingAssembly().Location, ArgEx1.Source, ArgEx1.Message);
+                Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, ArgEx1.Source, ArgEx1.Message);
 
                 // 現在のパスの復帰処理メソッド
                 string x = svm.FirstPath;
@@ -1334,7 +1334,7 @@ namespace JALRALOR
                                 "ﾊﾟｽ設定 エラー", MessageBoxButton.OK, MessageBoxImage.Error);
 
                 // ログ出力
-                Utility.ErrorLogger(DateTime.Now, Rctv.Assembly.GetExecutingAssembly().Location, ArgEx2.Source, ArgEx2.Message);
+                Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, ArgEx2.Source, ArgEx2.Message);
 
                 // 現在のパスの復帰処理メソッド
                 string x = svm.FirstPath;
@@ -1348,7 +1348,7 @@ namespace JALRALOR
                                  "ﾊﾟｽ設定 エラー", MessageBoxButton.OK, MessageBoxImage.Error);
 
                 // ログ出力
-                Utility.ErrorLogger(DateTime.Now, Rctv.Assembly.GetExecutingAssembly().Location, IOEx.Source, IOEx.Message);
+                Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, IOEx.Source, IOEx.Message);
 
                 // 現在のパスの復帰処理メソッド
                 string x = svm.FirstPath;
@@ -1362,7 +1362,7 @@ namespace JALRALOR
                                 "ﾊﾟｽ設定 エラー", MessageBoxButton.OK, MessageBoxImage.Error);
 
                 // ログ出力
-                Utility.ErrorLogger(DateTime.Now, Rctv.Assembly.GetExecutingAssembly().Location, ex.Source, ex.Message);
+                Utility.ErrorLogger(DateTime.Now, Assembly.GetExecutingAssembly().Location, ex.Source, ex.Message);
 
                 // 現在のパスの復帰処理メソッド
                 string x = svm.FirstPath;
@@ -1395,10 +1395,10 @@ namespace JALRALOR
             }
 
             // 第２パス用の文字列を渡す
-            string i = this.tBox_2ndPath.Text;
+            string strPath = this.tBox_2ndPath.Text;
 
             // 第２パス用変更メソッド
-            svm.Change2ndPathCmd.Execute(i);
+            svm.Change2ndPathCmd.Execute(strPath);
         }
         #endregion
     }

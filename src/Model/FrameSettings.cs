@@ -31,7 +31,7 @@ namespace JALRALOR.Model
         }
 
         /// <summary>
-        /// Ratio applied to the upper large symbol column width, per the field comment.
+        /// 上段大枠記号列の幅（mm）
         /// </summary>
         public double UpperLargSymbolColWidth
         {
@@ -144,7 +144,7 @@ namespace JALRALOR.Model
         }
 
         /// <summary>
-        /// Ratio applied to the lower large symbol column width, per the field comment.
+        /// 下段大枠記号列の幅（mm）
         /// </summary>
         public double LowerLargSymbolColWidth
         {

@@ -32,9 +32,6 @@ namespace JALRALOR.Model
         public struct stFrameSettings
         {
             public bool bIsAvailableUpperLargeSymbolColumn;                         //上段大枠記号列の有無
-            /// <summary>
-            /// The field comments call these values enlargement ratios, not absolute widths.
-            /// </summary>
             public double dblUpperLargeSymbolColWidth;                              //上段大枠記号列の横肥大率
             public double dblUpperLargeSymbolStringHeight;                          //上段大枠記号文字サイズ
 
