@@ -472,11 +472,11 @@ namespace JALRALOR.Model
                                 {
                                     // The text is measured with a trailing space, and its width
                                     // includes that space.
-                                    string nCnt = data.strSpec[iMoziRetusu] + " ";
+                                    string strText = data.strSpec[iMoziRetusu] + " ";
 
             	                    // テキストサイズ取得
                                     FormattedText formattedText = new FormattedText(
-                                        nCnt,
+                                        strText,
                                         System.Globalization.CultureInfo.CurrentCulture,
                                         FlowDirection.LeftToRight,
                                         new System.Windows.Media.Typeface("Meiryo"),

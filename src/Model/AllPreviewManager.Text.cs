@@ -56,14 +56,14 @@ namespace JALRALOR.Model
                         // frame. A value past iFrameX*iFrameY means the records belong to a later
                         // page, so every index on this page is shifted to start from that
                         // position.
-                        int nNum = lstPlotListData[0].iFrameRow * iFrameX - iFrameX + lstPlotListData[0].iFrameCol;
+                        int nTopFrameNo = lstPlotListData[0].iFrameRow * iFrameX - iFrameX + lstPlotListData[0].iFrameCol;
 
-                        if (nNum > (iFrameX * iFrameY))
+                        if (nTopFrameNo > (iFrameX * iFrameY))
                         {
                             // For example, with a 3x2 page and the first record at frame row 3,
-                            // column 1, nNum = 7. The cell at row index 0, column index 1 then
+                            // column 1, nTopFrameNo = 7. The cell at row index 0, column index 1 then
                             // maps to position 7 + 0 + 1 = 8.
-                            nCanvasIdx = nNum + nRowIdx * iFrameX + nColIdx;
+                            nCanvasIdx = nTopFrameNo + nRowIdx * iFrameX + nColIdx;
                         }
                     }
 
@@ -101,7 +101,7 @@ namespace JALRALOR.Model
                         {
                             iFrameRow = iQuotient + 1;
                             // The column comes from the loop, not from the remainder. This matches
-                            // only because nNum starts a row at column 1.
+                            // only because nTopFrameNo starts a row at column 1.
                             iFrameCol = nColIdx + 1;
                         }
 
@@ -120,8 +120,8 @@ namespace JALRALOR.Model
                     // iLinePos 1 to 99 goes to the top area and anything above 100 to the bottom
                     // area. Records with 0, a negative value or exactly 100 are not drawn in
                     // either area.
-                    List<PlotListManager.stRowData> lstSmallData = lstRowData.FindAll(x => x.iLinePos > 0 && x.iLinePos < 100);
-                    List<PlotListManager.stRowData> lstLargeData = lstRowData.FindAll(x => x.iLinePos > 100);
+                    List<PlotListManager.stRowData> lstUpperData = lstRowData.FindAll(x => x.iLinePos > 0 && x.iLinePos < 100);
+                    List<PlotListManager.stRowData> lstLowerData = lstRowData.FindAll(x => x.iLinePos > 100);
 
                     //プレビュー画面キャンバスを取得
                     Canvas cnvSheet;
@@ -147,16 +147,16 @@ namespace JALRALOR.Model
                     }
 
                     //上部エリア表記処理
-                    if (lstSmallData.Count > 0)
+                    if (lstUpperData.Count > 0)
                     {
                         //大きな記号列 部分処理
-                        if (frameSettings.bIsAvailableUpperLargeSymbolColumn && lstSmallData[0].strSymbol != "")
+                        if (frameSettings.bIsAvailableUpperLargeSymbolColumn && lstUpperData[0].strSymbol != "")
                         {
                             // Only the first character of the first upper row's symbol is drawn
                             // large. The empty-string check above keeps Substring from throwing.
                             Label lblUpperLargeSymbol = new Label
                             {
-                                Content = lstSmallData[0].strSymbol.Substring(0, 1),
+                                Content = lstUpperData[0].strSymbol.Substring(0, 1),
                                 FontSize = 72.0 * (frameSettings.dblUpperLargeSymbolStringHeight / 25.4) * dbScale
                             };
 
@@ -199,7 +199,7 @@ namespace JALRALOR.Model
                             }
                             // The large symbol spans the height of all upper rows and is centred
                             // within them.
-                            lblUpperLargeSymbol.Height = Utility.ConvMiliToPix(frameSettings.dblUpperRowHeight) * lstSmallData.Count * dbScale;
+                            lblUpperLargeSymbol.Height = Utility.ConvMiliToPix(frameSettings.dblUpperRowHeight) * lstUpperData.Count * dbScale;
                             lblUpperLargeSymbol.HorizontalContentAlignment = HorizontalAlignment.Center;
                             lblUpperLargeSymbol.VerticalContentAlignment = VerticalAlignment.Center;
                             Canvas.SetTop(lblUpperLargeSymbol, 0);
@@ -210,14 +210,14 @@ namespace JALRALOR.Model
                         //レコードループ（標準記号列＝形名専用コメント列＋共通FA）
                         double dblUpperRowMargin = 0;
 
-                        for (int nRecordIdx = 0; nRecordIdx < lstSmallData.Count; nRecordIdx++)
+                        for (int nRecordIdx = 0; nRecordIdx < lstUpperData.Count; nRecordIdx++)
                         {
                             //標準記号列 部分処理
-                            if (lstSmallData[nRecordIdx].strSymbol != "")
+                            if (lstUpperData[nRecordIdx].strSymbol != "")
                             {
                                 Label lblUpperRowSymbol = new Label
                                 {
-                                    Content = lstSmallData[nRecordIdx].strSymbol,
+                                    Content = lstUpperData[nRecordIdx].strSymbol,
                                     FontSize = 72.0 * (frameSettings.dblUpperRowSymbolStringHeight / 25.4) * dbScale
                                 };
 
@@ -292,11 +292,11 @@ namespace JALRALOR.Model
                             }
 
                             //形名専用コメント列 部分処理
-                            if (lstSmallData[nRecordIdx].strProductName != "")
+                            if (lstUpperData[nRecordIdx].strProductName != "")
                             {
                                 Label lblUpperRowProduct = new Label
                                 {
-                                    Content = lstSmallData[nRecordIdx].strProductName,
+                                    Content = lstUpperData[nRecordIdx].strProductName,
                                     FontSize = 72.0 * (frameSettings.dblUpperRowProductStringHeight / 25.4) * dbScale
                                 };
 
@@ -392,14 +392,14 @@ namespace JALRALOR.Model
                     }
 
                     //下部エリア表記処理
-                    if (lstLargeData.Count > 0)
+                    if (lstLowerData.Count > 0)
                     {
                         //大きな記号列 部分処理
-                        if (frameSettings.bIsAvailableLowerLargeSymbolColumn && lstLargeData[0].strSymbol != "")
+                        if (frameSettings.bIsAvailableLowerLargeSymbolColumn && lstLowerData[0].strSymbol != "")
                         {
                             Label lblLowerLargeSymbol = new Label
                             {
-                                Content = lstLargeData[0].strSymbol.Substring(0, 1),
+                                Content = lstLowerData[0].strSymbol.Substring(0, 1),
                                 FontSize = 72.0 * (frameSettings.dblLowerLargeSymbolStringHeight / 25.4) * dbScale
                             };
 
@@ -436,27 +436,27 @@ namespace JALRALOR.Model
 
                             // The lower large symbol spans all lower rows and is anchored to the
                             // bottom of the sheet.
-                            lblLowerLargeSymbol.Height = Utility.ConvMiliToPix(frameSettings.dblLowerRowHeight) * lstLargeData.Count * dbScale;
+                            lblLowerLargeSymbol.Height = Utility.ConvMiliToPix(frameSettings.dblLowerRowHeight) * lstLowerData.Count * dbScale;
                             lblLowerLargeSymbol.HorizontalContentAlignment = HorizontalAlignment.Center;
                             lblLowerLargeSymbol.VerticalContentAlignment = VerticalAlignment.Center;
                             Canvas.SetTop(lblLowerLargeSymbol, cnvSheet.Height - (
-                                    Utility.ConvMiliToPix(frameSettings.dblLowerRowHeight) * dbScale * lstLargeData.Count));
+                                    Utility.ConvMiliToPix(frameSettings.dblLowerRowHeight) * dbScale * lstLowerData.Count));
                             Canvas.SetLeft(lblLowerLargeSymbol, 0);
                             cnvSheet.Children.Add(lblLowerLargeSymbol);
                         }
 
                         //レコードループ（標準記号列＝形名専用コメント列＋共通FA）
                         double dblLowerRowMargin = cnvSheet.Height - (
-                                Utility.ConvMiliToPix(frameSettings.dblLowerRowHeight) * dbScale * lstLargeData.Count);
+                                Utility.ConvMiliToPix(frameSettings.dblLowerRowHeight) * dbScale * lstLowerData.Count);
 
-                        for (int nRecordIdx = 0; nRecordIdx < lstLargeData.Count; nRecordIdx++)
+                        for (int nRecordIdx = 0; nRecordIdx < lstLowerData.Count; nRecordIdx++)
                         {
                             //標準記号列 部分処理
-                            if (lstLargeData[nRecordIdx].strSymbol != "")
+                            if (lstLowerData[nRecordIdx].strSymbol != "")
                             {
                                 Label lblLowerRowSymbol = new Label
                                 {
-                                    Content = lstLargeData[nRecordIdx].strSymbol,
+                                    Content = lstLowerData[nRecordIdx].strSymbol,
                                     FontSize = 72.0 * (frameSettings.dblLowerRowSymbolStringHeight / 25.4) * dbScale
                                 };
 
@@ -533,11 +533,11 @@ namespace JALRALOR.Model
                             }
 
                             //形名専用コメント列 部分処理
-                            if (lstLargeData[nRecordIdx].strProductName != "")
+                            if (lstLowerData[nRecordIdx].strProductName != "")
                             {
                                 Label lblLowerRowProduct = new Label
                                 {
-                                    Content = lstLargeData[nRecordIdx].strProductName,
+                                    Content = lstLowerData[nRecordIdx].strProductName,
                                     FontSize = 72.0 * (frameSettings.dblLowerRowProductStringHeight / 25.4) * dbScale
                                 };
 
@@ -647,15 +647,15 @@ namespace JALRALOR.Model
                         double dblBSHeight;
                         double dblLowerHeight;
 
-                        if (lstLargeData.Count > 0)
+                        if (lstLowerData.Count > 0)
                         {
                             // When any row of the frame has a displayed BS value, the unit lines
                             // are pushed up by that frame's BS height as well as by the lower
                             // rows.
-                            if (lstSmallData.Exists(x => x.strBrightScope != "" && x.bIsBrightScopeDisplay == true) ||
-                                lstLargeData.Exists(x => x.strBrightScope != "" && x.bIsBrightScopeDisplay == true))
+                            if (lstUpperData.Exists(x => x.strBrightScope != "" && x.bIsBrightScopeDisplay == true) ||
+                                lstLowerData.Exists(x => x.strBrightScope != "" && x.bIsBrightScopeDisplay == true))
                             {
-                                dblLowerHeight = lstLargeData.Count * (
+                                dblLowerHeight = lstLowerData.Count * (
                                     Utility.ConvMiliToPix(frameSettings.dblLowerRowHeight) * dbScale);
 
                                 // A non-zero nCanvasPrintIdx marks a page printed from a later
@@ -680,7 +680,7 @@ namespace JALRALOR.Model
                             }
                             else
                             {
-                                dblLowerHeight = lstLargeData.Count * (
+                                dblLowerHeight = lstLowerData.Count * (
                                     Utility.ConvMiliToPix(frameSettings.dblLowerRowHeight) * dbScale);
 
                                 dblUnitMargin = Utility.ConvMiliToPix(frameSettings.dblUnitStringHight) * dbScale * UnitData.Count + dblLowerHeight;
@@ -688,7 +688,7 @@ namespace JALRALOR.Model
                         }
                         else
                         {
-                            if (lstSmallData.Exists(x => x.strBrightScope != "" && x.bIsBrightScopeDisplay == true))
+                            if (lstUpperData.Exists(x => x.strBrightScope != "" && x.bIsBrightScopeDisplay == true))
                             {
                                 if (nCanvasPrintIdx > 0)
                                 {
@@ -754,9 +754,9 @@ namespace JALRALOR.Model
                             // The 2 px is the left margin used when the text is as wide as the
                             // sheet or wider. In that case the text starts at the left edge
                             // instead of being right-aligned and pushed off to the left.
-                            double dblCanvasWidth = lblUnit.Width + 2;
+                            double dblLabelWidth = lblUnit.Width + 2;
 
-                            if (dblCanvasWidth >= cnvSheet.Width)
+                            if (dblLabelWidth >= cnvSheet.Width)
                             {
                                 Canvas.SetLeft(lblUnit, 2);
                             }
@@ -765,9 +765,9 @@ namespace JALRALOR.Model
                                 Canvas.SetLeft(lblUnit, (cnvSheet.Width - lblUnit.Width));
                             }
 
-                            if (lstLargeData.Count > 0)
+                            if (lstLowerData.Count > 0)
                             {
-                                if (lstSmallData.Exists(x => x.strBrightScope != "" && x.bIsBrightScopeDisplay == true))
+                                if (lstUpperData.Exists(x => x.strBrightScope != "" && x.bIsBrightScopeDisplay == true))
                                 {
                                     // The 1 px lift keeps the unit line just clear of the row
                                     // below it.
@@ -780,7 +780,7 @@ namespace JALRALOR.Model
                             }
                             else
                             {
-                                if (lstSmallData.Exists(x => x.strBrightScope != "" && x.bIsBrightScopeDisplay == true))
+                                if (lstUpperData.Exists(x => x.strBrightScope != "" && x.bIsBrightScopeDisplay == true))
                                 {
                                     Canvas.SetTop(lblUnit, cnvSheet.Height - dblUnitMargin - 1);
                                 }

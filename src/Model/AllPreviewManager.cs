@@ -86,7 +86,7 @@ namespace JALRALOR.Model
                                              List<PlotListManager.stPlotListRowData> lstPlotListFrameInRowData,
                                              Double dbScale, Boolean bPrint)
         {
-            Boolean bRet = false;
+            Boolean bStretch = false;
             Boolean bReadRet;
             // Holds one height per frame slot. A frame that gets no table keeps 0. Every index
             // written below has to stay under lstPlotListFrameInRowData.Count.
@@ -225,15 +225,8 @@ namespace JALRALOR.Model
                             // records a zeroed entry, as for a frame with no range.
                             if (bReadRet)
                             {
-                                // このフレームの行（上段・下段の振り分けに使う）
-                                List<PlotListManager.stRowData> lstPlotListDataTemp = lstTemp;
-
-                                // The two filters split the rows by line position: 1 to 99 go to
-                                // the first group and over 100 go to the second. Rows with a
-                                // position of exactly 100, or of 0 or below, fall in neither
-                                // group.
-                                List<PlotListManager.stRowData> lstPlotListDataA = lstPlotListDataTemp.FindAll(x => ((x.iLinePos > 0) && (x.iLinePos < 100)));
-                                List<PlotListManager.stRowData> lstPlotListDataB = lstPlotListDataTemp.FindAll(x => x.iLinePos > 100);
+                                // このフレームの下段の行（行位置が 100 を超える行）
+                                List<PlotListManager.stRowData> lstPlotListDataB = lstTemp.FindAll(x => x.iLinePos > 100);
 
                                 Canvas cvBorder;
 
@@ -403,7 +396,7 @@ namespace JALRALOR.Model
                                 {
                                     // This flag is read later to decide whether every table cell
                                     // label gets the same horizontal squeeze.
-                                    bRet = true;
+                                    bStretch = true;
 
                                     dbScaleRate = cvBorder.Width / cvBorder.Height;
 
@@ -465,7 +458,7 @@ namespace JALRALOR.Model
                                 //　Grid情報の文字の情報をセットする
                                 //　器具名称「光束比」
                                 stBSGrid.p2d_LuminousFluxRatio.X = cvBSGrid.Width * 0.40;
-                                stBSGrid.p2d_LuminousFlux.Y = 0;
+                                stBSGrid.p2d_LuminousFluxRatio.Y = 0;
 
                                 //　ラベル③－４「保守率」
                                 Canvas.SetTop(lbLightLossFactor04, 0);
@@ -664,7 +657,7 @@ namespace JALRALOR.Model
                                                 lbHeight.Padding = new Thickness(0);
 
                                                 //　ストレッチ
-                                                if (bRet)
+                                                if (bStretch)
                                                 {
 
                                                     TransformGroup tfTransformGroup = new TransformGroup();
@@ -715,7 +708,7 @@ namespace JALRALOR.Model
                                                 lbTanPatternSymbol.Padding = new Thickness(0);
 
                                                 //　ストレッチ
-                                                if (bRet)
+                                                if (bStretch)
                                                 {
 
                                                     TransformGroup tfTransformGroup = new TransformGroup();
@@ -759,7 +752,7 @@ namespace JALRALOR.Model
                                                 lbPattern.Padding = new Thickness(0);
 
                                                 //　ストレッチ
-                                                if (bRet)
+                                                if (bStretch)
                                                 {
 
                                                     TransformGroup tfTransformGroup = new TransformGroup();
@@ -809,7 +802,7 @@ namespace JALRALOR.Model
                                                 lbLSPatternSymbol.Padding = new Thickness(0);
 
                                                 //　ストレッチ
-                                                if (bRet)
+                                                if (bStretch)
                                                 {
 
                                                     TransformGroup tfTransformGroup = new TransformGroup();
@@ -852,7 +845,7 @@ namespace JALRALOR.Model
                                                 lbLSInstallationInterval.Padding = new Thickness(0);
 
                                                 //　ストレッチ
-                                                if (bRet)
+                                                if (bStretch)
                                                 {
 
                                                     TransformGroup tfTransformGroup = new TransformGroup();
@@ -902,7 +895,7 @@ namespace JALRALOR.Model
                                                 lbSQPatternSymbol.Padding = new Thickness(0);
 
                                                 //　ストレッチ
-                                                if (bRet)
+                                                if (bStretch)
                                                 {
 
                                                     TransformGroup tfTransformGroup = new TransformGroup();
@@ -945,7 +938,7 @@ namespace JALRALOR.Model
                                                 lbSQInstallationInterval.Padding = new Thickness(0);
 
                                                 //　ストレッチ
-                                                if (bRet)
+                                                if (bStretch)
                                                 {
 
                                                     TransformGroup tfTransformGroup = new TransformGroup();
@@ -1017,7 +1010,7 @@ namespace JALRALOR.Model
 
                                                             
                                                             //　ストレッチ
-                                                            if (bRet)
+                                                            if (bStretch)
                                                             {
 
                                                                 TransformGroup tfTransformGroup = new TransformGroup();
@@ -1069,7 +1062,7 @@ namespace JALRALOR.Model
                                                             lbLSLightingRows_LleSpacing.Padding = new Thickness(0);
 
                                                             //　ストレッチ
-                                                            if (bRet)
+                                                            if (bStretch)
                                                             {
 
                                                                 TransformGroup tfTransformGroup = new TransformGroup();
@@ -1120,7 +1113,7 @@ namespace JALRALOR.Model
                                                             lbSQLightingRows_LleSpacing.Padding = new Thickness(0);
 
                                                             //　ストレッチ
-                                                            if (bRet)
+                                                            if (bStretch)
                                                             {
 
                                                                 TransformGroup tfTransformGroup = new TransformGroup();
@@ -1208,7 +1201,7 @@ namespace JALRALOR.Model
                                         lb.Padding = new Thickness(0);
 
                                         //　ストレッチ
-                                        if (bRet)
+                                        if (bStretch)
                                         {
                                             TransformGroup tfTransformGroup = new TransformGroup();
                                             ScaleTransform tfScaleTransform = new ScaleTransform(dbScaleRate, 1);
@@ -1246,7 +1239,7 @@ namespace JALRALOR.Model
                                 
                                 double dbSetLeft = 0;
                                 
-                                double dbUpperRowsHeight = 0;
+                                double dbSetTop = 0;
 
                                 if (lstPlotListDataB.Count > 0)
                                 {
@@ -1254,22 +1247,22 @@ namespace JALRALOR.Model
                                     // lower-row band per second-group entry. For example, a frame
                                     // 600 high with 2 lower rows of 40, row height 20 and 5 rows
                                     // gives 600 - (80 + 120) = 400.
-                                    dbUpperRowsHeight = cvBorder.Height - ((lstPlotListDataB.Count * (Utility.ConvMiliToPix(stFrameSettingsData.dblLowerRowHeight) * dbScale)) + lbLamp01.Height * (iRowCount + 1));
+                                    dbSetTop = cvBorder.Height - ((lstPlotListDataB.Count * (Utility.ConvMiliToPix(stFrameSettingsData.dblLowerRowHeight) * dbScale)) + lbLamp01.Height * (iRowCount + 1));
                                 }
                                 else
                                 {
                                     // With no lower rows, the table's bottom edge meets the
                                     // frame's bottom edge.
-                                    dbUpperRowsHeight = cvBorder.Height - lbLamp01.Height * (iRowCount + 1);
+                                    dbSetTop = cvBorder.Height - lbLamp01.Height * (iRowCount + 1);
                                 }
 
-                                Canvas.SetTop(cvBSGrid, dbUpperRowsHeight);
+                                Canvas.SetTop(cvBSGrid, dbSetTop);
                                 Canvas.SetLeft(cvBSGrid, dbSetLeft);
 
                                 if (!bPrint)
                                 {
                                     //　Grid情報の定義座標をセットする
-                                    Point2D p2dOut1 = new Point2D(dbSetLeft / dbScale, dbUpperRowsHeight / dbScale);
+                                    Point2D p2dOut1 = new Point2D(dbSetLeft / dbScale, dbSetTop / dbScale);
                                     stBSGrid.p2d_BSGrid = p2dOut1;
                                     // The height counts the header label row plus the iRowCount
                                     // table rows.
@@ -1295,8 +1288,8 @@ namespace JALRALOR.Model
                                         // The height is stored at the page-local position, so the
                                         // slot stays inside dblRet even when the frame number has
                                         // passed one page.
-                                        int iLines = (i * iFrameX) + (iIndexInScretch - (iIndexInScretch - 1)) + j;
-                                        dblRet[iLines - 1] = lbLamp01.Height * (iRowCount + 1);
+                                        int iChildIndex = (i * iFrameX) + (iIndexInScretch - (iIndexInScretch - 1)) + j;
+                                        dblRet[iChildIndex - 1] = lbLamp01.Height * (iRowCount + 1);
                                     }
                                     else
                                     {
