@@ -52,12 +52,9 @@ namespace JALRALOR.Model
             // above 100 as lower rows. Exactly 100, zero and negative values fall into neither
             // group, so they do not shift the table.
             List<PlotListManager.stRowData> lstfindData = lstPlotListData.FindAll(x => x.iFrameRow == iRow && x.iFrameCol == iCol);
-            List<PlotListManager.stRowData> lstSortData1 = lstfindData.FindAll(x => x.iLinePos > 0 && x.iLinePos < 100); //※上辺トランクダクト
-            List<PlotListManager.stRowData> lstSortData3 = lstfindData.FindAll(x => x.iLinePos > 100); //※下向きﾜｲﾔ下辺
+            List<PlotListManager.stRowData> lstUpper = lstfindData.FindAll(x => x.iLinePos > 0 && x.iLinePos < 100); //※上辺トランクダクト
+            List<PlotListManager.stRowData> lstLower = lstfindData.FindAll(x => x.iLinePos > 100); //※下向きﾜｲﾔ下辺
             if (lstfindData.Count == 0) return y;
-
-            int _iRow = iRow;
-            int _iCol = iCol;
 
             //図面枠毎に配光番号をリストから取得
             string strBrightScopeNo = "";
@@ -91,7 +88,7 @@ namespace JALRALOR.Model
                     //ブライトスコープ格子の外枠テキスト座標(3列目)
                     dbX = p2DFramePos.X;
                     //ブライトスコープ格子の外枠テキスト座標(4列目)
-                    dbY = p2DFramePos.Y + lstSortData1.Count * stFrameSettingsData.dblUpperRowHeight;
+                    dbY = p2DFramePos.Y + lstUpper.Count * stFrameSettingsData.dblUpperRowHeight;
 
                     //ブライトスコープ格子のテキストサイズ比率
                     dbRatio = 1;
@@ -107,10 +104,10 @@ namespace JALRALOR.Model
                     //ブライトスコープ格子の外枠テキスト高さ
                     double dbTextHeight = 1.6872;
                     double dbTextYFactor = 0;
-                    if (lstSortData3.Count > 0)
+                    if (lstLower.Count > 0)
                     {
                         //ブライトスコープ格子の外枠テキストY座標（配光番号の線を出す部品だった場合）
-                        dbTextYFactor = dbFrameY - (lstSortData3.Count * stFrameSettingsData.dblLowerRowHeight + dbTextHeight * (stBSData.iclTableData.Count + 1));
+                        dbTextYFactor = dbFrameY - (lstLower.Count * stFrameSettingsData.dblLowerRowHeight + dbTextHeight * (stBSData.iclTableData.Count + 1));
                     }
                     else
                     {
@@ -240,7 +237,7 @@ namespace JALRALOR.Model
                             DxfLine line;
                             line = new DxfLine();
                             line.Start = new Point3D(dbStartXOut + dbFrameX * 0.3 * 0.6, dbY - (dbTextYFactor + dbRectangle), 0);
-                            line.End = new Point3D(dbStartXOut + dbFrameX * 0.3 * 0.6 + (dbFrameX * _iCol + stDrawSettingsData.dbStartPosX - (dbStartXOut + dbFrameX * 0.3 * 0.6)), dbY - (dbTextYFactor + dbRectangle), 0);
+                            line.End = new Point3D(dbStartXOut + dbFrameX * 0.3 * 0.6 + (dbFrameX * iCol + stDrawSettingsData.dbStartPosX - (dbStartXOut + dbFrameX * 0.3 * 0.6)), dbY - (dbTextYFactor + dbRectangle), 0);
                             line.Layer = new DxfLayer("1");
 
                             model.Entities.Add(line);
@@ -305,10 +302,10 @@ namespace JALRALOR.Model
                     double dbTextYIn = 0;
                     double dbMaxXSpace = 0;
                     double dbMaxYSpace = 1.6872;
-                    // iMax records which placement kind the last named row was. A following row
+                    // iLastPlacement records which placement kind the last named row was. A following row
                     // with an empty name then draws its sub-name in the same cell column. Case 0
                     // (器具高さ) has no sub-name, so only the x position is reset.
-                    int iMax = 0;
+                    int iLastPlacement = 0;
                     //器具形状
                     for (int i = 0; i < stBSData.iclTableData.Count; i++)
                     {
@@ -318,7 +315,7 @@ namespace JALRALOR.Model
                         {
                             case "器具高さ(m)":
                                 {
-                                    iMax = 0;
+                                    iLastPlacement = 0;
                                     //器具形状
                                     dbTextXIn = dbStartXOut + (dbMaxXSpace + 0.264);
                                     dbTextYIn = dbY - (dbTextYFactor + dbMaxYSpace);
@@ -338,7 +335,7 @@ namespace JALRALOR.Model
                                 }
                             case "単体配置":
                                 {
-                                    iMax = 1;
+                                    iLastPlacement = 1;
 
                                     //配置
                                     dbTextXIn = dbStartXOut + (dbMaxXSpace + 0.264);
@@ -368,12 +365,12 @@ namespace JALRALOR.Model
                                     // − 0.1 = 0.66. Otherwise it is centred in the cell.
                                     if (text1.BoxWidth > dbLongLineStart - dbLongLineStart * 0.05)
                                     {
-                                        double dbHankei = (dbLongLineStart - dbLongLineStart * 0.05) / text1.BoxWidth;
+                                        double dbFitRatio = (dbLongLineStart - dbLongLineStart * 0.05) / text1.BoxWidth;
                                         //横位置、縦位置
                                         text1.AlignmentPoint1 = new Point3D(dbTextXIn + dbLongLineStart * 0.05, dbTextYIn - text.Height - 0.25, 0);
 
                                         //幅を調整
-                                        text1.WidthFactor = text1.WidthFactor * (dbHankei - 0.1);
+                                        text1.WidthFactor = text1.WidthFactor * (dbFitRatio - 0.1);
                                     }
                                     else
                                     {
@@ -387,7 +384,7 @@ namespace JALRALOR.Model
                                 }
                             case "直線配置":
                                 {
-                                    iMax = 2;
+                                    iLastPlacement = 2;
                                     //配置
                                     dbTextXIn = dbStartXOut + (dbMaxXSpace + 0.264);
                                     dbTextYIn = dbY - (dbTextYFactor + dbMaxYSpace);
@@ -410,11 +407,11 @@ namespace JALRALOR.Model
                                     text1.Style = model.DefaultTextStyle;
                                     if (text1.BoxWidth > dbLongLineStart - dbLongLineStart * 0.05)
                                     {
-                                        double dbHankei = (dbLongLineStart - dbLongLineStart * 0.05) / text1.BoxWidth;
+                                        double dbFitRatio = (dbLongLineStart - dbLongLineStart * 0.05) / text1.BoxWidth;
                                         //横位置、縦位置
-                                        text1.AlignmentPoint1 = new Point3D(dbTextXIn + dbLongLineStart * 0.05, dbTextYIn - text.Height - 0.25, 0); ;
+                                        text1.AlignmentPoint1 = new Point3D(dbTextXIn + dbLongLineStart * 0.05, dbTextYIn - text.Height - 0.25, 0);
                                         //幅を調整
-                                        text1.WidthFactor = text1.WidthFactor * (dbHankei - 0.1);
+                                        text1.WidthFactor = text1.WidthFactor * (dbFitRatio - 0.1);
                                     }
                                     else
                                     {
@@ -429,7 +426,7 @@ namespace JALRALOR.Model
                                 }
                             case "四角配置":
                                 {
-                                    iMax = 3;
+                                    iLastPlacement = 3;
                                     //配置
                                     dbTextXIn = dbStartXOut + (dbMaxXSpace + 0.264);
                                     dbTextYIn = dbY - (dbTextYFactor + dbMaxYSpace);
@@ -453,12 +450,12 @@ namespace JALRALOR.Model
 
                                     if (text1.BoxWidth > dbLongLineStart - dbLongLineStart * 0.05)
                                     {
-                                        double dbHankei = (dbLongLineStart - dbLongLineStart * 0.05) / text1.BoxWidth;
+                                        double dbFitRatio = (dbLongLineStart - dbLongLineStart * 0.05) / text1.BoxWidth;
                                         //横位置、縦位置
                                         text1.AlignmentPoint1 = new Point3D(dbTextXIn + dbLongLineStart * 0.05, dbTextYIn - text.Height - 0.25, 0);
 
                                         //幅を調整
-                                        text1.WidthFactor = text1.WidthFactor * (dbHankei - 0.1);
+                                        text1.WidthFactor = text1.WidthFactor * (dbFitRatio - 0.1);
                                     }
                                     else
                                     {
@@ -476,10 +473,10 @@ namespace JALRALOR.Model
                                     if (stTableData.strName == "")
                                     {
                                         // An unnamed row that appears before any placement row
-                                        // keeps iMax at 0 and draws no sub-name. A non-empty name
+                                        // keeps iLastPlacement at 0 and draws no sub-name. A non-empty name
                                         // that matches no case draws no label either, but its
                                         // values are still drawn.
-                                        switch (iMax)
+                                        switch (iLastPlacement)
                                         {
                                             case 0:
                                                 {
@@ -498,11 +495,11 @@ namespace JALRALOR.Model
                                                     text1.Style = model.DefaultTextStyle;
                                                     if (text1.BoxWidth > dbLongLineStart - dbLongLineStart * 0.05)
                                                     {
-                                                        double dbHankei = (dbLongLineStart - dbLongLineStart * 0.05) / text1.BoxWidth;
+                                                        double dbFitRatio = (dbLongLineStart - dbLongLineStart * 0.05) / text1.BoxWidth;
                                                         //横位置、縦位置
-                                                        text1.AlignmentPoint1 = new Point3D(dbTextXIn + dbLongLineStart * 0.05, dbTextYIn - text.Height - 0.25, 0); ;
+                                                        text1.AlignmentPoint1 = new Point3D(dbTextXIn + dbLongLineStart * 0.05, dbTextYIn - text.Height - 0.25, 0);
                                                         //幅を調整
-                                                        text1.WidthFactor = text1.WidthFactor * (dbHankei - 0.1);
+                                                        text1.WidthFactor = text1.WidthFactor * (dbFitRatio - 0.1);
                                                     }
                                                     else
                                                     {
@@ -527,11 +524,11 @@ namespace JALRALOR.Model
                                                     text1.Style = model.DefaultTextStyle;
                                                     if (text1.BoxWidth > dbLongLineStart - dbLongLineStart * 0.05)
                                                     {
-                                                        double dbHankei = (dbLongLineStart - dbLongLineStart * 0.05) / text1.BoxWidth;
+                                                        double dbFitRatio = (dbLongLineStart - dbLongLineStart * 0.05) / text1.BoxWidth;
                                                         //横位置、縦位置
-                                                        text1.AlignmentPoint1 = new Point3D(dbTextXIn + dbLongLineStart * 0.05, dbTextYIn - text.Height - 0.25, 0); ;
+                                                        text1.AlignmentPoint1 = new Point3D(dbTextXIn + dbLongLineStart * 0.05, dbTextYIn - text.Height - 0.25, 0);
                                                         //幅を調整
-                                                        text1.WidthFactor = text1.WidthFactor * (dbHankei - 0.1);
+                                                        text1.WidthFactor = text1.WidthFactor * (dbFitRatio - 0.1);
                                                     }
                                                     else
                                                     {
@@ -556,11 +553,11 @@ namespace JALRALOR.Model
                                                     text1.Style = model.DefaultTextStyle;
                                                     if (text1.BoxWidth > dbLongLineStart - dbLongLineStart * 0.05)
                                                     {
-                                                        double dbHankei = (dbLongLineStart - dbLongLineStart * 0.05) / text1.BoxWidth;
+                                                        double dbFitRatio = (dbLongLineStart - dbLongLineStart * 0.05) / text1.BoxWidth;
                                                         //横位置、縦位置
-                                                        text1.AlignmentPoint1 = new Point3D(dbTextXIn + dbLongLineStart * 0.05, dbTextYIn - text.Height - 0.25, 0); ;
+                                                        text1.AlignmentPoint1 = new Point3D(dbTextXIn + dbLongLineStart * 0.05, dbTextYIn - text.Height - 0.25, 0);
                                                         //幅を調整
-                                                        text1.WidthFactor = text1.WidthFactor * (dbHankei - 0.1);
+                                                        text1.WidthFactor = text1.WidthFactor * (dbFitRatio - 0.1);
                                                     }
                                                     else
                                                     {
@@ -605,10 +602,10 @@ namespace JALRALOR.Model
                             // it.
                             if (textValue.BoxWidth > dbLongLineEnd - dbLongLineEnd * 0.05)
                             {
-                                double dbHankei = (dbLongLineEnd - dbLongLineEnd * 0.05) / textValue.BoxWidth;
+                                double dbFitRatio = (dbLongLineEnd - dbLongLineEnd * 0.05) / textValue.BoxWidth;
                                 //横位置、縦位置
-                                textValue.AlignmentPoint1 = new Point3D(dbTextXIn + dbLongLineEnd * 0.05, dbTextYIn - text.Height - 0.25, 0); ;
-                                textValue.WidthFactor = textValue.WidthFactor * (dbHankei - 0.1);
+                                textValue.AlignmentPoint1 = new Point3D(dbTextXIn + dbLongLineEnd * 0.05, dbTextYIn - text.Height - 0.25, 0);
+                                textValue.WidthFactor = textValue.WidthFactor * (dbFitRatio - 0.1);
                             }
                             else
                             {

@@ -27,7 +27,6 @@ namespace JALRALOR.Model
 				stFrameSettings.iUpperRowCount = stFrameRow.Value.iUpperRowCount;
 				stFrameSettings.iLowerRowCount = stFrameRow.Value.iLowerRowCount;
 			}
-			SettingsManager.stDrawingSettings stDrawingSettings = mSettingsMgr.GetDrawSettingsData();
 			double dbScale;
 			if (bPrint == false)
 			{
@@ -538,7 +537,7 @@ namespace JALRALOR.Model
 			this.lstSpecCD.Insert(iFrameNo, new Point3D(0, 0, 0));
 			this.lstPlotCtrlSize.Insert(iFrameNo, new stPlotSize() { plotWidth = 0, plotHeight = 0 });
 		}
-		/// <summary>座標リストを追加する: Add Multi Frame FuncExtension</summary>
+		/// <summary>座標リストを枠数分追加する</summary>
 		/// <param name="iCount">フレーム数分</param>
 		public void AddCDDataMulti(int iCount)
 		{
@@ -561,7 +560,7 @@ namespace JALRALOR.Model
 			this.lstSpecCD.RemoveAt(iFrameNo);
 			this.lstPlotCtrlSize.RemoveAt(iFrameNo);
 		}
-		/// <summary>座標リストを削除する: REdo Multi Frame FuncExtension</summary>
+		/// <summary>座標リストを枠数分削除する</summary>
 		/// <param name="iLastFrame">最終項目数</param>
 		/// <param name="iCount">フレーム数分</param>
 		public void RemoveCDDataMulti(int iLastFrame, int iCount)
@@ -629,7 +628,6 @@ namespace JALRALOR.Model
 			//設定管理クラスから設定情報を取得
 			SettingsManager.stDrawingSettings stDrawingSettings = mSettingsMgr.GetDrawSettingsData();
 			SettingsManager.stFrameSettings stFrameSettings = mSettingsMgr.GetFrameSettingsData();
-			SettingsManager.stPathSettings stPathSettings = mSettingsMgr.GetPathSettingsData();
 			//プロット一覧管理クラスからプロット一覧情報を取得
 			List<PlotListManager.stRowData> lstRowData;
 			List<PlotListManager.stPlotListRowData> lstPlotListRowData;

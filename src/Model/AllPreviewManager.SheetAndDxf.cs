@@ -123,7 +123,7 @@ namespace JALRALOR.Model
                 // keep whatever the cleared lists hold.
                 if (data.bIsDisplayPlot == true)
                 {
-                    // A position without '-' makes IndexOfHyphen -1, so Substring(0, -1) throws;
+                    // A position without '-' makes iWk -1, so Substring(0, -1) throws;
                     // non-numeric parts make int.Parse throw, and either aborts the import after
                     // settings were already applied.
                     int iWk = data.strPosition.IndexOf('-');
@@ -170,8 +170,6 @@ namespace JALRALOR.Model
 
             double wkStartX = Utility.ConvMiliToPix(dbStartX);
             double wkStartY = Utility.ConvMiliToPix(dbStartY);
-            double wkFrameSizeX = Utility.ConvMiliToPix(dbFrameSizeX);
-            double wkFrameSizeY = Utility.ConvMiliToPix(dbFrameSizeY);
 
             double StrokeThickness = 1 * dbScale;
 
@@ -185,28 +183,28 @@ namespace JALRALOR.Model
             }
 
             //タイトル欄外枠
-            System.Windows.Shapes.Rectangle daikei1 = new System.Windows.Shapes.Rectangle();
-            daikei1.Width = wkWidth;
-            daikei1.Height = Title.Height;
-            daikei1.Stroke = brFrames;
-            daikei1.StrokeThickness = StrokeThickness;
+            System.Windows.Shapes.Rectangle rectTitleOuter = new System.Windows.Shapes.Rectangle();
+            rectTitleOuter.Width = wkWidth;
+            rectTitleOuter.Height = Title.Height;
+            rectTitleOuter.Stroke = brFrames;
+            rectTitleOuter.StrokeThickness = StrokeThickness;
             // Border thickness has no effect on a Shape; the visible outline comes from Stroke and
             // StrokeThickness.
-            daikei1.SetValue(Border.BorderThicknessProperty, new Thickness(1, 0, 1, 1));
-            Canvas.SetTop(daikei1, 0);
-            Canvas.SetLeft(daikei1, 0);
-            Title.Children.Add(daikei1);
+            rectTitleOuter.SetValue(Border.BorderThicknessProperty, new Thickness(1, 0, 1, 1));
+            Canvas.SetTop(rectTitleOuter, 0);
+            Canvas.SetLeft(rectTitleOuter, 0);
+            Title.Children.Add(rectTitleOuter);
 
             //右側部分枠線
-            System.Windows.Shapes.Rectangle synRight = new System.Windows.Shapes.Rectangle();
-            synRight.Width = wkWidth * 0.2;
-            synRight.Height = Title.Height;
-            synRight.Stroke = brFrames;
-            synRight.StrokeThickness = StrokeThickness;
-            synRight.SetValue(Border.BorderThicknessProperty, new Thickness(1, 0, 0, 0));
-            Canvas.SetTop(synRight, 0);
-            Canvas.SetLeft(synRight, wkWidth * 0.8);
-            Title.Children.Add(synRight);
+            System.Windows.Shapes.Rectangle rectRight = new System.Windows.Shapes.Rectangle();
+            rectRight.Width = wkWidth * 0.2;
+            rectRight.Height = Title.Height;
+            rectRight.Stroke = brFrames;
+            rectRight.StrokeThickness = StrokeThickness;
+            rectRight.SetValue(Border.BorderThicknessProperty, new Thickness(1, 0, 0, 0));
+            Canvas.SetTop(rectRight, 0);
+            Canvas.SetLeft(rectRight, wkWidth * 0.8);
+            Title.Children.Add(rectRight);
 
             //右側線
             Line hairMidRight = new Line();
@@ -495,7 +493,6 @@ namespace JALRALOR.Model
             mPlotListMgr.GetPlotListFrameInRowData(out lstPlotListFrameRowData);
 
             SettingsManager.stDrawingSettings drawData = mSettingsMgr.GetDrawSettingsData();
-            SettingsManager.stFrameSettings frameData = mSettingsMgr.GetFrameSettingsData();
 
             // The canvas is sized at the preview scale, so the scale is taken out again.
             double wkWidth = cnvCanvas.Width / AllPreviewScale;
@@ -507,13 +504,12 @@ namespace JALRALOR.Model
             double dbHeightForDXF = wkHeight / 3.7795275590551176;
 
             //タイトル部文字枠の高さ
-            string wkPerListSize = Utility.ConvDrawSizeDetail(drawData.iDrawingSize);
-            // The size string is read by fixed position: three digits at offset 0 for X and three
-            // at offset 6 for Y; a shorter or differently laid out string throws.
-            int wkFrameSizeX = Int32.Parse(wkPerListSize.Substring(0, 3));
-            int wkFrameSizeY = Int32.Parse(wkPerListSize.Substring(6, 3));
-            // The title band height is 5% of the sheet width, not its height.
-            double wkTitleWidthY = wkFrameSizeX * 0.05;
+            string strDrawSize = Utility.ConvDrawSizeDetail(drawData.iDrawingSize);
+            // The size string is read by fixed position: the short side in three digits at
+            // offset 0; a shorter or differently laid out string throws.
+            int iPaperShort = Int32.Parse(strDrawSize.Substring(0, 3));
+            // The title band height is 5% of the short side, the sheet height.
+            double dbTitleY = iPaperShort * 0.05;
 
             int iFrameCountX = drawData.iFrameCountX;
             int iFrameCountY = drawData.iFrameCountY;
@@ -564,11 +560,11 @@ namespace JALRALOR.Model
             dxfModel.Layers.Add(new DxfLayer("2"));
             // Frames are drawn with the recomputed row count but the configured column count, so
             // the grid width never changes with the list length.
-            DrawFrameToDXF(ref dxfModel, lstPlotListData, lstPlotListFrameRowData, drawData.iFrameCountX, iFrameCountY, drawData.dbFrameSizeX, drawData.dbFrameSizeY, drawData.dbStartPosX, drawData.dbStartPosY, dbWidthForDXF, dbHeightForDXF, wkTitleWidthY);
+            DrawFrameToDXF(ref dxfModel, lstPlotListData, lstPlotListFrameRowData, drawData.iFrameCountX, iFrameCountY, drawData.dbFrameSizeX, drawData.dbFrameSizeY, drawData.dbStartPosX, drawData.dbStartPosY, dbWidthForDXF, dbHeightForDXF, dbTitleY);
 
             // The title block is created after the frames so it uses the same grid size and title
             // height.
-            CreateBlock_Title(ref dxfModel, dbWidthForDXF, dbHeightForDXF, iFrameCountX, iFrameCountY, drawData.dbFrameSizeX, drawData.dbFrameSizeY, drawData.dbStartPosX, drawData.dbStartPosY, wkTitleWidthY);
+            CreateBlock_Title(ref dxfModel, dbWidthForDXF, dbHeightForDXF, iFrameCountX, iFrameCountY, drawData.dbFrameSizeX, drawData.dbFrameSizeY, drawData.dbStartPosX, drawData.dbStartPosY, dbTitleY);
 
             // 書けなかったときは知らせる（入力ファイル・図面枠設定ファイルの保存と同じ）
             if (!DXFFileIO.Export(strDXFFile, dxfModel))
@@ -593,7 +589,6 @@ namespace JALRALOR.Model
         {
             SettingsManager.stDrawingSettings drawData = mSettingsMgr.GetDrawSettingsData();
             SettingsManager.stFrameSettings frameData = mSettingsMgr.GetFrameSettingsData();
-            SettingsManager.stPathSettings pathData = mSettingsMgr.GetPathSettingsData();
 
             double iWkStartX = dbStartPosX;
             // Drawing starts at the top-left corner: DXF Y grows upward, so the top sits above the
@@ -615,10 +610,10 @@ namespace JALRALOR.Model
 
             // The outer loop moves down one frame row per step and the inner loop moves right one
             // frame, so frameCnt follows row-major order matching the frame row-count list.
-            for (int col = 0; col < iFrameY; col++)
-            { // 横（列）
-                for (int row = 0; row < iFrameX; row++)
-                { // 縦（行）
+            for (int row = 0; row < iFrameY; row++)
+            { // 縦（行）
+                for (int col = 0; col < iFrameX; col++)
+                { // 横（列）
 
                     //縦方向何行存在しているかをピックアップする
                     int wkUpperRowCount = 0;
@@ -666,48 +661,48 @@ namespace JALRALOR.Model
                         // Only the first frame draws all four sides; the others draw their bottom
                         // and right sides, and their top and left come from neighbours, so shared
                         // edges are not drawn twice.
-                        if (col == 0 && row == 0)
+                        if (row == 0 && col == 0)
                         {
                             blUp = true;
                             blDown = true;
                             blLeft = true;
                             blRight = true;
                         }
-                        else if (col == 0 && row == iFrameX - 1)
+                        else if (row == 0 && col == iFrameX - 1)
                         {
                             blUp = true;
                             blDown = true;
                             blRight = true;
                         }
-                        else if (col == iFrameY - 1 && row == 0)
+                        else if (row == iFrameY - 1 && col == 0)
                         {
                             blDown = true;
                             blLeft = true;
                             blRight = true;
                         }
-                        else if (col == iFrameY - 1 && row == 0)
+                        else if (row == iFrameY - 1 && col == 0)
                         {
                             blDown = true;
                             blRight = true;
                         }
-                        else if (col == 0 && row != 0 && row != iFrameX - 1)
+                        else if (row == 0 && col != 0 && col != iFrameX - 1)
                         {
                             blUp = true;
                             blDown = true;
                             blRight = true;
                         }
-                        else if (col == iFrameY - 1 && row != 0 && row != iFrameX - 1)
+                        else if (row == iFrameY - 1 && col != 0 && col != iFrameX - 1)
                         {
                             blDown = true;
                             blRight = true;
                         }
-                        else if (row == 0 && col != 0 && col != iFrameY - 1)
+                        else if (col == 0 && row != 0 && row != iFrameY - 1)
                         {
                             blDown = true;
                             blLeft = true;
                             blRight = true;
                         }
-                        else if (row == iFrameX - 1 && col != 0 && col != iFrameY - 1)
+                        else if (col == iFrameX - 1 && row != 0 && row != iFrameY - 1)
                         {
                             blDown = true;
                             blRight = true;
@@ -867,16 +862,16 @@ namespace JALRALOR.Model
 
                     #region Blockデータの作成
                     //疑似プレビュー枠の作成
-                    double NextPosX = CreateBlock_BSGrid(ref model, lstPlotListData, lstPlotListFrameRowData, col + 1, row + 1, dbFrameX, dbFrameY, ptWkTable);
+                    double dbBSGridHeight = CreateBlock_BSGrid(ref model, lstPlotListData, lstPlotListFrameRowData, row + 1, col + 1, dbFrameX, dbFrameY, ptWkTable);
 
                     //テキストの作成
-                    CreateBlock_Text(ref model, lstPlotListData, lstPlotListFrameRowData, col + 1, row + 1, dbFrameX, dbFrameY, NextPosX, ptWkTable);
+                    CreateBlock_Text(ref model, lstPlotListData, lstPlotListFrameRowData, row + 1, col + 1, dbFrameX, dbFrameY, dbBSGridHeight, ptWkTable);
 
                     //プロット個所座標の求める
-                    CreateBlock_Plot(ref model, lstPlotListData, lstPlotListFrameRowData, col + 1, row + 1, dbFrameX, dbFrameY, NextPosX, ptWkTable);
+                    CreateBlock_Plot(ref model, lstPlotListData, lstPlotListFrameRowData, row + 1, col + 1, dbFrameX, dbFrameY, dbBSGridHeight, ptWkTable);
 
                     //仕様書プロット個所座標の求める
-                    CreateBlock_Spec(ref model, lstPlotListData, lstPlotListFrameRowData, col + 1, row + 1, dbFrameX, dbFrameY, NextPosX, ptWkTable);
+                    CreateBlock_Spec(ref model, lstPlotListData, lstPlotListFrameRowData, row + 1, col + 1, dbFrameX, dbFrameY, dbBSGridHeight, ptWkTable);
                     #endregion
 
                     //次の枠位置へ移動
