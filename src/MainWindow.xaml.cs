@@ -647,7 +647,7 @@ namespace JALRALOR
 			// over those elements.
 			System.Type typ = e.Source.GetType();
 			//文字上、図面上でホイールを回した場合は無効
-			if (typ.Name.ToString() != "PlotControl" && typ.Name.ToString() != "TextBlock")
+			if (typ.Name != "PlotControl" && typ.Name != "TextBlock")
 			{
 				if (CtrlKeyOn)
 				{
@@ -783,7 +783,7 @@ namespace JALRALOR
 			if (sender == scViewer)
 			{
 				System.Type typ = e.Source.GetType();
-				if (typ.Name.ToString() == "PlotControl" || typ.Name.ToString() == "TextBlock")
+				if (typ.Name == "PlotControl" || typ.Name == "TextBlock")
 				{
 					//文字上、図面上でドラッグした場合は無効
 				}
@@ -838,7 +838,7 @@ namespace JALRALOR
 				bDown = false;
 
 				System.Type typ = e.Source.GetType();
-				if (typ.Name.ToString() == "PlotControl" || typ.Name.ToString() == "TextBlock")
+				if (typ.Name == "PlotControl" || typ.Name == "TextBlock")
 				{
 					//文字上か図面上でドラッグした場合は無効
 					e.Handled = false;

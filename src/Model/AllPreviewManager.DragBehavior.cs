@@ -282,11 +282,11 @@ namespace JALRALOR.Model
 
                 // TargetObject must be set, or GetType throws here.
                 Type target = TargetObject.GetType();
-                if (target.Name.ToString() == "PlotControl")
+                if (target.Name == "PlotControl")
                 {
                     width = ParentCanvas.ActualWidth - AssociatedObject.ActualWidth;
                 }
-                else if (target.Name.ToString() == "TextBlock")
+                else if (target.Name == "TextBlock")
                 {
                     // For text wider than the canvas, the horizontal scale of the render transform
                     // is applied. For example, a canvas 800 wide, text 1000 wide and M11 0.5 gives
