@@ -516,9 +516,8 @@ namespace JALRALOR
 			rComboBox_Scale.IsDropDownOpen = false;
 
 			MainWindowViewModel mainWindowViewModel = (MainWindowViewModel)DataContext;
-			double dbBuf = 0.5;
 			MainWindowViewModel.stScaleChange scScale;
-			scScale.dbScale = dbBuf;
+			scScale.dbScale = 0.5;
 			scScale.cnvCanvas = cnvAllPreview;
 			mainWindowViewModel.ScaleChange.Execute(scScale);
 		}
@@ -534,9 +533,8 @@ namespace JALRALOR
 			rComboBox_Scale.IsDropDownOpen = false;
 
 			MainWindowViewModel mainWindowViewModel = (MainWindowViewModel)DataContext;
-			double dbBuf = 0.75;
 			MainWindowViewModel.stScaleChange scScale;
-			scScale.dbScale = dbBuf;
+			scScale.dbScale = 0.75;
 			scScale.cnvCanvas = cnvAllPreview;
 			mainWindowViewModel.ScaleChange.Execute(scScale);
 		}
@@ -552,9 +550,8 @@ namespace JALRALOR
 			rComboBox_Scale.IsDropDownOpen = false;
 
 			MainWindowViewModel mainWindowViewModel = (MainWindowViewModel)DataContext;
-			double dbBuf = 1;
 			MainWindowViewModel.stScaleChange scScale;
-			scScale.dbScale = dbBuf;
+			scScale.dbScale = 1;
 			scScale.cnvCanvas = cnvAllPreview;
 			mainWindowViewModel.ScaleChange.Execute(scScale);
 		}
@@ -570,9 +567,8 @@ namespace JALRALOR
 			rComboBox_Scale.IsDropDownOpen = false;
 
 			MainWindowViewModel mainWindowViewModel = (MainWindowViewModel)DataContext;
-			double dbBuf = 2;
 			MainWindowViewModel.stScaleChange scScale;
-			scScale.dbScale = dbBuf;
+			scScale.dbScale = 2;
 			scScale.cnvCanvas = cnvAllPreview;
 			mainWindowViewModel.ScaleChange.Execute(scScale);
 		}
@@ -588,9 +584,8 @@ namespace JALRALOR
 			rComboBox_Scale.IsDropDownOpen = false;
 
 			MainWindowViewModel mainWindowViewModel = (MainWindowViewModel)DataContext;
-			double dbBuf = 3;
 			MainWindowViewModel.stScaleChange scScale;
-			scScale.dbScale = dbBuf;
+			scScale.dbScale = 3;
 			scScale.cnvCanvas = cnvAllPreview;
 			mainWindowViewModel.ScaleChange.Execute(scScale);
 		}

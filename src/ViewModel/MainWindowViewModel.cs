@@ -280,8 +280,7 @@ namespace JALRALOR.ViewModel
                 RaisePropertyChanged(new string[] { "PreviewScale" });
                 // Formatted with the current culture, so in an English-style culture 0.75 becomes
                 // "倍率：×0.75".
-                string s = "倍率：×" + dblScale.ToString();
-                StatusBarScale = s;
+                StatusBarScale = "倍率：×" + dblScale.ToString();
 
                 // The exact double comparisons hold because the zoom and reduction commands move
                 // only in steps of 1.0 and 0.25 from the start value 1.0. That gives 0.5, 0.75,
@@ -574,10 +573,8 @@ namespace JALRALOR.ViewModel
                     // DXFファイル出力
                     stDXFCmdParam stParam = (stDXFCmdParam)pm;
                     AllPreviewManager allpreviewmgr = AllPreviewManager.Instance;
-                    System.Windows.Controls.Canvas canvas = stParam.cnvCanvas;
-                    // A failed write is reported by DrawAllPreviewToDXF itself. The canvas is
-                    // passed by value, not by ref.
-                    allpreviewmgr.DrawAllPreviewToDXF(canvas, stParam.strDxfFile);
+                    // A failed write is reported by DrawAllPreviewToDXF itself.
+                    allpreviewmgr.DrawAllPreviewToDXF(stParam.cnvCanvas, stParam.strDxfFile);
                 }
             }
         }
