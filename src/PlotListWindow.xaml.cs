@@ -874,20 +874,20 @@ namespace JALRALOR
 
             //対象行データ
             int iTargetRow = viewModel.CurrentRow;
-            //そこから連動しているMakerName, ProductNameを得る
-            string strMakerName = "";
+            //そこから連動しているUnitName, ProductNameを得る
+            string strUnitName = "";
             string strProductName = "";
             string[] strSpecList = new string[] { "", "", "", "", "", "", "", "", "", "" };
 
             //CurrentRowでSpec入力する行の情報取得
-            mPlotListMgr.GetSpecEditData(iTargetRow, out strMakerName, out strProductName, out strSpecList);
+            mPlotListMgr.GetSpecEditData(iTargetRow, out strUnitName, out strProductName, out strSpecList);
 
             //SpecTable検索実行フラグ保管
             bool bIsSpecTableSearch = true;
             viewModel.ClickSpecEditCmd.Execute(bIsSpecTableSearch);
 
             //スペック入力ウィンドウ開いて
-            JALRALOR.SpecEditWindow specEditWindow = new SpecEditWindow(iTargetRow, strSpecList, strMakerName, strProductName);
+            JALRALOR.SpecEditWindow specEditWindow = new SpecEditWindow(iTargetRow, strSpecList, strUnitName, strProductName);
             specEditWindow.Owner = this;
             specEditWindow.ShowDialog();
 
@@ -918,9 +918,9 @@ namespace JALRALOR
             //CountがIndexにかかるのでcountIndexしてる
             if (e.AddedCells.Count != 0)
             {
-                int iAidex = dgPlotList.Items.IndexOf(dgPlotList.CurrentItem);
+                int iRowIndex = dgPlotList.Items.IndexOf(dgPlotList.CurrentItem);
 
-                if (iAidex >= 0)
+                if (iRowIndex >= 0)
                 {
                     //IndexNGになる可能性ある
                     ViewModel.PlotListViewModel.stDataGridPosition oData = new ViewModel.PlotListViewModel.stDataGridPosition();

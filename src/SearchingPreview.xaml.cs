@@ -49,7 +49,7 @@ namespace JALRALOR {
             // pathにファイルへの絶対パスを指定する。
             string path = strDXFPath + "\\" + strDXFFile + ".dxf";
 
-            if ((object)model == null) {
+            if (model == null) {
                 // The model is loaded once per window; a later reload goes through
                 // ChangePreviewPlot, which clears the model first.
                 model = JALRALOR.StaticClass.DXFFileIO.DXFFileRead(path);
@@ -57,7 +57,7 @@ namespace JALRALOR {
             }
         }
         private void DrawDXF() {
-            if ((object)model != null) {
+            if (model != null) {
                 // Remove textdata.
                 JALRALOR.StaticClass.DXFFileIO.RemoveTextData(ref model);
 
@@ -73,7 +73,7 @@ namespace JALRALOR {
                 // Model space is used when there is no active layout or the header asks to show
                 // model space; the same test chooses the drawables below so extents and drawing
                 // agree.
-                if ((object)(model.ActiveLayout) == null || model.Header.ShowModelSpace) {
+                if (model.ActiveLayout == null || model.Header.ShowModelSpace) {
                     boundsCalculator.GetBounds(model);
                 } else {
                     boundsCalculator.GetBounds(model, model.ActiveLayout);
@@ -94,7 +94,7 @@ namespace JALRALOR {
 
                 graphicsCache = new WireframeGraphics2Cache(false, false);
                 graphicsCache.Config = graphicsConfig;
-                if ((object)(model.ActiveLayout) == null || model.Header.ShowModelSpace) {
+                if (model.ActiveLayout == null || model.Header.ShowModelSpace) {
                     graphicsCache.CreateDrawables(model, Matrix4D.Identity);
                 } else {
                     graphicsCache.CreateDrawables(model, model.ActiveLayout);
@@ -129,10 +129,10 @@ namespace JALRALOR {
             double drawingWidth = cnvPrev.ActualWidth;
             double drawingHeight = cnvPrev.ActualHeight;
 
-            if ((object)model != null) {
+            if (model != null) {
                 // Dots per inch is recomputed only for model space; a layout keeps the value set
                 // when it was first drawn.
-                if ((object)(model.ActiveLayout) == null || model.Header.ShowModelSpace) {
+                if (model.ActiveLayout == null || model.Header.ShowModelSpace) {
                     Vector3D size = bounds.Delta;
                     double previewMagnificationRatio = Math.Min((drawingWidth / size.X), (drawingHeight / size.Y));
                     graphicsConfig.DotsPerInch = (100.0 / previewMagnificationRatio);
@@ -155,7 +155,7 @@ namespace JALRALOR {
             this.model = null;
             // The old drawing's canvas is removed so only the new file is shown.
             cnvPrev.Children.Clear();
-            if ((object)model == null) {
+            if (model == null) {
                 model = JALRALOR.StaticClass.DXFFileIO.DXFFileRead(path);
                 DrawDXF();
             }

@@ -92,10 +92,10 @@ namespace JALRALOR
                 //lviewItemListビンド
                 lviewItemList.SetBinding(ListView.ItemsSourceProperty, "SearchResultListView");
                 //GridviewColumn作成
-                GridViewColumn gvc1000 = new GridViewColumn();
-                gvc1000.Header = "#";
-                gvc1000.Width = 50;
-                gvc1000.DisplayMemberBinding = new Binding("iIndex");
+                GridViewColumn gvcIndex = new GridViewColumn();
+                gvcIndex.Header = "#";
+                gvcIndex.Width = 50;
+                gvcIndex.DisplayMemberBinding = new Binding("iIndex");
                 GridViewColumn gvc1 = new GridViewColumn();
                 gvc1.Header = Properties.Resources.STR_SEARCH_LISTVIEW_COLUMN_HEADER1;
                 gvc1.Width = 290;
@@ -108,7 +108,7 @@ namespace JALRALOR
                 gvc3.Header = Properties.Resources.STR_SEARCH_LISTVIEW_COLUMN_HEADER3;
                 gvc3.Width = 270;
                 gvc3.DisplayMemberBinding = new Binding("strDXFName");
-                lviewGridView.Columns.Add(gvc1000);
+                lviewGridView.Columns.Add(gvcIndex);
                 lviewGridView.Columns.Add(gvc1);
                 lviewGridView.Columns.Add(gvc2);
                 lviewGridView.Columns.Add(gvc3);
@@ -131,15 +131,15 @@ namespace JALRALOR
                 //lviewItemListビンド
                 lviewItemList.SetBinding(ListView.ItemsSourceProperty, "SearchDxfResultListView");
                 //GridviewColumn作成
-                GridViewColumn gvc1000 = new GridViewColumn();
-                gvc1000.Header = "#";
-                gvc1000.Width = 50;
-                gvc1000.DisplayMemberBinding = new Binding("iIndex");
+                GridViewColumn gvcIndex = new GridViewColumn();
+                gvcIndex.Header = "#";
+                gvcIndex.Width = 50;
+                gvcIndex.DisplayMemberBinding = new Binding("iIndex");
                 GridViewColumn gvc3 = new GridViewColumn();
                 gvc3.Header = Properties.Resources.STR_SEARCH_LISTVIEW_COLUMN_HEADER3;
                 gvc3.Width = 300;
                 gvc3.DisplayMemberBinding = new Binding("strDXFNameOnly");
-                lviewGridView.Columns.Add(gvc1000);
+                lviewGridView.Columns.Add(gvcIndex);
                 lviewGridView.Columns.Add(gvc3);
 
                 //リストボックスバインド
@@ -596,7 +596,6 @@ namespace JALRALOR
         #region レンダリングやり直し
         private void SearchingView_ContentRendered(object sender, EventArgs e)
         {
-            SearchingViewModel vm = (SearchingViewModel)this.DataContext;
             // After the first render, focus goes to the list and its first row is selected. Enter
             // or OK then works at once, and strSelectedDxf is filled through SelectionChanged.
             lviewItemList.Focus();

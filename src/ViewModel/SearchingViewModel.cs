@@ -166,9 +166,6 @@ namespace JALRALOR.ViewModel {
         /// drawing-part results.
         /// </summary>
         public void CreateListBoxItem() {
-            ObservableCollection<CADPartsControl> ocCADPartsCtrl;
-            ocCADPartsCtrl = new ObservableCollection<CADPartsControl>();
-
             iHitCount = cSerachingMgr.HitCount;
             // Page count is the hit count divided by 8, rounded up. iDivNum is how many items sit
             // on the last page. With 19 hits there are 3 pages and 3 items on the last; with 16
