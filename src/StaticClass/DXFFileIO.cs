@@ -23,40 +23,32 @@ namespace JALRALOR.StaticClass
         /// <returns>DXFモデル</returns>
         public static DxfModel DXFFileRead(string strFilePath)
         {
-            //DXFモデルクラスのnull初期化
-            DxfModel modelInst = null;
-
             // Every failure is logged and turned into a null return; callers must check for null
             // before using the model.
             try
             {
                 //モデルインスタンス作成
-                modelInst = DxfReader.Read(strFilePath);
-
-                return modelInst;
+                return DxfReader.Read(strFilePath);
             }
             catch (DxfException ex)
             {
                 Utility.ErrorLogger(DateTime.Now, System.Reflection.Assembly.GetExecutingAssembly().Location,
                     ex.Source, ex.Message);
 
-                modelInst = null;
-                return modelInst;
+                return null;
             }
             catch (IOException ex)
             {
                 Utility.ErrorLogger(DateTime.Now, System.Reflection.Assembly.GetExecutingAssembly().Location,
                     ex.Source, ex.Message);
 
-                modelInst = null;
-                return modelInst;
+                return null;
             }
             catch (Exception ex)
             {
                 Utility.ErrorLogger(DateTime.Now, System.Reflection.Assembly.GetExecutingAssembly().Location,
                     ex.Source, ex.Message);
-                modelInst = null;
-                return modelInst;
+                return null;
             }
         }
 
@@ -187,22 +179,21 @@ namespace JALRALOR.StaticClass
         /// DXフォーマットのオブジェクト生成
         /// </summary>
         /// <returns>DXFモデルのインスタンス</returns>
-        public static DxfModel CreateDxfModel(double dbLimitMin, double dbLimitMax)
+        public static DxfModel CreateDxfModel(double dbWidth, double dbHeight)
         {
             // DXフォーマットバージョン指定
             DxfModel model = new DxfModel(DxfVersion.AutoCad2000);
 
             // ヘッダー情報にGUIで指定された図面サイズをセット
             model.Header.LimitsMin = new Point2D(0, 0);
-            // Despite the parameter names, dbLimitMin is the X extent and dbLimitMax the Y extent;
-            // for 841 and 594 the limits span (0,0) to (841,594).
-            model.Header.LimitsMax = new Point2D(dbLimitMin,dbLimitMax);
+            // For 841 and 594 the limits span (0,0) to (841,594).
+            model.Header.LimitsMax = new Point2D(dbWidth,dbHeight);
             model.Header.ExtMin = new Point3D(0, 0, 0);
-            model.Header.ExtMax = new Point3D(dbLimitMin, dbLimitMax, 0);
+            model.Header.ExtMax = new Point3D(dbWidth, dbHeight, 0);
             model.Header.PaperSpaceExtMin = new Point3D(0, 0, 0);
-            model.Header.PaperSpaceExtMax = new Point3D(dbLimitMin, dbLimitMax, 0);
+            model.Header.PaperSpaceExtMax = new Point3D(dbWidth, dbHeight, 0);
             model.Header.PaperSpaceLimitsMin = new Point2D(0, 0);
-            model.Header.PaperSpaceLimitsMax = new Point2D(dbLimitMin, dbLimitMax);
+            model.Header.PaperSpaceLimitsMax = new Point2D(dbWidth, dbHeight);
             // Code page 932 matches the Japanese big font set below, so full-width text is encoded
             // as Shift_JIS.
             model.Header.DrawingCodePage = DrawingCodePage.Windows932;

@@ -283,15 +283,13 @@ namespace JALRALOR.StaticClass
                 {
                     // Quotes are stripped from the version text only after its exact match, so the
                     // stored version is the resource text without quote characters.
-                    string strTemp1 = strRead[(int)ZMW.ZMW_VERSION].Replace("\"", "");
-                    stTemp.strVersion = strTemp1;
+                    stTemp.strVersion = strRead[(int)ZMW.ZMW_VERSION].Replace("\"", "");
                 }
 
                 if (strRead[(int)ZMW.ZMW_DRAW_SIZE] == Properties.Resources.STR_ZMW_DRAW_SIZE)
                 {
-                    string strTemp1 = strRead[(int)ZMW.ZMW_DRAW_SIZE_VALUE].Replace("\"", "");
                     // An unrecognized size name maps to 1 (A3), not to an error.
-                    stTemp.iDrawingSize = Utility.ConvDrawingSizeToInt(strTemp1);
+                    stTemp.iDrawingSize = Utility.ConvDrawingSizeToInt(strRead[(int)ZMW.ZMW_DRAW_SIZE_VALUE].Replace("\"", ""));
                 }
 
                 if (strRead[(int)ZMW.ZMW_DRAW_SIZE_DETAIL] == Properties.Resources.STR_ZMW_DRAW_SIZE_DETAIL)
@@ -327,17 +325,17 @@ namespace JALRALOR.StaticClass
 
                 if (strRead[(int)ZMW.ZMW_FRAME_DISP] == Properties.Resources.STR_ZMW_FRAME_DISPLAY)
                 {
-                    bool bsl;
+                    bool blsFrameDisplay;
                     // Compared untrimmed and case-sensitive. " yes" or "Yes" reads as false.
                     if (strRead[(int)ZMW.ZMW_FRAME_DISP_VALUE] == "yes")
                     {
-                        bsl = true;
+                        blsFrameDisplay = true;
                     }
                     else
                     {
-                        bsl = false;
+                        blsFrameDisplay = false;
                     }
-                    stTemp.blsFrameDisplay = bsl;
+                    stTemp.blsFrameDisplay = blsFrameDisplay;
                 }
 
                 if (strRead[(int)ZMW.ZMW_FRAME_SIZE] == Properties.Resources.STR_ZMW_FRAME_SIZE)

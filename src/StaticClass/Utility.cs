@@ -77,14 +77,12 @@ namespace JALRALOR.StaticClass
         /// </summary>
         public static double ConvMiliToPix(int iValue)
         {
-            double dbValue = iValue * 96 / 25.4;
-            return dbValue;
+            return iValue * 96 / 25.4;
         }
 
         public static double ConvMiliToPix(double dbValue)
         {
-            double dbValue2 = dbValue * 96d / 25.4;
-            return dbValue2;
+            return dbValue * 96d / 25.4;
         }
 
         /// <summary>
