@@ -73,87 +73,87 @@ namespace JALRALOR.StaticClass
 
       // Lines 0 to 50 always follow a "header line, then value lines" pattern. Import checks each
       // header at the same index before it parses the values below it.
-      string[] strTitle = new string[51];
+      string[] strTitle = new string[(int)SettingsFileIO.ZMW.ZMW_MAX];
       for (ii = 0; ii < strTitle.Length; ii++)
       {
         strTitle[ii] = "";
       }
 
       // ZMWバージョン
-      strTitle[0] = Properties.Resources.STR_IMP_ZMW_VERSION;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_VERSION] = Properties.Resources.STR_IMP_ZMW_VERSION;
 
       // 図面サイズ
-      strTitle[1] = Properties.Resources.STR_ZMW_DRAW_SIZE;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_DRAW_SIZE] = Properties.Resources.STR_ZMW_DRAW_SIZE;
       // The drawing size is written quoted. Import strips the quotes before converting the text
       // back to an int.
-      strTitle[2] = "\"" + Utility.ConvDrawingSize(stData.stSettingsData.iDrawingSize) + "\"";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_DRAW_SIZE_VALUE] = "\"" + Utility.ConvDrawingSize(stData.stSettingsData.iDrawingSize) + "\"";
 
       // 図面サイズ詳細
-      strTitle[3] = Properties.Resources.STR_ZMW_DRAW_SIZE_DETAIL;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_DRAW_SIZE_DETAIL] = Properties.Resources.STR_ZMW_DRAW_SIZE_DETAIL;
       // Numbers are padded with one space on each side and written with the current culture's
       // ToString. Import trims them and parses them with the current culture, so a file only reads
       // back correctly under a matching number format.
-      strTitle[4] = " " + stData.stSettingsData.iDrawingAreaX + " ";
-      strTitle[5] = " " + stData.stSettingsData.iDrawingAreaY + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_DRAW_SIZE_X_VALUE] = " " + stData.stSettingsData.iDrawingAreaX + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_DRAW_SIZE_Y_VALUE] = " " + stData.stSettingsData.iDrawingAreaY + " ";
 
       // フレーム横表示回数
-      strTitle[6] = Properties.Resources.STR_ZMW_FRAME_COUNT;
-      strTitle[7] = " " + stData.stSettingsData.iFrameCountX + " ";
-      strTitle[8] = " " + stData.stSettingsData.iFrameCountY + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_FRAME_COUNT] = Properties.Resources.STR_ZMW_FRAME_COUNT;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_FRAME_COUNT_X_VALUE] = " " + stData.stSettingsData.iFrameCountX + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_FRAME_COUNT_Y_VALUE] = " " + stData.stSettingsData.iFrameCountY + " ";
 
       // 作図開始位置
-      strTitle[9] = Properties.Resources.STR_ZMW_DRAW_START_POSITION;
-      strTitle[10] = " " + stData.stSettingsData.dbStartPosX + " ";
-      strTitle[11] = " " + stData.stSettingsData.dbStartPosY + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_DRAW_START_POS] = Properties.Resources.STR_ZMW_DRAW_START_POSITION;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_START_POS_X_VALUE] = " " + stData.stSettingsData.dbStartPosX + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_START_POS_Y_VALUE] = " " + stData.stSettingsData.dbStartPosY + " ";
 
       // フレーム枠の表示
-      strTitle[12] = Properties.Resources.STR_ZMW_FRAME_DISPLAY;
-      strTitle[13] = Utility.ConvBooleanToYesNo(stData.stSettingsData.blsFrameDisplay);
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_FRAME_DISP] = Properties.Resources.STR_ZMW_FRAME_DISPLAY;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_FRAME_DISP_VALUE] = Utility.ConvBooleanToYesNo(stData.stSettingsData.blsFrameDisplay);
 
       // フレームサイズ
-      strTitle[14] = Properties.Resources.STR_ZMW_FRAME_SIZE;
-      strTitle[15] = " " + stData.stSettingsData.dbFrameSizeX + " ";
-      strTitle[16] = " " + stData.stSettingsData.dbFrameSizeY + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_FRAME_SIZE] = Properties.Resources.STR_ZMW_FRAME_SIZE;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_FRAME_SIZE_X_VALUE] = " " + stData.stSettingsData.dbFrameSizeX + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_FRAME_SIZE_Y_VALUE] = " " + stData.stSettingsData.dbFrameSizeY + " ";
 
       // 上行デフォルト値
-      strTitle[17] = Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_COL_WIDTH;
-      strTitle[18] = " " + stData.stSettingsData.dbULargeSymbolColWidth + " ";
-      strTitle[19] = Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_SIZE;
-      strTitle[20] = " " + stData.stSettingsData.dbULargeSymbolSize + " ";
-      strTitle[21] = Properties.Resources.STR_ZMW_UL_ROW_COUNT;
-      strTitle[22] = " " + stData.stSettingsData.iURowCount + " ";
-      strTitle[23] = Properties.Resources.STR_ZMW_UL_ROW_HEIGHT;
-      strTitle[24] = " " + stData.stSettingsData.dbURowHeight + " ";
-      strTitle[25] = Properties.Resources.STR_ZMW_UL_SYMBOL_COL_WIDTH;
-      strTitle[26] = " " + stData.stSettingsData.dbUSymbolColWidth + " ";
-      strTitle[27] = Properties.Resources.STR_ZMW_UL_PRODUCTNAME_COL_WIDTH;
-      strTitle[28] = " " + stData.stSettingsData.dbUProductNameColWidth + " ";
-      strTitle[29] = Properties.Resources.STR_ZMW_UL_SYMBOL_SIZE;
-      strTitle[30] = " " + stData.stSettingsData.dbUSymbolSize + " ";
-      strTitle[31] = Properties.Resources.STR_ZMW_UL_PRODUCTNAME_SIZE;
-      strTitle[32] = " " + stData.stSettingsData.dbUProductNameSize + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_UL_SYMBOL_COL_WIDTH] = Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_COL_WIDTH;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_UL_SYMBOL_COL_WIDTH_VALUE] = " " + stData.stSettingsData.dbULargeSymbolColWidth + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_UL_SYMBOL_SIZE] = Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_SIZE;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_UL_SYMBOL_SIZE_VALUE] = " " + stData.stSettingsData.dbULargeSymbolSize + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_U_ROW_COUNT] = Properties.Resources.STR_ZMW_UL_ROW_COUNT;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_U_ROW_COUNT_VALUE] = " " + stData.stSettingsData.iURowCount + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_U_ROW_HEIGHT] = Properties.Resources.STR_ZMW_UL_ROW_HEIGHT;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_U_ROW_HEIGHT_VALUE] = " " + stData.stSettingsData.dbURowHeight + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_U_SYMBOL_COL_WIDTH] = Properties.Resources.STR_ZMW_UL_SYMBOL_COL_WIDTH;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_U_SYMBOL_COL_WIDTH_VALUE] = " " + stData.stSettingsData.dbUSymbolColWidth + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_U_PRODUCT_COL_WIDTH] = Properties.Resources.STR_ZMW_UL_PRODUCTNAME_COL_WIDTH;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_U_PRODUCT_COL_WIDTH_VALUE] = " " + stData.stSettingsData.dbUProductNameColWidth + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_U_SYMBOL_SIZE] = Properties.Resources.STR_ZMW_UL_SYMBOL_SIZE;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_U_SYMBOL_SIZE_VALUE] = " " + stData.stSettingsData.dbUSymbolSize + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_U_PRODUCT_SIZE] = Properties.Resources.STR_ZMW_UL_PRODUCTNAME_SIZE;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_U_PRODUCT_SIZE_VALUE] = " " + stData.stSettingsData.dbUProductNameSize + " ";
 
       // 下行デフォルト値
-      strTitle[33] = Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_COL_WIDTH;
-      strTitle[34] = " " + stData.stSettingsData.dbLLargeSymbolColWidth + " ";
-      strTitle[35] = Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_SIZE;
-      strTitle[36] = " " + stData.stSettingsData.dbLLargeSymbolSize + " ";
-      strTitle[37] = Properties.Resources.STR_ZMW_UL_ROW_COUNT;
-      strTitle[38] = " " + stData.stSettingsData.iLRowCount + " ";
-      strTitle[39] = Properties.Resources.STR_ZMW_UL_ROW_HEIGHT;
-      strTitle[40] = " " + stData.stSettingsData.dbLRowHeight + " ";
-      strTitle[41] = Properties.Resources.STR_ZMW_UL_SYMBOL_COL_WIDTH;
-      strTitle[42] = " " + stData.stSettingsData.dbLSymbolColWidth + " ";
-      strTitle[43] = Properties.Resources.STR_ZMW_UL_PRODUCTNAME_COL_WIDTH;
-      strTitle[44] = " " + stData.stSettingsData.dbLProductNameColWidth + " ";
-      strTitle[45] = Properties.Resources.STR_ZMW_UL_SYMBOL_SIZE;
-      strTitle[46] = " " + stData.stSettingsData.dbLSymbolSize + " ";
-      strTitle[47] = Properties.Resources.STR_ZMW_UL_PRODUCTNAME_SIZE;
-      strTitle[48] = " " + stData.stSettingsData.dbLProductNameSize + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_LL_SYMBOL_COL_WIDTH] = Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_COL_WIDTH;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_LL_SYMBOL_COL_WIDTH_VALUE] = " " + stData.stSettingsData.dbLLargeSymbolColWidth + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_LL_SYMBOL_SIZE] = Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_SIZE;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_LL_SYMBOL_SIZE_VALUE] = " " + stData.stSettingsData.dbLLargeSymbolSize + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_L_ROW_COUNT] = Properties.Resources.STR_ZMW_UL_ROW_COUNT;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_L_ROW_COUNT_VALUE] = " " + stData.stSettingsData.iLRowCount + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_L_ROW_HEIGHT] = Properties.Resources.STR_ZMW_UL_ROW_HEIGHT;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_L_ROW_HEIGHT_VALUE] = " " + stData.stSettingsData.dbLRowHeight + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_L_SYMBOL_COL_WIDTH] = Properties.Resources.STR_ZMW_UL_SYMBOL_COL_WIDTH;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_L_SYMBOL_COL_WIDTH_VALUE] = " " + stData.stSettingsData.dbLSymbolColWidth + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_L_PRODUCT_COL_WIDTH] = Properties.Resources.STR_ZMW_UL_PRODUCTNAME_COL_WIDTH;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_L_PRODUCT_COL_WIDTH_VALUE] = " " + stData.stSettingsData.dbLProductNameColWidth + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_L_SYMBOL_SIZE] = Properties.Resources.STR_ZMW_UL_SYMBOL_SIZE;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_L_SYMBOL_SIZE_VALUE] = " " + stData.stSettingsData.dbLSymbolSize + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_L_PRODUCT_SIZE] = Properties.Resources.STR_ZMW_UL_PRODUCTNAME_SIZE;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_L_PRODUCT_SIZE_VALUE] = " " + stData.stSettingsData.dbLProductNameSize + " ";
 
       // 単位名称
-      strTitle[49] = Properties.Resources.STR_ZMW_UNITNAME_SIZE;
-      strTitle[50] = " " + stData.stSettingsData.dbUnitNameSize + " ";
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_UNITNAME_SIZE] = Properties.Resources.STR_ZMW_UNITNAME_SIZE;
+      strTitle[(int)SettingsFileIO.ZMW.ZMW_UNITNAME_SIZE_VALUE] = " " + stData.stSettingsData.dbUnitNameSize + " ";
 
       // 枠の行
       int iFrameCount = stData.iclRowCountInFrame.Count;
@@ -326,53 +326,53 @@ namespace JALRALOR.StaticClass
         sr.Close();
 
         // ZMWバージョン
-        if (strBuf[0] == Properties.Resources.STR_IMP_ZMW_VERSION)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_VERSION] == Properties.Resources.STR_IMP_ZMW_VERSION)
         {
-          string strVersion = strBuf[0].Replace("\"", "");
+          string strVersion = strBuf[(int)SettingsFileIO.ZMW.ZMW_VERSION].Replace("\"", "");
           stData.stSettingsData.strVersion = strVersion;
         }
 
         // 図面サイズ
-        if (strBuf[1] == Properties.Resources.STR_ZMW_DRAW_SIZE)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_DRAW_SIZE] == Properties.Resources.STR_ZMW_DRAW_SIZE)
         {
-          string strDrawingSize = strBuf[2].Replace("\"", "");
+          string strDrawingSize = strBuf[(int)SettingsFileIO.ZMW.ZMW_DRAW_SIZE_VALUE].Replace("\"", "");
           stData.stSettingsData.iDrawingSize = Utility.ConvDrawingSizeToInt(strDrawingSize);
         }
 
         // 図面サイズ詳細
-        if (strBuf[3] == Properties.Resources.STR_ZMW_DRAW_SIZE_DETAIL)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_DRAW_SIZE_DETAIL] == Properties.Resources.STR_ZMW_DRAW_SIZE_DETAIL)
         {
-          strBuf[4] = strBuf[4].Trim();
-          stData.stSettingsData.iDrawingAreaX = int.Parse(strBuf[4]);
-          strBuf[5] = strBuf[5].Trim();
-          stData.stSettingsData.iDrawingAreaY = int.Parse(strBuf[5]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_DRAW_SIZE_X_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_DRAW_SIZE_X_VALUE].Trim();
+          stData.stSettingsData.iDrawingAreaX = int.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_DRAW_SIZE_X_VALUE]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_DRAW_SIZE_Y_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_DRAW_SIZE_Y_VALUE].Trim();
+          stData.stSettingsData.iDrawingAreaY = int.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_DRAW_SIZE_Y_VALUE]);
         }
 
         // フレーム横表示回数
-        if (strBuf[6] == Properties.Resources.STR_ZMW_FRAME_COUNT)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_FRAME_COUNT] == Properties.Resources.STR_ZMW_FRAME_COUNT)
         {
-          strBuf[7] = strBuf[7].Trim();
-          stData.stSettingsData.iFrameCountX = int.Parse(strBuf[7]);
-          strBuf[8] = strBuf[8].Trim();
-          stData.stSettingsData.iFrameCountY = int.Parse(strBuf[8]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_FRAME_COUNT_X_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_FRAME_COUNT_X_VALUE].Trim();
+          stData.stSettingsData.iFrameCountX = int.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_FRAME_COUNT_X_VALUE]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_FRAME_COUNT_Y_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_FRAME_COUNT_Y_VALUE].Trim();
+          stData.stSettingsData.iFrameCountY = int.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_FRAME_COUNT_Y_VALUE]);
         }
 
         // 作図開始位置
-        if (strBuf[9] == Properties.Resources.STR_ZMW_DRAW_START_POSITION)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_DRAW_START_POS] == Properties.Resources.STR_ZMW_DRAW_START_POSITION)
         {
-          strBuf[10] = strBuf[10].Trim();
-          stData.stSettingsData.dbStartPosX = double.Parse(strBuf[10]);
-          strBuf[11] = strBuf[11].Trim();
-          stData.stSettingsData.dbStartPosY = double.Parse(strBuf[11]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_START_POS_X_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_START_POS_X_VALUE].Trim();
+          stData.stSettingsData.dbStartPosX = double.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_START_POS_X_VALUE]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_START_POS_Y_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_START_POS_Y_VALUE].Trim();
+          stData.stSettingsData.dbStartPosY = double.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_START_POS_Y_VALUE]);
         }
 
         // フレーム枠の表示
-        if (strBuf[12] == Properties.Resources.STR_ZMW_FRAME_DISPLAY)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_FRAME_DISP] == Properties.Resources.STR_ZMW_FRAME_DISPLAY)
         {
           bool blsFrameDisplay;
           // Only an exact "yes" gives true. Any other text, including different casing or padding,
           // gives false.
-          if (strBuf[13] == "yes")
+          if (strBuf[(int)SettingsFileIO.ZMW.ZMW_FRAME_DISP_VALUE] == "yes")
           {
             blsFrameDisplay = true;
           }
@@ -385,131 +385,131 @@ namespace JALRALOR.StaticClass
         }
 
         // フレームサイズ
-        if (strBuf[14] == Properties.Resources.STR_ZMW_FRAME_SIZE)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_FRAME_SIZE] == Properties.Resources.STR_ZMW_FRAME_SIZE)
         {
-          strBuf[15] = strBuf[15].Trim();
-          stData.stSettingsData.dbFrameSizeX = double.Parse(strBuf[15]);
-          strBuf[16] = strBuf[16].Trim();
-          stData.stSettingsData.dbFrameSizeY = double.Parse(strBuf[16]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_FRAME_SIZE_X_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_FRAME_SIZE_X_VALUE].Trim();
+          stData.stSettingsData.dbFrameSizeX = double.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_FRAME_SIZE_X_VALUE]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_FRAME_SIZE_Y_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_FRAME_SIZE_Y_VALUE].Trim();
+          stData.stSettingsData.dbFrameSizeY = double.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_FRAME_SIZE_Y_VALUE]);
         }
 
         // 上行横寸法（記号の列）
-        if (strBuf[17] == Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_COL_WIDTH)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_UL_SYMBOL_COL_WIDTH] == Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_COL_WIDTH)
         {
-          strBuf[18] = strBuf[18].Trim();
-          stData.stSettingsData.dbULargeSymbolColWidth = double.Parse(strBuf[18]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_UL_SYMBOL_COL_WIDTH_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_UL_SYMBOL_COL_WIDTH_VALUE].Trim();
+          stData.stSettingsData.dbULargeSymbolColWidth = double.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_UL_SYMBOL_COL_WIDTH_VALUE]);
         }
 
         // 上行記号の大きさ
-        if (strBuf[19] == Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_SIZE)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_UL_SYMBOL_SIZE] == Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_SIZE)
         {
-          strBuf[20] = strBuf[20].Trim();
-          stData.stSettingsData.dbULargeSymbolSize = double.Parse(strBuf[20]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_UL_SYMBOL_SIZE_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_UL_SYMBOL_SIZE_VALUE].Trim();
+          stData.stSettingsData.dbULargeSymbolSize = double.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_UL_SYMBOL_SIZE_VALUE]);
         }
 
         // 上行行数
-        if (strBuf[21] == Properties.Resources.STR_ZMW_UL_ROW_COUNT)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_U_ROW_COUNT] == Properties.Resources.STR_ZMW_UL_ROW_COUNT)
         {
-          strBuf[22] = strBuf[22].Trim();
-          stData.stSettingsData.iURowCount = int.Parse(strBuf[22]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_U_ROW_COUNT_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_U_ROW_COUNT_VALUE].Trim();
+          stData.stSettingsData.iURowCount = int.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_U_ROW_COUNT_VALUE]);
         }
 
         // 上行1行の高さ
-        if (strBuf[23] == Properties.Resources.STR_ZMW_UL_ROW_HEIGHT)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_U_ROW_HEIGHT] == Properties.Resources.STR_ZMW_UL_ROW_HEIGHT)
         {
-          strBuf[24] = strBuf[24].Trim();
-          stData.stSettingsData.dbURowHeight = double.Parse(strBuf[24]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_U_ROW_HEIGHT_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_U_ROW_HEIGHT_VALUE].Trim();
+          stData.stSettingsData.dbURowHeight = double.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_U_ROW_HEIGHT_VALUE]);
         }
 
         // 上行横寸度（品番名称の列）
-        if (strBuf[25] == Properties.Resources.STR_ZMW_UL_SYMBOL_COL_WIDTH)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_U_SYMBOL_COL_WIDTH] == Properties.Resources.STR_ZMW_UL_SYMBOL_COL_WIDTH)
         {
-          strBuf[26] = strBuf[26].Trim();
-          stData.stSettingsData.dbUSymbolColWidth = double.Parse(strBuf[26]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_U_SYMBOL_COL_WIDTH_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_U_SYMBOL_COL_WIDTH_VALUE].Trim();
+          stData.stSettingsData.dbUSymbolColWidth = double.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_U_SYMBOL_COL_WIDTH_VALUE]);
         }
 
         // 上行品番名称の大きさ
-        if (strBuf[27] == Properties.Resources.STR_ZMW_UL_PRODUCTNAME_COL_WIDTH)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_U_PRODUCT_COL_WIDTH] == Properties.Resources.STR_ZMW_UL_PRODUCTNAME_COL_WIDTH)
         {
-          strBuf[28] = strBuf[28].Trim();
-          stData.stSettingsData.dbUProductNameColWidth = double.Parse(strBuf[28]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_U_PRODUCT_COL_WIDTH_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_U_PRODUCT_COL_WIDTH_VALUE].Trim();
+          stData.stSettingsData.dbUProductNameColWidth = double.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_U_PRODUCT_COL_WIDTH_VALUE]);
         }
 
         // 上行データ部記号の大きさ
-        if (strBuf[29] == Properties.Resources.STR_ZMW_UL_SYMBOL_SIZE)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_U_SYMBOL_SIZE] == Properties.Resources.STR_ZMW_UL_SYMBOL_SIZE)
         {
-          strBuf[30] = strBuf[30].Trim();
-          stData.stSettingsData.dbUSymbolSize = double.Parse(strBuf[30]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_U_SYMBOL_SIZE_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_U_SYMBOL_SIZE_VALUE].Trim();
+          stData.stSettingsData.dbUSymbolSize = double.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_U_SYMBOL_SIZE_VALUE]);
         }
 
         // 上行データ部品番名称の大きさ
-        if (strBuf[31] == Properties.Resources.STR_ZMW_UL_PRODUCTNAME_SIZE)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_U_PRODUCT_SIZE] == Properties.Resources.STR_ZMW_UL_PRODUCTNAME_SIZE)
         {
-          strBuf[32] = strBuf[32].Trim();
-          stData.stSettingsData.dbUProductNameSize = double.Parse(strBuf[32]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_U_PRODUCT_SIZE_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_U_PRODUCT_SIZE_VALUE].Trim();
+          stData.stSettingsData.dbUProductNameSize = double.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_U_PRODUCT_SIZE_VALUE]);
         }
 
         // 下行横寸法（記号の列）
-        if (strBuf[33] == Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_COL_WIDTH)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_LL_SYMBOL_COL_WIDTH] == Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_COL_WIDTH)
         {
-          strBuf[34] = strBuf[34].Trim();
-          stData.stSettingsData.dbLLargeSymbolColWidth = double.Parse(strBuf[34]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_LL_SYMBOL_COL_WIDTH_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_LL_SYMBOL_COL_WIDTH_VALUE].Trim();
+          stData.stSettingsData.dbLLargeSymbolColWidth = double.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_LL_SYMBOL_COL_WIDTH_VALUE]);
         }
 
         // 下行記号の大きさ
-        if (strBuf[35] == Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_SIZE)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_LL_SYMBOL_SIZE] == Properties.Resources.STR_ZMW_UL_LARGE_SYMBOL_SIZE)
         {
-          strBuf[36] = strBuf[36].Trim();
-          stData.stSettingsData.dbLLargeSymbolSize = double.Parse(strBuf[36]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_LL_SYMBOL_SIZE_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_LL_SYMBOL_SIZE_VALUE].Trim();
+          stData.stSettingsData.dbLLargeSymbolSize = double.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_LL_SYMBOL_SIZE_VALUE]);
         }
 
         // 下行行数
-        if (strBuf[37] == Properties.Resources.STR_ZMW_UL_ROW_COUNT)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_L_ROW_COUNT] == Properties.Resources.STR_ZMW_UL_ROW_COUNT)
         {
-          strBuf[38] = strBuf[38].Trim();
-          stData.stSettingsData.iLRowCount = int.Parse(strBuf[38]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_L_ROW_COUNT_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_L_ROW_COUNT_VALUE].Trim();
+          stData.stSettingsData.iLRowCount = int.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_L_ROW_COUNT_VALUE]);
         }
 
         // 下行1行の高さ
-        if (strBuf[39] == Properties.Resources.STR_ZMW_UL_ROW_HEIGHT)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_L_ROW_HEIGHT] == Properties.Resources.STR_ZMW_UL_ROW_HEIGHT)
         {
-          strBuf[40] = strBuf[40].Trim();
-          stData.stSettingsData.dbLRowHeight = double.Parse(strBuf[40]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_L_ROW_HEIGHT_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_L_ROW_HEIGHT_VALUE].Trim();
+          stData.stSettingsData.dbLRowHeight = double.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_L_ROW_HEIGHT_VALUE]);
         }
 
         // 下行横寸度（品番名称の列）
-        if (strBuf[41] == Properties.Resources.STR_ZMW_UL_SYMBOL_COL_WIDTH)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_L_SYMBOL_COL_WIDTH] == Properties.Resources.STR_ZMW_UL_SYMBOL_COL_WIDTH)
         {
-          strBuf[42] = strBuf[42].Trim();
-          stData.stSettingsData.dbLSymbolColWidth = double.Parse(strBuf[42]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_L_SYMBOL_COL_WIDTH_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_L_SYMBOL_COL_WIDTH_VALUE].Trim();
+          stData.stSettingsData.dbLSymbolColWidth = double.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_L_SYMBOL_COL_WIDTH_VALUE]);
         }
 
         // 下行品番名称の大きさ
-        if (strBuf[43] == Properties.Resources.STR_ZMW_UL_PRODUCTNAME_COL_WIDTH)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_L_PRODUCT_COL_WIDTH] == Properties.Resources.STR_ZMW_UL_PRODUCTNAME_COL_WIDTH)
         {
-          strBuf[44] = strBuf[44].Trim();
-          stData.stSettingsData.dbLProductNameColWidth = double.Parse(strBuf[44]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_L_PRODUCT_COL_WIDTH_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_L_PRODUCT_COL_WIDTH_VALUE].Trim();
+          stData.stSettingsData.dbLProductNameColWidth = double.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_L_PRODUCT_COL_WIDTH_VALUE]);
         }
 
         // 下行データ部記号の大きさ
-        if (strBuf[45] == Properties.Resources.STR_ZMW_UL_SYMBOL_SIZE)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_L_SYMBOL_SIZE] == Properties.Resources.STR_ZMW_UL_SYMBOL_SIZE)
         {
-          strBuf[46] = strBuf[46].Trim();
-          stData.stSettingsData.dbLSymbolSize = double.Parse(strBuf[46]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_L_SYMBOL_SIZE_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_L_SYMBOL_SIZE_VALUE].Trim();
+          stData.stSettingsData.dbLSymbolSize = double.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_L_SYMBOL_SIZE_VALUE]);
         }
 
         // 下行データ部品番名称の大きさ
-        if (strBuf[47] == Properties.Resources.STR_ZMW_UL_PRODUCTNAME_SIZE)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_L_PRODUCT_SIZE] == Properties.Resources.STR_ZMW_UL_PRODUCTNAME_SIZE)
         {
-          strBuf[48] = strBuf[48].Trim();
-          stData.stSettingsData.dbLProductNameSize = double.Parse(strBuf[48]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_L_PRODUCT_SIZE_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_L_PRODUCT_SIZE_VALUE].Trim();
+          stData.stSettingsData.dbLProductNameSize = double.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_L_PRODUCT_SIZE_VALUE]);
         }
 
         // 単位名称
-        if (strBuf[49] == Properties.Resources.STR_ZMW_UNITNAME_SIZE)
+        if (strBuf[(int)SettingsFileIO.ZMW.ZMW_UNITNAME_SIZE] == Properties.Resources.STR_ZMW_UNITNAME_SIZE)
         {
-          strBuf[50] = strBuf[50].Trim();
-          stData.stSettingsData.dbUnitNameSize = double.Parse(strBuf[50]);
+          strBuf[(int)SettingsFileIO.ZMW.ZMW_UNITNAME_SIZE_VALUE] = strBuf[(int)SettingsFileIO.ZMW.ZMW_UNITNAME_SIZE_VALUE].Trim();
+          stData.stSettingsData.dbUnitNameSize = double.Parse(strBuf[(int)SettingsFileIO.ZMW.ZMW_UNITNAME_SIZE_VALUE]);
         }
 
         // 枠の行数
@@ -536,10 +536,10 @@ namespace JALRALOR.StaticClass
         for (int ii = 0; ii < stData.iclRowCountInFrame.Count; ii++)
         {
           int iRows = stData.iclRowCountInFrame[ii].iUpperRowCount + stData.iclRowCountInFrame[ii].iLowerRowCount;
-          List<string> strTitleTitle = new List<string>();
+          List<string> strFramePlotLines = new List<string>();
           for (int jj = intStartIndex2; jj < intStartIndex2 + iRows; jj++)
           {
-            strTitleTitle.Add(strBuf[jj]);
+            strFramePlotLines.Add(strBuf[jj]);
           }
 
           for (int kk = 0; kk < iRows; kk++)
@@ -581,9 +581,9 @@ namespace JALRALOR.StaticClass
             // quote is reached.
             bool blCheck = false;
             int iCommaCount = 0;
-            for (int mm = 0; mm < strTitleTitle[kk].Length; mm++)
+            for (int mm = 0; mm < strFramePlotLines[kk].Length; mm++)
             {
-              Char c1 = strTitleTitle[kk][mm];
+              Char c1 = strFramePlotLines[kk][mm];
               if (c1 == '"')
               {
                 strAllBuf.Append(c1);
@@ -611,7 +611,7 @@ namespace JALRALOR.StaticClass
                 else
                 {
                   // A trailing comma at the end of the line counts as one more empty field.
-                  if (mm == strTitleTitle[kk].Length - 1)
+                  if (mm == strFramePlotLines[kk].Length - 1)
                   {
                     if (c1 == '"')
                     {
@@ -629,7 +629,7 @@ namespace JALRALOR.StaticClass
                   }
                   else
                   {
-                    if (strTitleTitle[kk][mm + 1] != '"')
+                    if (strFramePlotLines[kk][mm + 1] != '"')
                     {
                       strPlotData[iCommaCount] = "";
                       strAllBuf.Clear();
